@@ -1,0 +1,10 @@
+public interface IAdsPlatform
+{
+    void ShowInterstitial();
+    void ShowVideoInterstitial();
+    void ShowRewardVideo();
+    bool StillShow();
+    bool WasShow();
+    bool SupportedByPlatform();
+    bool HaveRewardVideo();
+}

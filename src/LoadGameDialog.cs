@@ -1,0 +1,33 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class LoadGameDialog : DialogBase
+{
+    public UILabel text;
+    LobbyGameItem item;
+
+    public override EDialogType GetDialogType()
+    {
+        return EDialogType.LoadGameDialog;
+    }
+
+    public override void Init(Dictionary<string, object> parameters)
+    {
+        item = (LobbyGameItem)parameters["lobbyItem"];
+        GameInfo info = (GameInfo)parameters["gameInfo"];
+
+        text.text = Localization.Get("TEXT_LOAD_GAME").Replace("&gameName", info.name);
+    }
+
+    public void OnLoadClick()
+    {
+        item.Load();
+        HideDialog();
+    }
+
+    public override bool OnBackPress()
+    {
+        HideDialog();
+        return false;
+    }
+}

@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Draws a textured quad behind a symbol frame on a dedicated unlit transparent material.
+/// </summary>
+[RequireComponent(typeof (MeshRenderer), typeof (MeshFilter))]
+public class UIFrameBackground : MonoBehaviour
+{
+  public float width = 200f;
+  public float height = 200f;
+  private MeshFilter mf;
+  private MeshRenderer mr;
+  private Mesh mesh;
+  public Sprite sprite2D;
+  private Color[] colors;
+  /// <summary>
+  /// Unit square centred on the pivot; for example width 200 gives x from -100 to 100.
+  /// </summary>
+  private Vector3[] base_points = new Vector3[4]
+  {
+    new Vector3(-0.5f, -0.5f, 0.0f),
+    new Vector3(-0.5f, 0.5f, 0.0f),
+    new Vector3(0.5f, 0.5f, 0.0f),
+    new Vector3(0.5f, -0.5f, 0.0f)
+  };
+
+  private void Awake()
+  {
+    this.mf = this.GetComponent<MeshFilter>();
+    this.mr = this.GetComponent<MeshRenderer>();
+    this.mesh = new Mesh();
+    this.mf.mesh = this.mesh;
+    ((Renderer) this.mr).sharedMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
+    ((Renderer) this.mr).sortingOrder = -13;
+  }
+
+  /// <summary>
+  /// Awake must have run first, and sprite must not be null.
+  /// </summary>
+  public void Init(Vector2 size, Sprite sprite)
+  {
+    this.sprite2D = sprite;
+    this.width = size.x;
+    this.height = size.y;
+    ((Renderer) this.mr).sharedMaterial.mainTexture = (Texture) this.sprite2D.texture;
+    this.BuildMesh();
+  }
+
+  public void BuildMesh()
+  {
+    float width = this.width;
+    float height = this.height;
+    List<Vector3> vector3List = new List<Vector3>()
+    {
+      new Vector3(this.base_points[0].x * width, this.base_points[0].y * height, 0.0f),
+      new Vector3(this.base_points[1].x * width, this.base_points[1].y * height, 0.0f),
+      new Vector3(this.base_points[2].x * width, this.base_points[2].y * height, 0.0f),
+      new Vector3(this.base_points[3].x * width, this.base_points[3].y * height, 0.0f)
+    };
+    List<int> intList = new List<int>() { 0, 1, 2, 0, 2, 3 };
+    List<Vector2> vector2List = new List<Vector2>();
+    List<Color> colorList = new List<Color>();
+    for (int index = 0; index < vector3List.Count; ++index)
+      colorList.Add(Color.white);
+    // The sprite's uv order is remapped to match the corners here: bottom-left, top-left,
+    // top-right, bottom-right.
+    vector2List.Add(this.sprite2D.uv[0]);
+    vector2List.Add(this.sprite2D.uv[2]);
+    vector2List.Add(this.sprite2D.uv[1]);
+    vector2List.Add(this.sprite2D.uv[3]);
+    this.mesh.vertices = vector3List.ToArray();
+    this.mesh.uv = vector2List.ToArray();
+    this.mesh.colors = colorList.ToArray();
+    this.mesh.triangles = intList.ToArray();
+    this.colors = colorList.ToArray();
+  }
+}
