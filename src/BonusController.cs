@@ -139,7 +139,7 @@ public class BonusController : MonoBehaviour {
         {
             float bonus = bonusData.ToFloat("money1");
 
-            DialogManager.ShowDialog(EDialogType.DialogBonus, new Dictionary<string, object>
+            DialogManager.ShowDialog(EDialogType.GotBonusDialog, new Dictionary<string, object>
             {
                 {"bonus", string.Format("{0:0.##}",bonus)}
             });

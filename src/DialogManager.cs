@@ -37,7 +37,7 @@ public class DialogManager : MonoBehaviour
 	/// Returns null when a dialog of the same type is already open, so callers must handle a null
 	/// result. The prefab is loaded from Resources/Dialogs/&lt;type name&gt;.
 	/// </summary>
-	public static DialogBase ShowDialog(EDialogType dialogType, Dictionary<string, object> parameters)
+	public static DialogBase ShowDialog(EDialogType dialogType, Dictionary<string, object> parameters = null)
 	{
 		current.ClearNullDialogs();
 

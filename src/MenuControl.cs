@@ -8,7 +8,7 @@ public class MenuControl : GameBaseControl
 {
     public void OnClick()
     {
-        EDialogType type = EDialogType.MenuGameDialog;
+        EDialogType type = EDialogType.MenuDialog;
         Dictionary<string, object> ext = new Dictionary<string, object>();
         ext.Add("location", Application.loadedLevelName);
         DialogManager.ShowDialog(type, ext);

@@ -1,0 +1,9 @@
+// загружен пакет ресурсов слота
+public class MessageOnSlotLoaded : EventMessage
+{
+	public GameResourcesPack pack;
+
+	public MessageOnSlotLoaded()
+	{
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for the AdColony SDK: shows nothing. A video reports itself started and finished as
+// shown; a V4VC (rewarded) video reports a successful reward before it finishes.
+using System;
+
+public static class AdColony
+{
+	public static Action OnVideoStarted;
+	public static Action<bool> OnVideoFinished;
+	public static Action<bool, string, int> OnV4VCResult;
+
+	public static void Configure(string appVersion, string appId, params string[] zoneIds)
+	{
+	}
+
+	public static bool IsV4VCAvailable(string zoneId)
+	{
+		return true;
+	}
+
+	public static void ShowVideoAd(string zoneId)
+	{
+		OnVideoStarted?.Invoke();
+		OnVideoFinished?.Invoke(true);
+	}
+
+	public static void ShowV4VC(bool popupDialog, string zoneId)
+	{
+		OnVideoStarted?.Invoke();
+		OnV4VCResult?.Invoke(true, string.Empty, 0);
+		OnVideoFinished?.Invoke(true);
+	}
+}
