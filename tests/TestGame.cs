@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// A game run for a test: the server stand-in on its own copy of the data folder and the host
+/// driven by the typed commands a user would type.
+public sealed class TestGame : IDisposable
+{
+	public GameServerStub Server;
+	public HostSession Host;
+	public string Folder;
+	public string DataFolder { get { return Path.Combine(Folder, "data"); } }
+	public string Output = "";
+
+	/// editData may change the copied server answers before the start; folder reuses a run's
+	/// PlayerPrefs and cache (a second start).
+	public static TestGame Start(Action<TestGame> editData = null, string folder = null)
+	{
+		TestGame game = new TestGame();
+		game.Folder = folder ?? Directory.CreateTempSubdirectory("slots-test").FullName;
+		if (folder == null) Copy(Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data"), game.DataFolder);
+		if (editData != null) editData(game);
+		game.Server = GameServerStub.Start(game.DataFolder);
+		game.Host = HostSession.Start(game.Server.Url, Path.Combine(game.Folder, "host"));
+		game.Output = game.Host.StartOutput;
+		return game;
+	}
+
+	/// Writes a server answer: data/<path>.json.
+	public void Answer(string path, string json)
+	{
+		string file = Path.Combine(DataFolder, path + ".json");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, json);
+	}
+
+	/// Runs the commands and returns what they printed.
+	public string Do(params string[] commands)
+	{
+		string printed = string.Concat(commands.Select(c => Host.Execute(c)));
+		Output += printed;
+		return printed;
+	}
+
+	/// The paths the server was asked for, in order.
+	public List<string> Paths()
+	{
+		lock (Server.Requests) return Server.Requests.Select(r => r.Split(' ')[0]).ToList();
+	}
+
+	public void Dispose()
+	{
+		Server.Stop();
+	}
+
+	static void Copy(string from, string to)
+	{
+		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+	}
+}
