@@ -8,8 +8,8 @@ using Object = UnityEngine.Object;
 
 public static class Dialogs
 {
-	// EDialogType names that no class of the game fills: SettingsDialog, PayoutsDialog, BigWinDialog (the
-	// game pack's), ArtefactDialog, RateUsDialog, OtherGameDialog, ArtibusInterstitialDialog.
+	// EDialogType names that no class of the game fills: PayoutsDialog, BigWinDialog (the
+	// game pack's), ArtefactDialog, RateUsDialog, ArtibusInterstitialDialog.
 	// UIPayTable is the game pack's pay table (ShowCustomDialog), not a resource.
 	public static void Register()
 	{
@@ -84,6 +84,7 @@ public static class Dialogs
 				Build.Child<UI2DSprite>(item.transform, "flag");
 				d.items.Add(item);
 			}
+			Localized(d, "header", "TEXT_HEADER_LANGUAGE");
 		});
 		Add<LevelUpDialog>(d => Build.Add<UILabel>(d.locale.gameObject));
 		Add<LoadGameDialog>();
@@ -114,9 +115,28 @@ public static class Dialogs
 			}
 		}, EDialogType.MapDialog);   // its GetDialogType answers invalid
 		Add<MegaWinDialog>();
-		Add<MenuDialog>(d => Build.Child<UILabel>(d.buttonLogout, "label"));
+		Add<MenuDialog>(d =>
+		{
+			Build.Child<UILabel>(d.buttonLogout, "label");
+			// The buttons' captions; settings and language are buttons without a field.
+			Localized(d.buttonQuit, "label", "BTN_MENU_QUIT");
+			Localized(d.buttonPayouts, "label", "BTN_MENU_PAYOUTS");
+			Localized(d.buttonLobby, "label", "BTN_MENU_LOBBY");
+			Localized(Build.Child(d, "buttonSettings").transform, "label", "BTN_MENU_SETTINGS");
+			Localized(Build.Child(d, "buttonLanguage").transform, "label", "BTN_MENU_LANGUAGE");
+		});
 		Add<NewGameUnlockedDialog>();
+		Add<SettingsDialog>(d => Localized(d, "header", "TEXT_HEADER_SETTINGS"));
+		Add<OtherGameDialog>();
 		Add<WheelResultDialog>();
+	}
+
+	/// A label whose UILocalize shows the key's text, as a prefab's caption has.
+	public static UILabel Localized(Component parent, string name, string key)
+	{
+		UILabel label = Build.Child<UILabel>(parent, name);
+		label.gameObject.AddComponent<UILocalize>().key = key;
+		return label;
 	}
 
 	static void Add<T>(Action<T> setup = null, EDialogType type = EDialogType.invalid) where T : DialogBase

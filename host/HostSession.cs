@@ -63,7 +63,7 @@ public class HostSession
 			{
 				case "wait": Engine.Run(w.Length > 1 ? float.Parse(w[1], CultureInfo.InvariantCulture) : Settle); break;
 				case "call": Call(w); Engine.Run(Settle); break;
-				case "send": Send(w); Engine.Run(Settle); break;
+				case "send": Send(w); if (!IsPressDown(w)) Engine.Run(Settle); break;
 				case "back": Engine.PressBack(); Engine.Run(Settle); break;
 				case "show": Show(); break;
 				case "quit": Finished = true; break;
@@ -134,18 +134,26 @@ public class HostSession
 		Engine.Log.WriteLine(e.StackTrace);
 	}
 
-	/// send Object Message [true|false|Other]: as NGUI's camera or the physics engine sends it.
+	/// send Object Message [true|false|x,y|Other]: as NGUI's camera or the physics engine sends it (x,y: a drag's delta).
 	void Send(string[] w)
 	{
-		if (w.Length < 3) { Engine.Log.WriteLine("usage: send Object Message [true|false|Other]"); return; }
+		if (w.Length < 3) { Engine.Log.WriteLine("usage: send Object Message [true|false|x,y|Other]"); return; }
 		GameObject go = Find(w[1]);
 		if (go == null) { Engine.Log.WriteLine("no active object " + w[1]); return; }
 		if (w.Length == 3) { go.SendMessage(w[2]); return; }
 		if (w[3] == "true" || w[3] == "false") { go.SendMessage(w[2], w[3] == "true"); return; }
+		string[] xy = w[3].Split(',');
+		if (xy.Length == 2) { go.SendMessage(w[2], new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture))); return; }
 		GameObject other = Find(w[3]);
 		Collider2D collider = other == null ? null : other.GetComponent<Collider2D>();
 		if (collider == null) { Engine.Log.WriteLine("no active object with a Collider2D named " + w[3]); return; }
 		go.SendMessage(w[2], collider);
+	}
+
+	/// A finger put down stays down, no time passing, until the next command (wait S holds it).
+	static bool IsPressDown(string[] w)
+	{
+		return w.Length == 4 && w[2] == "OnPress" && w[3] == "true";
 	}
 
 	/// The newest active object of that name.
@@ -164,6 +172,11 @@ public class HostSession
 		foreach (UILabel label in Engine.AllObjects().OfType<UILabel>())
 			if (label.enabled && label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
 				o.WriteLine(PathOf(label.transform) + ": " + label.text.Replace("\n", "\\n"));
+		// A reel's symbols carry no label: the ids of its visible rows, top row first.
+		foreach (UIReel reel in Engine.AllObjects().OfType<UIReel>().Where(r => r.gameObject.activeInHierarchy).OrderBy(r => r.id))
+			o.WriteLine("reel " + reel.id + ": " + string.Join(" ", reel.symbols
+				.Select(s => new { s, row = reel.count - 1 - Mathf.RoundToInt(s.transform.localPosition.y / reel.delta.y) })
+				.Where(x => x.row >= 0 && x.row < reel.count).OrderBy(x => x.row).Select(x => x.s.symbol.id)));
 	}
 
 	static string PathOf(Transform t)

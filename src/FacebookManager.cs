@@ -55,6 +55,12 @@ public class FacebookManager : MonoBehaviour
 	private void OnLogoutClick(EventMessage mes)
 	{
 		FB.LogOut();
+		// back to the player from before the login, when the login changed it
+		if(PlayerPrefs.HasKey("OLD_AUTH_KEY"))
+		{
+			Player.current.OnFbLogout();
+		}
+		EventAggregator.CallEvent(ESlotEvent.SlotEventSocialProfileChanged);
 	}
 
 	private void OnInitComplete()
@@ -99,6 +105,7 @@ public class FacebookManager : MonoBehaviour
 		else // логин прошёл успешно
 		{
 			EventAggregator.CallEvent(ESlotEvent.SlotEventFBLoggedIn);
+			EventAggregator.CallEvent(ESlotEvent.SlotEventSocialProfileChanged);
 			CheckPublishPermissions();
 
 			// The account link request is sent only on the first successful login on this device;

@@ -44,4 +44,10 @@ public class LanguageSelectorDialog : DialogBase
             SetCurrentLanguage();
         }
     }
+
+    public override bool OnBackPress()
+    {
+        HideDialog();
+        return false;
+    }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class LoadGameDialog : DialogBase
 {
     public UILabel text;
-    LobbyGameItem item;
+    Component item;   // LobbyGameItem or the carousel's LobbyGameItem_old: both have Load
 
     public override EDialogType GetDialogType()
     {
@@ -13,7 +13,7 @@ public class LoadGameDialog : DialogBase
 
     public override void Init(Dictionary<string, object> parameters)
     {
-        item = (LobbyGameItem)parameters["lobbyItem"];
+        item = (Component)parameters["lobbyItem"];
         GameInfo info = (GameInfo)parameters["gameInfo"];
 
         text.text = Localization.Get("TEXT_LOAD_GAME").Replace("&gameName", info.name);
@@ -21,7 +21,7 @@ public class LoadGameDialog : DialogBase
 
     public void OnLoadClick()
     {
-        item.Load();
+        item.SendMessage("Load");
         HideDialog();
     }
 

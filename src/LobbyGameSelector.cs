@@ -41,6 +41,7 @@ public class LobbyGameSelector : MonoBehaviour
 
     void Start()
     {
+        InitItems(Game.current.gameList, 0);
         SetItemsPositions();
         if (Game.current.currentGame != null)
         {

@@ -56,7 +56,7 @@ public class MuseumExposition : MonoBehaviour
         //  какие надо
         else
         {
-            int count = Player.current.artefacts_level % 4;
+            int count = Player.current.artefacts_level - (id - 1) * 4;
 
             // The post-decrement tests before counting down, so a count of 2 loads the first two
             // slots.

@@ -300,6 +300,8 @@ public class Player : MonoBehaviour {
 	
 	public void OnFBLogin(RequestData responce, Action onLogin)
 	{
+		// Keeps the key from before the login for OnFbLogout, takes the new key and logs in.
+		OnFbLogin(responce);
 		OnPlayerInited = onLogin;
 		  
 		// This login does not apply game_settings.
@@ -307,13 +309,7 @@ public class Player : MonoBehaviour {
 		
 		JSON json = responce.Result;
 		
-		// The session is reset before the new key is parsed and login runs.
-		GameServer.ResetSession();
-		  
-		ParseUser(json);		
 		ParsePlayer(json);	
-		
-		LoginPlayer();
 	}
 	
 	void Start()

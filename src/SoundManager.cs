@@ -193,12 +193,19 @@ public class SoundManager : MonoBehaviour
 		themePack = null;
 	}
 
+	// Also brings the music back on MusicOn (mes null): the track of the spins left.
 	private void OnStartFreeSpins(EventMessage mes)
 	{
+		if ( currentBackground != null )
+			currentBackground.FadeOut(0.3f);
+		currentBackground = GameSound.PlayMusic( SlotGame.current.free_spins > 0 ? themePack.backgroundFreeSpins : themePack.backgroundNormal );
 	}
 
 	private void OnFinishFreeSpins(EventMessage mes)
 	{
+		if ( currentBackground != null )
+			currentBackground.FadeOut(0.3f);
+		currentBackground = GameSound.PlayMusic( themePack.backgroundNormal );
 	}
 
 	private void OnReelStartRotation(EventMessage mes)

@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost SDK: the game only imports the namespace Chartboost and asks
-// CBExternal whether an interstitial consumed the back key (none is ever shown here).
+// CBExternal whether an interstitial consumed the back key (the stand-in's ads close at once, so never).
 namespace Chartboost
 {
 	internal static class ChartboostNamespace

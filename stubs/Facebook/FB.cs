@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB): a sign-in service. Init calls back
-// at once; a login logs in one local user with a token made here; API answers the few Graph paths
-// the game calls from that user (profile, permissions, picture, an empty list of friends' scores,
-// posts succeed); AppRequest and Canvas.Pay answer cancelled. The result interfaces are the SDK's,
-// in src/Facebook/Unity.
+// at once, no one logged in; a login logs in one local user with a token made here; API answers
+// the few Graph paths the game calls from that user (profile, permissions, picture, an empty list
+// of friends' scores, posts succeed); AppRequest and Canvas.Pay answer cancelled. The result
+// interfaces are the SDK's, in src/Facebook/Unity.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -28,6 +28,7 @@ namespace Facebook.Unity
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			IsInitialized = true;
+			LogOut();   // a start of the game: no one is logged in yet
 			if(onInitComplete != null)
 			{
 				onInitComplete();

@@ -138,6 +138,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			WaitRequests();
+			foreach (var root in Roots()) Object.DestroyNow(root);   // OnDisable/OnDestroy drop static listeners, as at quit
 			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			foreach (var r in resources) if (r.Value is GameObject g) foreach (var t in g.Tree()) t.destroyed = true;
 			objects.Clear(); components.Clear(); coroutines.Clear(); destroys.Clear();

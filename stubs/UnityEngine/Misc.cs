@@ -31,7 +31,11 @@ namespace UnityEngine
 		public static string persistentDataPath => temporaryCachePath;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate = 30;
-		public static void Quit() { Engine.QuitRequested = true; }
+		public static void Quit()
+		{
+			Engine.QuitRequested = true;
+			foreach (var o in Engine.AllObjects()) if (o is MonoBehaviour m) Engine.Send(m, "OnApplicationQuit");
+		}
 		public static void OpenURL(string url) { Engine.Log.WriteLine("OpenURL " + url); }
 	}
 

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+public class SlotTests
+{
+	/// Game 1's bundle already downloaded; spin answers taken from data/games/spin.json by index
+	/// (0 loss, 1 two-line win, 2 big win); events records every slot event raised.
+	static TestGame Start(List<ESlotEvent> events, int[] spins = null, Action<TestGame> edit = null)
+	{
+		TestGame game = TestGame.Start(g =>
+		{
+			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
+			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
+			if (spins != null)
+			{
+				JsonElement[] all = JsonDocument.Parse(File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))).RootElement.EnumerateArray().ToArray();
+				g.Answer("games/spin", "[" + string.Join(",", spins.Select(i => all[i].GetRawText())) + "]");
+			}
+			if (edit != null) edit(g);
+		});
+		foreach (ESlotEvent e in Enum.GetValues(typeof(ESlotEvent)))
+		{
+			ESlotEvent raised = e;
+			EventAggregator.AddListener(raised, m => events.Add(raised));
+		}
+		game.Do("send LobbyGameItem1 OnClick", "wait 2");
+		return game;
+	}
+
+	static string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
+
+	static int Spins(TestGame game) { return game.Paths().Count(p => p == "games/spin"); }
+
+	[Fact]
+	public void OpeningAGameLoadsItsPackInitsTheReelsAndShowsBetAndLines()
+	{
+		List<ESlotEvent> events = new List<ESlotEvent>();
+		using (TestGame game = Start(events))
+		{
+			string screen = game.Do("show");
+			foreach (string line in new[] { "scene: slot", "BetControl/betCountText: 1", "LinesControl/linesCountText: 20", "MaxBetControl/maxBetCountText: 20", "reel 0: 4 3 2", "reel 4: 6 5 4" })
+				Assert.Contains(line, screen);
+			Assert.Contains("games/init game_id=1", game.Server.Requests.Last());
+			Assert.Equal(new[] { ESlotEvent.SlotEventOnSlotLoaded, ESlotEvent.SlotEventReceiveReels, ESlotEvent.SlotEventCanSpin },
+				events.Where(e => e == ESlotEvent.SlotEventOnSlotLoaded || e == ESlotEvent.SlotEventReceiveReels || e == ESlotEvent.SlotEventCanSpin));
+			Assert.False(Transition.isActive());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+
+	[Fact]
+	public void BetAndLinesStepWithinTheirBoundsAndMaxBetTakesTheHighest()
+	{
+		using (TestGame game = Start(new List<ESlotEvent>()))
+		{
+			string screen = game.Do("call BetControl.OnClickMinus", "call LinesControl.OnClickPlus", "show");
+			Assert.Contains("BetControl/betCountText: 1", screen);
+			Assert.Contains("LinesControl/linesCountText: 20", screen);
+			screen = game.Do("call BetControl.OnClickPlus", "call BetControl.OnClickPlus", "call LinesControl.OnClickMinus", "show");
+			Assert.Contains("BetControl/betCountText: 5", screen);
+			Assert.Contains("MaxBetControl/maxBetCountText: 95", screen);
+			screen = game.Do("call MaxBetControl.OnMaxBetClick", "call BetControl.OnClickPlus", "show");
+			Assert.Contains("BetControl/betCountText: 20", screen);
+			Assert.Contains("MaxBetControl/maxBetCountText: 400", screen);
+		}
+	}
+
+	[Fact]
+	public void ASpinTakesTheStakeAtOnceStopsOnTheAnswerAndPaysWhenTheReelsStop()
+	{
+		using (TestGame game = Start(new List<ESlotEvent>(), new[] { 1 }))
+		{
+			game.Do(Spin);
+			Assert.Contains("games/spin game_id=1&bet=1&lines=20", game.Server.Requests.Last());
+			Assert.Equal(9980, Player.current.money1);
+			string screen = game.Do("wait 2", "show");
+			Assert.Contains("reel 0: 2 1 3", screen);
+			Assert.Contains("reel 4: 5 6 3", screen);
+			Assert.Equal(10010, Player.current.money1);
+			Assert.Equal(1520, Player.current.experience);
+		}
+	}
+
+	[Fact]
+	public void TheStopButtonStopsTheReelsAtOnce()
+	{
+		List<ESlotEvent> events = new List<ESlotEvent>();
+		using (TestGame game = Start(events, new[] { 0 }))
+		{
+			game.Do(Spin);
+			game.Do("send SpinButton OnPress true", "wait 0.8");
+			Assert.Contains(ESlotEvent.SlotEventAllReelsStop, events);
+			Assert.Contains("reel 4: 3 4 5", game.Do("show"));
+		}
+	}
+
+	[Fact]
+	public void ASpinThePlayerCannotPayOpensTheCoinShopInstead()
+	{
+		using (TestGame game = Start(new List<ESlotEvent>(), null, g => g.Answer("users/login",
+			File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json")).Replace("\"money1\":10000", "\"money1\":300"))))
+		{
+			game.Do("call MaxBetControl.OnMaxBetClick");
+			game.Do(Spin);
+			Assert.Contains("dialogs: BuyDialog", game.Do("show"));
+			Assert.Equal(0, Spins(game));
+		}
+	}
+
+	[Fact]
+	public void AWinCountsUpShowsItsLinesAndCombinationsThenTheButtonIsReady()
+	{
+		List<ESlotEvent> events = new List<ESlotEvent>();
+		using (TestGame game = Start(events, new[] { 1 }))
+		{
+			events.Clear();
+			game.Do(Spin);
+			game.Do("wait 8");
+			ESlotEvent[] order = { ESlotEvent.SlotEventSpinClick, ESlotEvent.SlotEventSpin, ESlotEvent.SlotEventReceiveSpinResult, ESlotEvent.SlotEventCanStop,
+				ESlotEvent.SlotEventStop, ESlotEvent.SlotEventReelStop, ESlotEvent.SlotEventAllReelsStop, ESlotEvent.SlotEventWin, ESlotEvent.SlotEventShowLines,
+				ESlotEvent.SlotEventShowWinCombination, ESlotEvent.SlotEventCanSpin, ESlotEvent.SlotEventUnlockButtons };
+			Assert.Equal(order, events.Where(e => order.Contains(e)).Distinct());
+			Assert.Equal(5, events.Count(e => e == ESlotEvent.SlotEventReelStop));
+			Assert.Equal(2, events.Count(e => e == ESlotEvent.SlotEventShowWinCombination));
+			Assert.Contains("WinControl/winText: 50", game.Do("show"));
+		}
+	}
+
+	[Fact]
+	public void TheBigWinDialogAndAQueuedWindowHoldTheQueueUntilTheyClose()
+	{
+		List<ESlotEvent> events = new List<ESlotEvent>();
+		using (TestGame game = Start(events, new[] { 2 }, g => g.Answer("games/spin", File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))
+			.Replace("\"commands\":[]", "\"commands\":[{\"name\":\"ShowLevelUpBonus\",\"options\":{\"level\":4,\"max_bet\":10,\"reward\":500}}]"))))
+		{
+			events.Clear();
+			game.Do(Spin);
+			Assert.Contains("dialogs: MegaWinDialog", game.Do("wait 6", "show"));
+			Assert.Contains("dialogs: LevelUpDialog", game.Do("wait 5", "show"));
+			game.Do("wait 5");
+			Assert.DoesNotContain(ESlotEvent.SlotEventCanSpin, events);
+			game.Do("call LevelUpDialog.OnCollectClick");
+			Assert.Contains(ESlotEvent.SlotEventCanSpin, events);
+		}
+	}
+
+	[Fact]
+	public void ALongPressChoosesAutoSpinsThatCountDownUntilAPressStopsThem()
+	{
+		using (TestGame game = Start(new List<ESlotEvent>(), new[] { 0 }))
+		{
+			game.Do("send SpinButton OnPress true", "wait 1.5", "send SpinButton OnPress false", "call AutoSpinSelector.OnSelect 10", "wait 3");
+			Assert.Contains("SpinButton/autoCountLabel: 8", game.Do("show"));
+			game.Do(Spin);
+			int spins = Spins(game);
+			string screen = game.Do("wait 5", "show");
+			Assert.Equal(spins, Spins(game));
+			Assert.DoesNotContain("autoCountLabel", screen);
+		}
+	}
+
+	[Fact]
+	public void BackAndTheMenuLeaveTheSlotForTheLobby()
+	{
+		using (TestGame game = Start(new List<ESlotEvent>()))
+		{
+			Assert.Contains("scene: lobby", game.Do("call BackButtonControl.OnClick", "wait 2", "show"));
+			game.Do("send LobbyGameItem1 OnClick", "wait 2", "call MenuControl.OnClick");
+			Assert.Contains("MenuDialog(Clone)/buttonPayouts/label", game.Do("show"));
+			Assert.Contains("scene: lobby", game.Do("call MenuDialog.OnLobbyClick", "wait 2", "show"));
+		}
+	}
+
+	[Fact]
+	public void LeavingWithCoinsAsksFirstAndItsExitUnloadsTheSlotOnce()
+	{
+		List<ESlotEvent> events = new List<ESlotEvent>();
+		using (TestGame game = Start(events, null, g => g.Answer("games/init",
+			File.ReadAllText(Path.Combine(g.DataFolder, "games", "init.json")).Replace("\"coins\":0", "\"coins\":3"))))
+		{
+			string screen = game.Do("back", "show");
+			Assert.Contains("scene: slot", screen);
+			Assert.Contains("dialogs: ConfirmExitExtraGame", screen);
+			Assert.Contains("scene: lobby", game.Do("call ConfirmExitExtraGame.OnExitClick", "wait 2", "show"));
+			Assert.Equal(1, events.Count(e => e == ESlotEvent.SlotEventOnSlotUnloaded));
+		}
+	}
+}
