@@ -60,7 +60,7 @@ public class ShopTests
 			DialogManager.ShowDialog(EDialogType.ExtraShopDialog);
 			string screen = game.Do("wait 1", "show");
 			Assert.Contains("scatterCostText: $0.99", screen);
-			game.Do("call ExtraShopDialog.OnWildBuyClick");
+			Assert.Contains("purchase of wild_1 refused", game.Do("call ExtraShopDialog.OnWildBuyClick"));
 			Assert.False(Transition.isActive());
 			Assert.Contains("dialogs: ExtraShopDialog", game.Do("show"));
 
@@ -87,6 +87,7 @@ public class ShopTests
 			Assert.Contains("sig2", sent[0]);
 			Assert.Contains("sig3", sent[1]);
 			Assert.Contains("Money1Control/moneyText: 360000", game.Do("wait 1", "show"));
+			Assert.Equal(0, Engine.ExceptionCount);
 			// A purchase the server has not seen waits in PlayerPrefs for the next start.
 			OldPurchases.AddPurchase(Purchase.CreateForIOS("coins_1", "sig1"));
 		}

@@ -8,19 +8,19 @@ using Xunit;
 
 public class SlotTests
 {
-	/// Game 1's bundle already downloaded; spin answers taken from data/games/spin.json by index
-	/// (0 loss, 1 two-line win, 2 big win); events records every slot event raised.
-	static TestGame Start(List<ESlotEvent> events, int[] spins = null, Action<TestGame> edit = null)
+	readonly List<ESlotEvent> events = new List<ESlotEvent>();   // every slot event raised, in order
+	static readonly string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
+
+	/// The slot of game 1 (its bundle already downloaded); spins picks the answers of data/games/spin.json
+	/// (0 loss, 1 two-line win, 2 big win).
+	TestGame Open(int[] spins = null, Action<TestGame> edit = null)
 	{
 		TestGame game = TestGame.Start(g =>
 		{
 			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
 			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
-			if (spins != null)
-			{
-				JsonElement[] all = JsonDocument.Parse(File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))).RootElement.EnumerateArray().ToArray();
-				g.Answer("games/spin", "[" + string.Join(",", spins.Select(i => all[i].GetRawText())) + "]");
-			}
+			JsonElement[] all = JsonDocument.Parse(Read(g, "games/spin")).RootElement.EnumerateArray().ToArray();
+			if (spins != null) g.Answer("games/spin", "[" + string.Join(",", spins.Select(i => all[i].GetRawText())) + "]");
 			if (edit != null) edit(g);
 		});
 		foreach (ESlotEvent e in Enum.GetValues(typeof(ESlotEvent)))
@@ -32,22 +32,21 @@ public class SlotTests
 		return game;
 	}
 
-	static string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
+	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
 
 	static int Spins(TestGame game) { return game.Paths().Count(p => p == "games/spin"); }
+
+	static void Shows(string screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
 
 	[Fact]
 	public void OpeningAGameLoadsItsPackInitsTheReelsAndShowsBetAndLines()
 	{
-		List<ESlotEvent> events = new List<ESlotEvent>();
-		using (TestGame game = Start(events))
+		using (TestGame game = Open())
 		{
-			string screen = game.Do("show");
-			foreach (string line in new[] { "scene: slot", "BetControl/betCountText: 1", "LinesControl/linesCountText: 20", "MaxBetControl/maxBetCountText: 20", "reel 0: 4 3 2", "reel 4: 6 5 4" })
-				Assert.Contains(line, screen);
+			Shows(game.Do("show"), "scene: slot", "BetControl/betCountText: 1", "LinesControl/linesCountText: 20", "MaxBetControl/maxBetCountText: 20", "reel 0: 4 3 2", "reel 4: 6 5 4");
 			Assert.Contains("games/init game_id=1", game.Server.Requests.Last());
-			Assert.Equal(new[] { ESlotEvent.SlotEventOnSlotLoaded, ESlotEvent.SlotEventReceiveReels, ESlotEvent.SlotEventCanSpin },
-				events.Where(e => e == ESlotEvent.SlotEventOnSlotLoaded || e == ESlotEvent.SlotEventReceiveReels || e == ESlotEvent.SlotEventCanSpin));
+			ESlotEvent[] order = { ESlotEvent.SlotEventOnSlotLoaded, ESlotEvent.SlotEventReceiveReels, ESlotEvent.SlotEventCanSpin };
+			Assert.Equal(order, events.Where(e => order.Contains(e)));
 			Assert.False(Transition.isActive());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -56,31 +55,24 @@ public class SlotTests
 	[Fact]
 	public void BetAndLinesStepWithinTheirBoundsAndMaxBetTakesTheHighest()
 	{
-		using (TestGame game = Start(new List<ESlotEvent>()))
+		using (TestGame game = Open())
 		{
-			string screen = game.Do("call BetControl.OnClickMinus", "call LinesControl.OnClickPlus", "show");
-			Assert.Contains("BetControl/betCountText: 1", screen);
-			Assert.Contains("LinesControl/linesCountText: 20", screen);
-			screen = game.Do("call BetControl.OnClickPlus", "call BetControl.OnClickPlus", "call LinesControl.OnClickMinus", "show");
-			Assert.Contains("BetControl/betCountText: 5", screen);
-			Assert.Contains("MaxBetControl/maxBetCountText: 95", screen);
-			screen = game.Do("call MaxBetControl.OnMaxBetClick", "call BetControl.OnClickPlus", "show");
-			Assert.Contains("BetControl/betCountText: 20", screen);
-			Assert.Contains("MaxBetControl/maxBetCountText: 400", screen);
+			Shows(game.Do("call BetControl.OnClickMinus", "call LinesControl.OnClickPlus", "show"), "BetControl/betCountText: 1", "LinesControl/linesCountText: 20");
+			Shows(game.Do("call BetControl.OnClickPlus", "call BetControl.OnClickPlus", "call LinesControl.OnClickMinus", "show"),
+				"BetControl/betCountText: 5", "LinesControl/linesCountText: 19", "MaxBetControl/maxBetCountText: 95");
+			Shows(game.Do("call MaxBetControl.OnMaxBetClick", "call BetControl.OnClickPlus", "show"), "BetControl/betCountText: 20", "MaxBetControl/maxBetCountText: 400");
 		}
 	}
 
 	[Fact]
 	public void ASpinTakesTheStakeAtOnceStopsOnTheAnswerAndPaysWhenTheReelsStop()
 	{
-		using (TestGame game = Start(new List<ESlotEvent>(), new[] { 1 }))
+		using (TestGame game = Open(new[] { 1 }))
 		{
 			game.Do(Spin);
 			Assert.Contains("games/spin game_id=1&bet=1&lines=20", game.Server.Requests.Last());
 			Assert.Equal(9980, Player.current.money1);
-			string screen = game.Do("wait 2", "show");
-			Assert.Contains("reel 0: 2 1 3", screen);
-			Assert.Contains("reel 4: 5 6 3", screen);
+			Shows(game.Do("wait 2", "show"), "reel 0: 2 1 3", "reel 2: 2 1 5", "reel 4: 5 6 3");
 			Assert.Equal(10010, Player.current.money1);
 			Assert.Equal(1520, Player.current.experience);
 		}
@@ -89,8 +81,7 @@ public class SlotTests
 	[Fact]
 	public void TheStopButtonStopsTheReelsAtOnce()
 	{
-		List<ESlotEvent> events = new List<ESlotEvent>();
-		using (TestGame game = Start(events, new[] { 0 }))
+		using (TestGame game = Open(new[] { 0 }))
 		{
 			game.Do(Spin);
 			game.Do("send SpinButton OnPress true", "wait 0.8");
@@ -102,8 +93,7 @@ public class SlotTests
 	[Fact]
 	public void ASpinThePlayerCannotPayOpensTheCoinShopInstead()
 	{
-		using (TestGame game = Start(new List<ESlotEvent>(), null, g => g.Answer("users/login",
-			File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json")).Replace("\"money1\":10000", "\"money1\":300"))))
+		using (TestGame game = Open(null, g => g.Answer("users/login", Read(g, "users/login").Replace("\"money1\":10000", "\"money1\":300"))))
 		{
 			game.Do("call MaxBetControl.OnMaxBetClick");
 			game.Do(Spin);
@@ -115,8 +105,7 @@ public class SlotTests
 	[Fact]
 	public void AWinCountsUpShowsItsLinesAndCombinationsThenTheButtonIsReady()
 	{
-		List<ESlotEvent> events = new List<ESlotEvent>();
-		using (TestGame game = Start(events, new[] { 1 }))
+		using (TestGame game = Open(new[] { 1 }))
 		{
 			events.Clear();
 			game.Do(Spin);
@@ -134,8 +123,7 @@ public class SlotTests
 	[Fact]
 	public void TheBigWinDialogAndAQueuedWindowHoldTheQueueUntilTheyClose()
 	{
-		List<ESlotEvent> events = new List<ESlotEvent>();
-		using (TestGame game = Start(events, new[] { 2 }, g => g.Answer("games/spin", File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))
+		using (TestGame game = Open(new[] { 2 }, g => g.Answer("games/spin", Read(g, "games/spin")
 			.Replace("\"commands\":[]", "\"commands\":[{\"name\":\"ShowLevelUpBonus\",\"options\":{\"level\":4,\"max_bet\":10,\"reward\":500}}]"))))
 		{
 			events.Clear();
@@ -152,22 +140,21 @@ public class SlotTests
 	[Fact]
 	public void ALongPressChoosesAutoSpinsThatCountDownUntilAPressStopsThem()
 	{
-		using (TestGame game = Start(new List<ESlotEvent>(), new[] { 0 }))
+		using (TestGame game = Open(new[] { 0 }))
 		{
 			game.Do("send SpinButton OnPress true", "wait 1.5", "send SpinButton OnPress false", "call AutoSpinSelector.OnSelect 10", "wait 3");
 			Assert.Contains("SpinButton/autoCountLabel: 8", game.Do("show"));
 			game.Do(Spin);
 			int spins = Spins(game);
-			string screen = game.Do("wait 5", "show");
+			Assert.DoesNotContain("autoCountLabel", game.Do("wait 5", "show"));
 			Assert.Equal(spins, Spins(game));
-			Assert.DoesNotContain("autoCountLabel", screen);
 		}
 	}
 
 	[Fact]
 	public void BackAndTheMenuLeaveTheSlotForTheLobby()
 	{
-		using (TestGame game = Start(new List<ESlotEvent>()))
+		using (TestGame game = Open())
 		{
 			Assert.Contains("scene: lobby", game.Do("call BackButtonControl.OnClick", "wait 2", "show"));
 			game.Do("send LobbyGameItem1 OnClick", "wait 2", "call MenuControl.OnClick");
@@ -179,13 +166,9 @@ public class SlotTests
 	[Fact]
 	public void LeavingWithCoinsAsksFirstAndItsExitUnloadsTheSlotOnce()
 	{
-		List<ESlotEvent> events = new List<ESlotEvent>();
-		using (TestGame game = Start(events, null, g => g.Answer("games/init",
-			File.ReadAllText(Path.Combine(g.DataFolder, "games", "init.json")).Replace("\"coins\":0", "\"coins\":3"))))
+		using (TestGame game = Open(null, g => g.Answer("games/init", Read(g, "games/init").Replace("\"coins\":0", "\"coins\":3"))))
 		{
-			string screen = game.Do("back", "show");
-			Assert.Contains("scene: slot", screen);
-			Assert.Contains("dialogs: ConfirmExitExtraGame", screen);
+			Shows(game.Do("back", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
 			Assert.Contains("scene: lobby", game.Do("call ConfirmExitExtraGame.OnExitClick", "wait 2", "show"));
 			Assert.Equal(1, events.Count(e => e == ESlotEvent.SlotEventOnSlotUnloaded));
 		}

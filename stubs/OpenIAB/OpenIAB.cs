@@ -90,6 +90,8 @@ namespace OnePF
 
 		public static void purchaseProduct(string sku, string developerPayload = "")
 		{
+			// What the store's own purchase screen would tell the user.
+			UnityEngine.Debug.Log("OpenIAB: purchase of " + sku + " refused: unpaid");
 			OpenIABEventManager.Post(() => OpenIABEventManager.RaisePurchaseFailed(UnpaidErrorCode, "unpaid: " + sku));
 		}
 
