@@ -152,25 +152,16 @@ public class SlotTests
 	}
 
 	[Fact]
-	public void BackAndTheMenuLeaveTheSlotForTheLobby()
+	public void LeavingWithCoinsAsksFirstElseBackAndTheMenuGoStraightToTheLobby()
 	{
-		using (TestGame game = Open())
-		{
-			Assert.Contains("scene: lobby", game.Do("call BackButtonControl.OnClick", "wait 2", "show"));
-			game.Do("send LobbyGameItem1 OnClick", "wait 2", "call MenuControl.OnClick");
-			Assert.Contains("MenuDialog(Clone)/buttonPayouts/label", game.Do("show"));
-			Assert.Contains("scene: lobby", game.Do("call MenuDialog.OnLobbyClick", "wait 2", "show"));
-		}
-	}
-
-	[Fact]
-	public void LeavingWithCoinsAsksFirstAndItsExitUnloadsTheSlotOnce()
-	{
-		using (TestGame game = Open(null, g => g.Answer("games/init", Read(g, "games/init").Replace("\"coins\":0", "\"coins\":3"))))
+		using (TestGame game = Open(null, g => g.Answer("games/init", "[" + Read(g, "games/init").Replace("\"coins\":0", "\"coins\":3") + "," + Read(g, "games/init") + "]")))
 		{
 			Shows(game.Do("back", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
 			Assert.Contains("scene: lobby", game.Do("call ConfirmExitExtraGame.OnExitClick", "wait 2", "show"));
 			Assert.Equal(1, events.Count(e => e == ESlotEvent.SlotEventOnSlotUnloaded));
+			Assert.Contains("scene: lobby", game.Do("send LobbyGameItem1 OnClick", "wait 2", "call BackButtonControl.OnClick", "wait 2", "show"));
+			Assert.Contains("MenuDialog(Clone)/buttonPayouts/label", game.Do("send LobbyGameItem1 OnClick", "wait 2", "call MenuControl.OnClick", "show"));
+			Assert.Contains("scene: lobby", game.Do("call MenuDialog.OnLobbyClick", "wait 2", "show"));
 		}
 	}
 }
