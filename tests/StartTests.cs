@@ -48,10 +48,12 @@ public class StartTests
 	public void AnErrorReplyOpensErrorDialogWhoseRetrySendsTheRequestAgain()
 	{
 		using (TestGame game = TestGame.Start(g => g.Answer("bonus/info",
-			"[{\"error\":\"server busy\"}" + string.Concat(Enumerable.Repeat("," + System.IO.File.ReadAllText(System.IO.Path.Combine(g.DataFolder, "bonus", "info.json")), 5)) + "]")))
+			"[{\"error\":\"server busy\"},{\"error\":\"server busy\"}" + string.Concat(Enumerable.Repeat("," + System.IO.File.ReadAllText(System.IO.Path.Combine(g.DataFolder, "bonus", "info.json")), 5)) + "]")))
 		{
 			Assert.Contains("ErrorDialog", game.Do("show"));
 			int asked = game.Paths().Count(p => p == "bonus/info");
+			game.Do("call ErrorDialog.OnRetryClick");
+			Assert.Contains("ErrorDialog", game.Do("show"));   // failed again: the dialog opens again
 			game.Do("call ErrorDialog.OnRetryClick");
 			Assert.True(game.Paths().Count(p => p == "bonus/info") > asked);
 			string screen = game.Do("show");

@@ -76,6 +76,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			EndOfFrame();   // what the host did between frames (a click) ends its frame first, as input does in Unity
 			WaitRequests();
 			now += FrameTime; frame++;
 			backThisFrame = backPressed; backPressed = false;
