@@ -1,6 +1,7 @@
-// Stand-in for the AdColony SDK: shows nothing. A video reports itself started and finished as
+// Stand-in for the AdColony SDK: shows nothing (logs "ad shown: ..."). A video reports itself started and finished as
 // shown; a V4VC (rewarded) video reports a successful reward before it finishes.
 using System;
+using UnityEngine;
 
 public static class AdColony
 {
@@ -19,12 +20,14 @@ public static class AdColony
 
 	public static void ShowVideoAd(string zoneId)
 	{
+		Debug.Log("ad shown: adcolony video");
 		OnVideoStarted?.Invoke();
 		OnVideoFinished?.Invoke(true);
 	}
 
 	public static void ShowV4VC(bool popupDialog, string zoneId)
 	{
+		Debug.Log("ad shown: adcolony rewarded video");
 		OnVideoStarted?.Invoke();
 		OnV4VCResult?.Invoke(true, string.Empty, 0);
 		OnVideoFinished?.Invoke(true);

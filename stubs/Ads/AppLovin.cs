@@ -1,7 +1,8 @@
-// Stand-in for the AppLovin SDK: shows nothing. An interstitial reports itself displayed and
+// Stand-in for the AppLovin SDK: shows nothing (logs "ad shown: ..."). An interstitial reports itself displayed and
 // hidden at once, a rewarded one approved in between. Events come through a C# event here
 // instead of the SDK's UnitySendMessage listener.
 using System;
+using UnityEngine;
 
 public static class AppLovin
 {
@@ -22,12 +23,14 @@ public static class AppLovin
 
 	public static void ShowInterstitial()
 	{
+		Debug.Log("ad shown: applovin interstitial");
 		Send("DISPLAYEDINTER");
 		Send("HIDDENINTER");
 	}
 
 	public static void ShowRewardedInterstitial()
 	{
+		Debug.Log("ad shown: applovin rewarded video");
 		Send("DISPLAYEDINTER");
 		Send("REWARDAPPROVEDINFO");
 		Send("HIDDENINTER");

@@ -1,6 +1,7 @@
 // Stand-in for Seldatra's own ad SDK (the publisher's cross-promotion interstitials): shows
-// nothing. An interstitial reports itself shown and closed at once.
+// nothing (logs "ad shown: ..."). An interstitial reports itself shown and closed at once.
 using System;
+using UnityEngine;
 
 public static class SeldatraAds
 {
@@ -9,6 +10,7 @@ public static class SeldatraAds
 
 	public static void ShowInterstitial()
 	{
+		Debug.Log("ad shown: seldatra interstitial");
 		onInterstitialShown?.Invoke();
 		onInterstitialClosed?.Invoke();
 	}

@@ -1,6 +1,7 @@
-// Stand-in for the Vungle SDK: shows nothing. An ad reports itself started and then finished as
+// Stand-in for the Vungle SDK: shows nothing (logs "ad shown: ..."). An ad reports itself started and then finished as
 // a completed view.
 using System;
+using UnityEngine;
 
 public class AdFinishedEventArgs
 {
@@ -23,6 +24,7 @@ public static class Vungle
 
 	public static void playAd(bool incentivized = false)
 	{
+		Debug.Log(incentivized ? "ad shown: vungle rewarded video" : "ad shown: vungle video");
 		onAdStartedEvent?.Invoke();
 		onAdFinishedEvent?.Invoke(new AdFinishedEventArgs { IsCompletedView = true });
 	}

@@ -1,6 +1,7 @@
-// Stand-in for the Chartboost SDK's ad calls: shows nothing. An ad reports itself displayed and
+// Stand-in for the Chartboost SDK's ad calls: shows nothing (logs "ad shown: ..."). An ad reports itself displayed and
 // dismissed at once, a rewarded video completed in between.
 using System;
+using UnityEngine;
 
 namespace ChartboostSDK
 {
@@ -19,6 +20,7 @@ namespace ChartboostSDK
 
 		public static void showInterstitial(CBLocation location)
 		{
+			Debug.Log("ad shown: chartboost interstitial");
 			didDisplayInterstitial?.Invoke(location);
 			didDismissInterstitial?.Invoke(location);
 		}
@@ -34,6 +36,7 @@ namespace ChartboostSDK
 
 		public static void showRewardedVideo(CBLocation location)
 		{
+			Debug.Log("ad shown: chartboost rewarded video");
 			didDisplayRewardedVideo?.Invoke(location);
 			didCompleteRewardedVideo?.Invoke(location, 0);
 			didDismissRewardedVideo?.Invoke(location);
