@@ -66,13 +66,6 @@ public static class Scenes
 		others.isOtherGames = true;
 		others.other_games_id = 2;
 
-		BonusController bonus = Build.Child<BonusController>(lobby, "BonusController");
-		Build.Add<UILocalize>(bonus.bonusText.gameObject);
-		Build.Add<UIButton>(bonus.gameObject);
-
-		DailyBonusController daily = Build.Child<DailyBonusController>(lobby, "DailyBonusController");
-		Build.Add<UIButton>(daily.buttonSpin);
-
 		Money1Control money1 = Build.Child<Money1Control>(lobby, "Money1Control");
 		Frames(money1.iconAnimation, money1.buttonAnimation);
 		Money2Control money2 = Build.Child<Money2Control>(lobby, "Money2Control");
@@ -82,6 +75,13 @@ public static class Scenes
 		Dialogs.Localized(Build.Child<MenuControl>(lobby, "MenuControl"), "label", "BTN_MENU");
 
 		IntoRoot(lobby);
+		// The bonus buttons stay on screen beside the root, which full-screen dialogs hide (their
+		// countdowns tick in coroutines, which a hidden object stops).
+		BonusController bonus = Build.Child<BonusController>(lobby, "BonusController");
+		Build.Add<UILocalize>(bonus.bonusText.gameObject);
+		Build.Add<UIButton>(bonus.gameObject);
+		DailyBonusController daily = Build.Child<DailyBonusController>(lobby, "DailyBonusController");
+		Build.Add<UIButton>(daily.buttonSpin);
 		Build.Activate(lobby.gameObject);
 	}
 

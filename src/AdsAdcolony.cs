@@ -12,9 +12,10 @@ public class AdsAdcolony : IAdsPlatform
 	public AdsAdcolony()
 	{
 		Game game = Game.current;
-		AdColony.OnVideoStarted += OnVideoStarted;
-		AdColony.OnVideoFinished += OnVideoFinished;
-		AdColony.OnV4VCResult += OnV4VCResult;
+		// The SDK's callbacks are delegates that are set, not added to: one listener each.
+		AdColony.OnVideoStarted = OnVideoStarted;
+		AdColony.OnVideoFinished = OnVideoFinished;
+		AdColony.OnV4VCResult = OnV4VCResult;
 		switch (game.gamePlatform)
 		{
 		case EGamePlatform.iPhone:

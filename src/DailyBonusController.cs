@@ -21,6 +21,7 @@ public class DailyBonusController : MonoBehaviour
 
     void Awake()
     {
+        current = this;
         SetActive(false);
         EventAggregator.AddListener(ESlotEvent.SlotEventOnGetBonusInfo, OnGetBonusInfo);
         EventAggregator.AddListener(ESlotEvent.SlotEventDailyBonusCollect, OnCollectDailyBonus);
@@ -91,7 +92,7 @@ public class DailyBonusController : MonoBehaviour
        StartCoroutine(ResetWheel());
     }
 
-    private void ParseRequest(JSON json)
+    public void ParseRequest(JSON json)
     {
         if (json.fields.ContainsKey("player"))
         {
@@ -157,7 +158,7 @@ public class DailyBonusController : MonoBehaviour
     {
         timerStarted = false;
         StopCoroutine("TikTimer");
-        bonusText.text = "SPIN";
+        bonusText.text = Localization.Get(KEY_COLLECT);
         SetActive(true);
 
         // Fetches the next prize now so OnClickSpin has it ready when the player spins.

@@ -36,7 +36,18 @@ public class WheelResultDialog : DialogBase
 
 	public void OnCollectClick()
 	{
-		HideDialog();
+		GameServer.current.Request("bonus/daily_collect", OnCollect);
+	}
+
+	// the answer gives the balance and the next countdown; the wheel goes back
+	void OnCollect(RequestData req)
+	{
+		if (req.isSuccess)
+		{
+			DailyBonusController.current.ParseRequest(req.Result);
+			EventAggregator.CallEvent(ESlotEvent.SlotEventDailyBonusCollect);
+			HideDialog();
+		}
 	}
 
 	// closed only by the collect button

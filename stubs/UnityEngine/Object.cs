@@ -154,6 +154,7 @@ namespace UnityEngine
 				case null: case string: case ValueType: return true;
 				case Object o: result = map.TryGetValue(o, out var c) ? c : o; return true;
 				case Delegate: return false;
+				case Array a when a.Rank > 1: return false;   // Unity serializes no multidimensional array
 				case Array a:
 					var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
 					for (int i = 0; i < a.Length; i++) arr.SetValue(CopyValue(a.GetValue(i), map, depth, out var e) ? e : a.GetValue(i), i);
