@@ -1,16 +1,20 @@
 using System;
 
-// окно акции: магазин нужного вида
+// окно акции
 public class MessageShowPromotion : EventMessage
 {
-	public EBuyDialogType shopType;
+	public EPromoType promoType;
+	public string text;
 
 	/// <summary>
-	/// options: {"shop": "coins" | "gems" | "extra"}; anything else shows coins.
+	/// options: {"type": "discount" | "sale" | "info", "text": what the window says}; another type
+	/// is none.
 	/// </summary>
 	public MessageShowPromotion(JSON json)
 	{
-		Enum.TryParse(json.ToJSON("options").ToString("shop"), out shopType);
+		JSON options = json.ToJSON("options");
+		Enum.TryParse(options.ToString("type"), out promoType);
+		text = options.ToString("text");
 		playingTime = 0.1f;
 	}
 }

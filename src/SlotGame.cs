@@ -74,9 +74,10 @@ public class SlotGame : MonoBehaviour
 		EventAggregator.AddListener(ESlotEvent.SlotEventStartBonusGame, OnStartBonusGame);
 		EventAggregator.AddListener(ESlotEvent.SlotEventLevelUp, OnLevelUp);
 		EventAggregator.AddListener(ESlotEvent.SlotEventShowGameAvailableWin, OnGameAvailable);
-		EventAggregator.AddListener(ESlotEvent.SlotEventShowRateUsWin, OnNoDialog);
-		EventAggregator.AddListener(ESlotEvent.SlotEventShowArtefact, OnNoDialog);
-		EventAggregator.AddListener(ESlotEvent.SlotEventShowPromotion, OnNoDialog);
+		EventAggregator.AddListener(ESlotEvent.SlotEventShowRateUsWin, OnRateUs);
+		EventAggregator.AddListener(ESlotEvent.SlotEventShowArtefact, OnArtefact);
+		EventAggregator.AddListener(ESlotEvent.SlotEventShowPromotion, OnPromotion);
+		EventAggregator.AddListener(ESlotEvent.SlotEventHighlightBigSymbolStart, OnHighlightBigSymbols);
 		EventAggregator.AddListener(ESlotEvent.SlotEventShowPayTable, OnShowPayTable);
 		EventAggregator.AddListener(ESlotEvent.SlotEventHUDBuyButtonClick, OnBuyClick);
 		EventAggregator.AddListener(ESlotEvent.SlotEventLockReels, OnLockReels);
@@ -92,9 +93,10 @@ public class SlotGame : MonoBehaviour
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventStartBonusGame, OnStartBonusGame);
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventLevelUp, OnLevelUp);
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowGameAvailableWin, OnGameAvailable);
-		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowRateUsWin, OnNoDialog);
-		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowArtefact, OnNoDialog);
-		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowPromotion, OnNoDialog);
+		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowRateUsWin, OnRateUs);
+		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowArtefact, OnArtefact);
+		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowPromotion, OnPromotion);
+		EventAggregator.RemoveListener(ESlotEvent.SlotEventHighlightBigSymbolStart, OnHighlightBigSymbols);
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventShowPayTable, OnShowPayTable);
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventHUDBuyButtonClick, OnBuyClick);
 		EventAggregator.RemoveListener(ESlotEvent.SlotEventLockReels, OnLockReels);
@@ -591,19 +593,45 @@ public class SlotGame : MonoBehaviour
 		DialogManager.ShowDialog(EDialogType.LevelUpDialog, param);
 	}
 
+	/// <summary>
+	/// The map walks to the new game over its window; each resumes the queue when it closes, so
+	/// one more pause is counted here.
+	/// </summary>
 	private void OnGameAvailable(EventMessage mes)
 	{
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		param.Add("new_game", mes);
+		EventAggregator.CallEvent(ESlotEvent.QueueEventPause);
 		DialogManager.ShowDialog(EDialogType.NewGameUnlocked, param);
+		DialogManager.ShowDialog(EDialogType.MapDialog, param);
+	}
+
+	private void OnRateUs(EventMessage mes)
+	{
+		DialogManager.ShowDialog(EDialogType.RateUsDialog, null);
+	}
+
+	private void OnArtefact(EventMessage mes)
+	{
+		DialogManager.ShowDialog(EDialogType.ArtefactDialog, null);
 	}
 
 	/// <summary>
-	/// Rate us, artefact and promotion have no window yet: the queue goes on.
+	/// No EDialogType names the promotion window: its prefab is loaded beside the other dialogs.
 	/// </summary>
-	private void OnNoDialog(EventMessage mes)
+	private void OnPromotion(EventMessage mes)
 	{
-		EventAggregator.CallEvent(ESlotEvent.QueueEventResume);
+		Dictionary<string, object> param = new Dictionary<string, object>();
+		param.Add("message", mes);
+		DialogManager.ShowCustomDialog(Resources.Load<GameObject>("Dialogs/PromotionDialog"), EDialogType.invalid, param);
+	}
+
+	/// <summary>
+	/// Big symbols light up on the reels as the symbols of HighlightSymbols do.
+	/// </summary>
+	private void OnHighlightBigSymbols(EventMessage mes)
+	{
+		EventAggregator.CallEvent(ESlotEvent.SlotEventHighlightSymbols, mes);
 	}
 
 	private void OnShowPayTable(EventMessage mes)

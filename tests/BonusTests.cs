@@ -27,12 +27,12 @@ public class BonusTests
 			game.Do("wait 50");
 			Assert.Contains("BonusController/bonusText: COLLECT", game.Do("show"));
 			Assert.True(Enabled<BonusController>());
-			game.Do("send BonusController OnClick");
+			game.Do("send BonusController OnClick", "wait 2");   // the balance counts up
 			string screen = game.Do("show");
 			Assert.Single(game.Paths(), "bonus/collect");
 			Assert.Contains("GotBonusDialog(Clone)/textLabel: You win 1000!", screen);
 			Assert.Contains("Money1Control/moneyText: 11000", screen);
-			Assert.Contains("BonusController/bonusText: 00:59:5", screen);
+			Assert.Contains("BonusController/bonusText: 00:59:5", screen);   // the next countdown
 			Assert.False(Enabled<BonusController>());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
