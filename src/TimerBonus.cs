@@ -1,56 +1,8 @@
-using UnityEngine;
-
 /// <summary>
-/// Countdown to the next lobby bonus on engine time. current is null when no time is left.
+/// Countdown to the next lobby bonus.
 /// </summary>
-public class TimerBonus : MonoBehaviour
+public class TimerBonus : CountdownTimer<TimerBonus>
 {
-	public static TimerBonus current;
-
-	private float endTime;
-
-	/// <summary>
-	/// Replaces a running timer. With no time left current stays null and no event is raised: the
-	/// caller checks current itself.
-	/// </summary>
-	public static void StartTimer(int seconds)
-	{
-		if (current != null)
-		{
-			Destroy(current.gameObject);
-			current = null;
-		}
-		if (seconds <= 0)
-		{
-			return;
-		}
-		GameObject go = new GameObject("TimerBonus");
-		DontDestroyOnLoad(go);
-		current = go.AddComponent<TimerBonus>();
-		current.endTime = Time.time + seconds;
-		EventAggregator.CallEvent(ESlotEvent.SlotEventBonusTimerStarted);
-	}
-
-	// seconds left, 0 when no timer runs
-	public static int GetTimer()
-	{
-		return current == null ? 0 : Mathf.Max(Mathf.CeilToInt(current.endTime - Time.time), 0);
-	}
-
-	// "HH:MM:SS"
-	public static string GetTimerStr()
-	{
-		int t = GetTimer();
-		return string.Format("{0:00}:{1:00}:{2:00}", t / 3600, t / 60 % 60, t % 60);
-	}
-
-	void Update()
-	{
-		if (current == this && Time.time >= endTime)
-		{
-			current = null;
-			Destroy(gameObject);
-			EventAggregator.CallEvent(ESlotEvent.SlotEventBonusTimerFinished);
-		}
-	}
+	protected override ESlotEvent StartedEvent { get { return ESlotEvent.SlotEventBonusTimerStarted; } }
+	protected override ESlotEvent FinishedEvent { get { return ESlotEvent.SlotEventBonusTimerFinished; } }
 }
