@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 public static class Dialogs
 {
 	// EDialogType names that no class of the game fills: PayoutsDialog, BigWinDialog (the
-	// game pack's), ArtefactDialog, RateUsDialog, ArtibusInterstitialDialog.
+	// game pack's), ArtibusInterstitialDialog.
 	// UIPayTable is the game pack's pay table (ShowCustomDialog), not a resource.
 	public static void Register()
 	{
@@ -20,6 +20,7 @@ public static class Dialogs
 			d.scaleObject = Build.NewObject("scaleObject", d.transform, typeof(RectTransform));
 			Build.Add<BuyLineDialog>(d.blankItem.gameObject);
 		});
+		Add<ArtefactDialog>();
 		Add<ConfirmExitExtraGame>();
 		Add<DialogBoxGame>(d =>
 		{
@@ -55,6 +56,10 @@ public static class Dialogs
 				Build.Add<InGameDialog>(inner);
 				inner.SetActive(false);
 			}
+			// The result windows hold their texts and buttons.
+			d.winLabel.transform.SetParent(d.collectDialog.GetComponent<InGameDialog>().scaleObject.transform, false);
+			foreach (Component c in new Component[] { d.looseLabel, d.againButton, d.againCostLabel })
+				c.transform.SetParent(d.looseDialog.GetComponent<InGameDialog>().scaleObject.transform, false);
 		});
 		Add<EarnedVideoRewardDialog>();
 		Add<ErrorDialog>();
@@ -92,6 +97,8 @@ public static class Dialogs
 		{
 			d.wonResultDialog.gameObject.SetActive(false);
 			d.rulesDialog.gameObject.SetActive(false);
+			foreach (UILabel label in new[] { d.coinsText, d.scatterText, d.wildText })
+				label.transform.SetParent(d.wonResultDialog.scaleObject.transform, false);
 			Build.Child<UIMatchDesk>(d, "MatchDesk");
 		});
 		Add<MapDialog>(d =>
@@ -128,6 +135,9 @@ public static class Dialogs
 		Add<NewGameUnlockedDialog>();
 		Add<SettingsDialog>(d => Localized(d, "header", "TEXT_HEADER_SETTINGS"));
 		Add<OtherGameDialog>();
+		Add<RateUsDialog>();
+		// No EDialogType names it: SlotGame loads it by its own name.
+		Engine.RegisterResource("Dialogs/PromotionDialog", Build.Make<PromotionDialog>("PromotionDialog").gameObject);
 		Add<WheelResultDialog>();
 	}
 

@@ -156,9 +156,15 @@ public class HostSession
 		return w.Length == 4 && w[2] == "OnPress" && w[3] == "true";
 	}
 
-	/// The newest active object of that name.
+	/// The newest active object of that name; match3[x,y] is the item in that cell of the match-3 board.
 	static GameObject Find(string name)
 	{
+		if (name.StartsWith("match3[") && name.EndsWith("]") && UIMatchDesk.current != null)
+		{
+			int[] xy = name.Substring(7, name.Length - 8).Split(',').Select(int.Parse).ToArray();
+			MatchItem item = UIMatchDesk.current.matrix[xy[0], xy[1]];
+			return item == null ? null : item.uiitem.gameObject;
+		}
 		return Engine.AllObjects().OfType<GameObject>().LastOrDefault(g => g.name == name && g.activeInHierarchy);
 	}
 
@@ -177,6 +183,17 @@ public class HostSession
 			o.WriteLine("reel " + reel.id + ": " + string.Join(" ", reel.symbols
 				.Select(s => new { s, row = reel.count - 1 - Mathf.RoundToInt(s.transform.localPosition.y / reel.delta.y) })
 				.Where(x => x.row >= 0 && x.row < reel.count).OrderBy(x => x.row).Select(x => x.s.symbol.id)));
+		ShowMatch3(o);
+	}
+
+	/// The match-3 board carries no label: each row's item ids (w wild, s scatter), row 0 at the top.
+	static void ShowMatch3(TextWriter o)
+	{
+		UIMatchDesk desk = UIMatchDesk.current;
+		if (desk == null || !desk.gameObject.activeInHierarchy) return;
+		for (int y = 0; y < 7; y++)
+			o.WriteLine("match3 row " + y + ": " + string.Join(" ", Enumerable.Range(0, 7).Select(x => desk.matrix[x, y] == null ? "-"
+				: desk.matrix[x, y].id + (desk.matrix[x, y].itemType == EMatch3ItemType.wild ? "w" : desk.matrix[x, y].itemType == EMatch3ItemType.scatter ? "s" : ""))));
 	}
 
 	static string PathOf(Transform t)

@@ -127,11 +127,16 @@ public static class Scenes
 		foreach (string count in new[] { "10", "25", "50", "100" })   // a count button's name is its count
 			Build.Add<UIButton>(Build.Child(auto.panel.transform, count));
 
-		Build.Child<BetControl>(screen, "BetControl");
-		Build.Child<LinesControl>(screen, "LinesControl");
-		Build.Child<MaxBetControl>(screen, "MaxBetControl");
-		Build.Child<WinControl>(screen, "WinControl");
-		Build.Child<FreeSpinsControl>(screen, "FreeSpinsControl");
+		// Bet and lines stay as they are through free spins: their buttons lock.
+		foreach (GameBaseControl control in new GameBaseControl[] { Build.Child<BetControl>(screen, "BetControl"),
+			Build.Child<LinesControl>(screen, "LinesControl"), Build.Child<MaxBetControl>(screen, "MaxBetControl") })
+		{
+			control.LockOnFreeSpins = true;
+			Build.Add<UIButton>(Build.Child(control, "button"));
+		}
+		WinControl win = Build.Child<WinControl>(screen, "WinControl");
+		FreeSpinsControl freeSpins = Build.Child<FreeSpinsControl>(screen, "FreeSpinsControl");
+		freeSpins.freeSpinsCount.transform.SetParent(freeSpins.FreeSpinsPanel, false);   // the count is on the panel
 		Money1Control money1 = Build.Child<Money1Control>(screen, "Money1Control");
 		Frames(money1.iconAnimation, money1.buttonAnimation);
 		Money2Control money2 = Build.Child<Money2Control>(screen, "Money2Control");
@@ -139,11 +144,39 @@ public static class Scenes
 		ExperienceControl experience = Build.Child<ExperienceControl>(screen, "ExperienceControl");
 		Frames(experience.animation);
 		Build.Child<ExtraPanelController>(screen, "ExtraPanelController");
+		Build.Child<ExtraSymbolsControl>(screen, "ExtraSymbolsControl");
+		// The double button doubles the win that WinControl shows.
+		DoubleButtonControl dbl = Build.Child<DoubleButtonControl>(screen, "DoubleButtonControl");
+		Object.DestroyImmediate(dbl.winControl.gameObject);
+		dbl.winControl = win;
+		// The side panels slide out one at a time; a panel is its controller's own object.
+		GamePanelGroup panels = Build.Child<GamePanelGroup>(screen, "GamePanelGroup");
+		BoostPanelController boostPanel = Build.Child<BoostPanelController>(panels, "BoostPanelController");
+		Object.DestroyImmediate(boostPanel.panel);
+		boostPanel.panel = boostPanel.gameObject;
+		GamePanelController coinPanel = Build.Child<GamePanelController>(panels, "GamePanelController");
+		Object.DestroyImmediate(coinPanel.panel);
+		coinPanel.panel = coinPanel.gameObject;
+		BoostLabels(boostPanel.content.transform, boostPanel.costTexts = new List<UILabel>(), boostPanel.valueTexts = new List<UILabel>());
+		BoostControl boost = Build.Child<BoostControl>(screen, "BoostControl");
+		BoostLabels(boost.panelBoost, boost.costTexts = new List<UILabel>(), boost.valueTexts = new List<UILabel>());
 		Build.Child<MenuControl>(screen, "MenuControl");
 		Build.Child<BackButtonControl>(screen, "BackButtonControl");
 
 		IntoRoot(screen);
+		// The slot plays on while full-screen dialogs (the map, bonus games) hide the root.
+		slot.transform.SetParent(screen.transform, false);
 		Build.Activate(screen.gameObject);
+	}
+
+	/// The three boosts' price and value labels.
+	static void BoostLabels(Transform parent, List<UILabel> costs, List<UILabel> values)
+	{
+		for (int i = 1; i <= 3; i++)
+		{
+			costs.Add(Build.Child<UILabel>(parent, "cost" + i));
+			values.Add(Build.Child<UILabel>(parent, "value" + i));
+		}
 	}
 
 	/// Win lines, one a row index (0 top) per reel; line 1 is the middle row, 2 the top, 3 the bottom.
@@ -218,6 +251,8 @@ public static class Scenes
 		pack.megaWinPrefab = Prefab(Build.Make<MegaWinDialog>("MegaWin"));
 		UIPayTable payTable = Build.Make<UIPayTable>("PayTable");
 		payTable.pages = new[] { Build.NewObject("Page1", payTable.transform).transform, Build.NewObject("Page2", payTable.transform).transform };
+		foreach (Transform page in payTable.pages)   // a page's payouts text
+			Build.Child<UILabel>(page, "label").text = page.name;
 		pack.payTablePrefab = Prefab(payTable);
 		return pack.gameObject;
 	}

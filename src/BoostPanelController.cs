@@ -126,9 +126,7 @@ public class BoostPanelController : MonoBehaviour
 			JSON boostInfo = pricesJson.ToJSON(i.ToString());
 			costTexts[i - 1].text = boostInfo.ToInt("price_money2").ToString();
 			valueTexts[i - 1].text = "x"+boostInfo.ToInt("value");
-			// The stored value is the multiplier, and OnBuyClick compares the player's money2 with
-			// it.
-			boostPrice.Add(i, boostInfo.ToInt("value"));
+			boostPrice.Add(i, boostInfo.ToInt("price_money2"));
 		}
 
 		// Calling with equal old and new values only refreshes boostMode; SetMode does not run.

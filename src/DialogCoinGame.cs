@@ -271,9 +271,9 @@ public class DialogCoinGame : DialogBase
 	
 	void OnLoose()
 	{
-		// The replay cost in gems scales with the round 2 stake. For example, a winSum of 500
+		// The replay cost in gems scales with the round 2 stake (the loss left winSum at 0): 500
 		// gives 14000, which gives ceil(14000/10000*10/3) = 5. It is always at least 1.
-		float requireAmount = winSum * 28f;
+		float requireAmount = m_winSum2Stage * 28f;
 
 		costForPlayAgain = Mathf.Max(1, Mathf.CeilToInt(requireAmount / 10000 * 10f / 3)); //10000 gems == 10$; 3 playing
 		

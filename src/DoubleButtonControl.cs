@@ -71,6 +71,8 @@ public class DoubleButtonControl : MonoBehaviour
         MessageStartBonusGame gameMes = (MessageStartBonusGame)mes;
         hits = gameMes.jsonBonusGameData.ToArray<int>("double_bonus");
         currentHit = 0;
+        // A loss on the first click takes back the spin's win.
+        lastWin = winControl.lastWin;
         maxHit = hits.Length - 1;
         // Needs at least two entries; one or none means no doubling round.
         if (maxHit <= 0) return;

@@ -1,0 +1,188 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+public class BonusGameTests
+{
+	static readonly string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
+	int canSpin;   // SlotEventCanSpin raised since the slot opened: a spin's queue has run to its end
+
+	/// The slot of game 1 (its bundle already downloaded); spins and bonusChoice answer in turn.
+	TestGame Open(string spins, string bonusChoice, Action<TestGame> edit = null)
+	{
+		TestGame game = TestGame.Start(g =>
+		{
+			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
+			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
+			if (spins != null) g.Answer("games/spin", "[" + spins + "]");
+			if (bonusChoice != null) g.Answer("games/bonus_choice", bonusChoice);
+			if (edit != null) edit(g);
+		});
+		EventAggregator.AddListener(ESlotEvent.SlotEventCanSpin, m => canSpin++);
+		game.Do("send LobbyGameItem1 OnClick", "wait 2");
+		canSpin = 0;
+		return game;
+	}
+
+	/// An item of a data/<path>.json array of the repository.
+	static string Item(string path, int item)
+	{
+		string file = Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data", path + ".json");
+		return JsonDocument.Parse(File.ReadAllText(file)).RootElement[item].GetRawText();
+	}
+
+	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
+	static string SpinWith(int item, string options)
+	{
+		return Item("games/spin", item).Replace("\"commands\":[]", options == null ? "\"commands\":[]" : "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]");
+	}
+
+	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
+
+	static string Last(TestGame game, string path) { lock (game.Server.Requests) return game.Server.Requests.Last(r => r.StartsWith(path + " ")); }
+
+	static void Shows(string screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
+
+	[Fact]
+	public void TheChosenBoxGoesToTheServerEveryBoxShowsItsPrizeAndAFreeSpinsPrizeStartsFreeSpins()
+	{
+		string awards = "{\"1\":{\"money1\":500},\"2\":{\"money2\":5},\"3\":{\"wild\":1},\"4\":{\"scatter\":2},\"5\":{\"free_spins\":3},\"6\":{\"bonus\":1}}";
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + SpinWith(0, null),
+			Item("games/bonus_choice", 0).Replace("\"free_spins\":0", "\"free_spins\":3")))
+		{
+			game.Do(Spin);
+			Assert.Contains("dialogs: DialogBoxGame", game.Do("wait 6", "show"));
+			Shows(game.Do("call DialogBoxGame.OnBoxSelect box5", "wait 3", "show"), "box5/prizeContent(Clone)/count: 3", "box1/prizeContent(Clone)/count: 500",
+				"box2/prizeContent(Clone)/count: 5", "box4/prizeContent(Clone)/count: 2", "box6/prizeContent(Clone)/count: 1");
+			Assert.Equal(0, canSpin);
+			game.Do("wait 2");
+			Assert.Contains("games/bonus_choice game=fs_boxes&choice=5&game_id=1", Last(game, "games/bonus_choice"));
+			Assert.Equal(10480, Player.current.money1);
+			Assert.Contains("FreeSpinsPanel/freeSpinsCount: 3", game.Do("show"));
+			game.Do("wait 6");
+			Assert.Equal(2, game.Paths().Count(p => p == "games/spin"));   // the free spin went by itself
+			Assert.Equal(1, canSpin);
+		}
+	}
+
+	[Fact]
+	public void CoinStagesPayTheBonusDividedThenMultiplyAndALostRiskCanBeReplayedForGemsCountedInTheCollect()
+	{
+		string coins = "{\"game\":\"coins\",\"coins_bonus\":1000,\"stage1\":[1,2,4,5,10,1,2,4,5,10],\"stage2\":[1,2,3,1,2,3,1,2,3,2],\"stage3\":[0,2,0,3,0,2,0,3,0,2]}";
+		using (TestGame game = Open(SpinWith(0, coins), Item("games/bonus_choice", 1)))
+		{
+			game.Do(Spin);
+			Shows(game.Do("wait 6", "show"), "slot1/text: 1000", "slot3/text: 250", "slot5/text: 100");
+			game.Do("call DialogCoinGame.OnStartClick", "send coin1 OnClick", "send slot3 OnTriggerEnter2D coin1", "wait 4");
+			Shows(game.Do("show"), "textWinCount: 250", "slot3/text: x3");
+			game.Do("send coin2 OnClick", "send slot2 OnTriggerEnter2D coin2", "wait 4", "call DialogCoinGame.OnRiskClick");
+			string lost = game.Do("send coin3 OnClick", "send slot1 OnTriggerEnter2D coin3", "wait 3", "show");
+			Shows(lost, "textWinCount: 0", "looseDialog/scaleObject/againCostLabel: 5", "slot2/text: x2");
+			Assert.DoesNotContain("slot1/text", lost);   // a zero of stage 3 shows the hat, no text
+			game.Do("call DialogCoinGame.OnAgainClick", "wait 4", "send coin4 OnClick", "send slot4 OnTriggerEnter2D coin4", "wait 3");
+			Assert.Contains("collectDialog/scaleObject/winLabel: You win 1500 coins!", game.Do("show"));
+			Assert.Equal(45, Player.current.money2);
+			game.Do("call DialogCoinGame.OnCollectClick", "wait 3");
+			Assert.Contains("games/bonus_choice game=coins&choice=[2,1,0,3]&game_id=1&price_money2=5", Last(game, "games/bonus_choice"));
+			Assert.Equal(11480, Player.current.money1);
+			Assert.Equal(1, canSpin);
+		}
+	}
+
+	[Fact]
+	public void AMatch3SwapMakingARowOfThreeRemovesAndScoresItAnotherGoesBackAndTheCollectSendsTheWins()
+	{
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), Item("games/bonus_choice", 2)))
+		{
+			game.Do(Spin);
+			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
+			// No row of three on the board (ids (x + 2y) % 4); the top row 4 4 2 4, the first a wild.
+			MatchItem[,] m = UIMatchDesk.current.matrix;
+			foreach (int i in Enumerable.Range(0, 49)) { m[i % 7, i / 7].id = (i % 7 + 2 * (i / 7)) % 4; m[i % 7, i / 7].itemType = EMatch3ItemType.item; }
+			m[0, 0].id = m[1, 0].id = m[3, 0].id = m[0, 6].id = m[1, 6].id = m[3, 6].id = 4;   // the bottom row keeps a move
+			m[0, 0].itemType = EMatch3ItemType.wild;
+			MatchItem[] top = { m[0, 0], m[1, 0], m[2, 0], m[3, 0] };
+
+			game.Do("send match3[5,3] OnPress true", "send match3[5,4] OnPress true", "wait 1");
+			Assert.Equal(0, UIMatchDesk.current.score);
+			Assert.Equal(3, m[5, 3].GetMatrixPosition().y);   // back in its place
+
+			game.Do("send match3[3,0] OnPress true", "send match3[3,0] OnDrag -50,0");
+			Assert.Same(top[2], m[3, 0]);
+			Assert.DoesNotContain(top[0], m.Cast<MatchItem>());
+			Assert.DoesNotContain(top[3], m.Cast<MatchItem>());
+			Assert.Equal(2, UIMatchDesk.current.score);   // 3 items, bet 1 on 20 lines: (int)(1 * 3 * 20 / 30)
+			Assert.Equal(1, UIMatchDesk.current.wilds);
+
+			Shows(game.Do("wait 62", "show"), "wonResultDialog/scaleObject/coinsText: You win 2 coins!", "wildText: +1");
+			game.Do("call Mach3Dialog.OnCollectClick", "wait 2");
+			Assert.Contains("game=match3&game_id=1&bonus_wild=1&bonus_scatter=0&bonus_money1=2&price_money2=0", Last(game, "games/bonus_choice"));
+			Assert.Equal(3, Player.current.extraWild);
+			Assert.Equal(1, canSpin);
+		}
+	}
+
+	[Fact]
+	public void TheDoubleExplainsItselfOnceThenEachClickWinsOrLosesByTheServersListAndSendsTheSteps()
+	{
+		using (TestGame game = Open(SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[1,0,1]}") + "," + SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[0,1]}"), "{}"))
+		{
+			game.Do(Spin);
+			Assert.Contains("dialogs: FirstDoubleDialog", game.Do("wait 6", "show"));
+			Assert.Equal(0, canSpin);
+			game.Do("call FirstDoubleDialog.HideDialog", "send DoubleButtonControl OnClick");
+			Assert.Equal(10060, Player.current.money1);   // 10010 with the win of 50, doubled
+			Assert.Contains("WinControl/winText: 100", game.Do("wait 1", "show"));
+			game.Do("send DoubleButtonControl OnClick");
+			Assert.Equal(9960, Player.current.money1);
+			Assert.Contains("game=double&choice=2&game_id=1", Last(game, "games/bonus_choice"));
+
+			game.Do(Spin);
+			Assert.Contains("dialogs: \n", game.Do("wait 6", "show"));
+			game.Do("send DoubleButtonControl OnClick");
+			Assert.Equal(9960, Player.current.money1);   // the first click lost the spin's win
+			Assert.Contains("game=double&choice=1&game_id=1", Last(game, "games/bonus_choice"));
+		}
+	}
+
+	[Fact]
+	public void BoostsListTheirPricesBuyOnlyWithEnoughGemsAndAnActiveBoostLocksThePanel()
+	{
+		using (TestGame game = Open(null, null, g => g.Answer("users/login", Read(g, "users/login").Replace("\"money2\":50", "\"money2\":20"))))
+		{
+			Shows(game.Do("call BoostPanelController.OnOpenButtonClick", "show"), "BoostPanelController/content/cost2: 25", "BoostPanelController/content/value2: x3");
+			Assert.Contains("dialogs: BuyDialog", game.Do("call BoostPanelController.OnBuy2Click", "show"));
+			Assert.DoesNotContain("boost/buy", game.Paths());
+			game.Do("back", "call BoostControl.OnBoostClick");
+			Assert.Contains("BoostControl/panelBoost/cost3: 50", game.Do("show"));
+			game.Do("call BoostControl.OnBuy1Click");
+			Assert.Contains("boost/buy boost=1", Last(game, "boost/buy"));
+			Assert.Equal(1, Player.current.active_boost);
+			Assert.False(BoostPanelController.current.openButton.isEnabled);
+			Assert.True(BoostPanelController.current.iconBoost.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ExtraSymbolsShowTheirCountsOnlyWhereTheGameSupportsThemAndOpenTheShopWithTheirPrices()
+	{
+		using (TestGame game = Open(SpinWith(0, null).Replace("\"wild\":1", "\"wild\":0"), null,
+			g => g.Answer("payments/list", Read(g, "payments/list").Replace("\"wild_1\",\"price\":0.99", "\"wild_1\",\"price\":1.99"))))
+		{
+			string screen = game.Do("show");
+			Shows(screen, "ExtraPanelController/wildContainer/label: 1", "ExtraPanelController/scatterContainer/label: 2");
+			Assert.DoesNotContain("bonusContainer", screen);
+			ExtraSymbolsControl symbols = UnityEngine.Object.FindObjectsOfType<ExtraSymbolsControl>().Single();
+			Assert.Same(symbols.imageWildPresent, symbols.imageWild.sprite2D);
+			Assert.Same(symbols.imageBonusNone, symbols.imageBonus.sprite2D);
+			game.Do(Spin);
+			Assert.Contains("ExtraPanelController/wildContainer/label: 0", game.Do("wait 3", "show"));
+			Assert.Same(symbols.imageWildNone, symbols.imageWild.sprite2D);
+			Shows(game.Do("call ExtraContainer.OnContainerClick", "show"), "dialogs: ExtraShopDialog", "wildCostText: $1.99", "scatterCostText: $0.99", "wildCountText: 0");
+			Assert.Contains("dialogs: ExtraShopDialog", game.Do("back", "call ExtraSymbolsControl.OnAddButtonClick", "show"));
+		}
+	}
+}
