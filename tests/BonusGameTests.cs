@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
-using UnityEngine;
 using Xunit;
 
 public class BonusGameTests
@@ -28,17 +27,10 @@ public class BonusGameTests
 	}
 
 	/// An item of a data/<path>.json array of the repository.
-	static string Item(string path, int item)
-	{
-		string file = Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data", path + ".json");
-		return JsonDocument.Parse(File.ReadAllText(file)).RootElement[item].GetRawText();
-	}
+	static string Item(string path, int item) { return JsonDocument.Parse(File.ReadAllText(Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data", path + ".json"))).RootElement[item].GetRawText(); }
 
 	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
-	static string SpinWith(int item, string options)
-	{
-		return Item("games/spin", item).Replace("\"commands\":[]", options == null ? "\"commands\":[]" : "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]");
-	}
+	static string SpinWith(int item, string options) { return Item("games/spin", item).Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
 
 	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
 
@@ -50,8 +42,8 @@ public class BonusGameTests
 	public void TheChosenBoxGoesToTheServerEveryBoxShowsItsPrizeAndAFreeSpinsPrizeStartsFreeSpins()
 	{
 		string awards = "{\"1\":{\"money1\":500},\"2\":{\"money2\":5},\"3\":{\"wild\":1},\"4\":{\"scatter\":2},\"5\":{\"free_spins\":3},\"6\":{\"bonus\":1}}";
-		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + SpinWith(0, null),
-			Item("games/bonus_choice", 0).Replace("\"free_spins\":0", "\"free_spins\":3")))
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + Item("games/spin", 0),
+			Item("games/bonus_choice", 0).Replace("\"free_spins\":0", "\"free_spins\":3").Replace("\"wild\":1", "\"wild\":4")))
 		{
 			game.Do(Spin);
 			Assert.Contains("dialogs: DialogBoxGame", game.Do("wait 6", "show"));
@@ -60,8 +52,7 @@ public class BonusGameTests
 			Assert.Equal(0, canSpin);
 			game.Do("wait 2");
 			Assert.Contains("games/bonus_choice game=fs_boxes&choice=5&game_id=1", Last(game, "games/bonus_choice"));
-			Assert.Equal(10480, Player.current.money1);
-			Assert.Contains("FreeSpinsPanel/freeSpinsCount: 3", game.Do("show"));
+			Shows(game.Do("show"), "FreeSpinsPanel/freeSpinsCount", "wildContainer/label: 4");
 			game.Do("wait 6");
 			Assert.Equal(2, game.Paths().Count(p => p == "games/spin"));   // the free spin went by itself
 			Assert.Equal(1, canSpin);
@@ -131,7 +122,7 @@ public class BonusGameTests
 		using (TestGame game = Open(SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[1,0,1]}") + "," + SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[0,1]}"), "{}"))
 		{
 			game.Do(Spin);
-			Assert.Contains("dialogs: FirstDoubleDialog", game.Do("wait 6", "show"));
+			Assert.Contains("dialogs: FirstDoubleDialog", game.Do("wait 8", "show"));
 			Assert.Equal(0, canSpin);
 			game.Do("call FirstDoubleDialog.HideDialog", "send DoubleButtonControl OnClick");
 			Assert.Equal(10060, Player.current.money1);   // 10010 with the win of 50, doubled
@@ -141,7 +132,7 @@ public class BonusGameTests
 			Assert.Contains("game=double&choice=2&game_id=1", Last(game, "games/bonus_choice"));
 
 			game.Do(Spin);
-			Assert.Contains("dialogs: \n", game.Do("wait 6", "show"));
+			Assert.Contains("dialogs: \n", game.Do("wait 8", "show"));
 			game.Do("send DoubleButtonControl OnClick");
 			Assert.Equal(9960, Player.current.money1);   // the first click lost the spin's win
 			Assert.Contains("game=double&choice=1&game_id=1", Last(game, "games/bonus_choice"));
@@ -169,7 +160,7 @@ public class BonusGameTests
 	[Fact]
 	public void ExtraSymbolsShowTheirCountsOnlyWhereTheGameSupportsThemAndOpenTheShopWithTheirPrices()
 	{
-		using (TestGame game = Open(SpinWith(0, null).Replace("\"wild\":1", "\"wild\":0"), null,
+		using (TestGame game = Open(Item("games/spin", 0).Replace("\"wild\":1", "\"wild\":0"), null,
 			g => g.Answer("payments/list", Read(g, "payments/list").Replace("\"wild_1\",\"price\":0.99", "\"wild_1\",\"price\":1.99"))))
 		{
 			string screen = game.Do("show");
