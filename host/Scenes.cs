@@ -66,12 +66,7 @@ public static class Scenes
 		others.isOtherGames = true;
 		others.other_games_id = 2;
 
-		Money1Control money1 = Build.Child<Money1Control>(lobby, "Money1Control");
-		Frames(money1.iconAnimation, money1.buttonAnimation);
-		Money2Control money2 = Build.Child<Money2Control>(lobby, "Money2Control");
-		Frames(money2.animation);
-		ExperienceControl experience = Build.Child<ExperienceControl>(lobby, "ExperienceControl");
-		Frames(experience.animation);
+		Counters(lobby);
 		Dialogs.Localized(Build.Child<MenuControl>(lobby, "MenuControl"), "label", "BTN_MENU");
 
 		IntoRoot(lobby);
@@ -137,12 +132,7 @@ public static class Scenes
 		WinControl win = Build.Child<WinControl>(screen, "WinControl");
 		FreeSpinsControl freeSpins = Build.Child<FreeSpinsControl>(screen, "FreeSpinsControl");
 		freeSpins.freeSpinsCount.transform.SetParent(freeSpins.FreeSpinsPanel, false);   // the count is on the panel
-		Money1Control money1 = Build.Child<Money1Control>(screen, "Money1Control");
-		Frames(money1.iconAnimation, money1.buttonAnimation);
-		Money2Control money2 = Build.Child<Money2Control>(screen, "Money2Control");
-		Frames(money2.animation);
-		ExperienceControl experience = Build.Child<ExperienceControl>(screen, "ExperienceControl");
-		Frames(experience.animation);
+		Counters(screen);
 		Build.Child<ExtraPanelController>(screen, "ExtraPanelController");
 		Build.Child<ExtraSymbolsControl>(screen, "ExtraSymbolsControl");
 		// The double button doubles the win that WinControl shows.
@@ -167,6 +157,15 @@ public static class Scenes
 		// The slot plays on while full-screen dialogs (the map, bonus games) hide the root.
 		slot.transform.SetParent(screen.transform, false);
 		Build.Activate(screen.gameObject);
+	}
+
+	/// The coins, gems and experience counters of a screen.
+	static void Counters(Component screen)
+	{
+		Money1Control money1 = Build.Child<Money1Control>(screen, "Money1Control");
+		Frames(money1.iconAnimation, money1.buttonAnimation);
+		Frames(Build.Child<Money2Control>(screen, "Money2Control").animation);
+		Frames(Build.Child<ExperienceControl>(screen, "ExperienceControl").animation);
 	}
 
 	/// The three boosts' price and value labels.

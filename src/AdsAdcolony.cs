@@ -2,10 +2,8 @@
 /// AdColony: videos only, so a static interstitial plays the interstitial zone's video too;
 /// rewarded videos play in the V4VC zone. App and zone ids come from Game for its platform.
 /// </summary>
-public class AdsAdcolony : IAdsPlatform
+public class AdsAdcolony : AdsPlatformBase, IAdsPlatform
 {
-	bool showing; // an ad is on the screen
-	bool shown; // an ad has been displayed since launch
 	string zoneInterstitial;
 	string zoneRewarded;
 
@@ -13,7 +11,7 @@ public class AdsAdcolony : IAdsPlatform
 	{
 		Game game = Game.current;
 		// The SDK's callbacks are delegates that are set, not added to: one listener each.
-		AdColony.OnVideoStarted = OnVideoStarted;
+		AdColony.OnVideoStarted = OnAdShown;
 		AdColony.OnVideoFinished = OnVideoFinished;
 		AdColony.OnV4VCResult = OnV4VCResult;
 		switch (game.gamePlatform)
@@ -37,14 +35,9 @@ public class AdsAdcolony : IAdsPlatform
 		AdColony.Configure(Game.current.client_version.ToString(), appId, interstitial, rewarded);
 	}
 
-	void OnVideoStarted()
-	{
-		showing = shown = true;
-	}
-
 	void OnVideoFinished(bool adWasShown)
 	{
-		showing = false;
+		OnAdClosed();
 	}
 
 	void OnV4VCResult(bool success, string name, int amount)
@@ -66,16 +59,6 @@ public class AdsAdcolony : IAdsPlatform
 	public void ShowRewardVideo()
 	{
 		AdColony.ShowV4VC(false, zoneRewarded);
-	}
-
-	public bool StillShow()
-	{
-		return showing;
-	}
-
-	public bool WasShow()
-	{
-		return shown;
 	}
 
 	public bool SupportedByPlatform()

@@ -1,11 +1,8 @@
 /// <summary>
 /// AppLovin: interstitials (a video one is an interstitial too) and rewarded videos.
 /// </summary>
-public class AdsApplovin : IAdsPlatform
+public class AdsApplovin : AdsPlatformBase, IAdsPlatform
 {
-	bool showing; // an ad is on the screen
-	bool shown; // an ad has been displayed since launch
-
 	public AdsApplovin()
 	{
 		AppLovin.onAppLovinEventReceived += OnAppLovinEvent;
@@ -18,10 +15,10 @@ public class AdsApplovin : IAdsPlatform
 		switch (ev)
 		{
 		case "DISPLAYEDINTER":
-			showing = shown = true;
+			OnAdShown();
 			break;
 		case "HIDDENINTER":
-			showing = false;
+			OnAdClosed();
 			// The next rewarded video is loaded as soon as one closes.
 			AppLovin.LoadRewardedInterstitial();
 			break;
@@ -44,16 +41,6 @@ public class AdsApplovin : IAdsPlatform
 	public void ShowRewardVideo()
 	{
 		AppLovin.ShowRewardedInterstitial();
-	}
-
-	public bool StillShow()
-	{
-		return showing;
-	}
-
-	public bool WasShow()
-	{
-		return shown;
 	}
 
 	public bool SupportedByPlatform()

@@ -6,11 +6,8 @@ using CB = ChartboostSDK.Chartboost;
 /// Chartboost: interstitials (a video one is an interstitial too) and rewarded videos, at the
 /// default location.
 /// </summary>
-public class AdsChartboost : IAdsPlatform
+public class AdsChartboost : AdsPlatformBase, IAdsPlatform
 {
-	bool showing; // an ad is on the screen
-	bool shown; // an ad has been displayed since launch
-
 	public AdsChartboost()
 	{
 		CB.didDisplayInterstitial += OnDisplay;
@@ -23,12 +20,12 @@ public class AdsChartboost : IAdsPlatform
 
 	void OnDisplay(CBLocation location)
 	{
-		showing = shown = true;
+		OnAdShown();
 	}
 
 	void OnDismiss(CBLocation location)
 	{
-		showing = false;
+		OnAdClosed();
 	}
 
 	void OnCompleteRewardedVideo(CBLocation location, int reward)
@@ -51,16 +48,6 @@ public class AdsChartboost : IAdsPlatform
 	public void ShowRewardVideo()
 	{
 		CB.showRewardedVideo(CBLocation.Default);
-	}
-
-	public bool StillShow()
-	{
-		return showing;
-	}
-
-	public bool WasShow()
-	{
-		return shown;
 	}
 
 	public bool SupportedByPlatform()

@@ -41,11 +41,11 @@ public class GameServer : MonoBehaviour
 		return Request(path, method, null, callback);
 	}
 
+	// Every call of the game is a POST, so method is not used.
 	public RequestData Request(string path, string method, Dictionary<string, object> parameters, Action<RequestData> callback)
 	{
 		RequestData rd = new RequestData();
 		rd.path = path;
-		rd.method = method;
 		rd.parameters = parameters;
 		rd.callback = callback;
 		StartCoroutine(Send(rd));
@@ -57,7 +57,6 @@ public class GameServer : MonoBehaviour
 		StartCoroutine(Send(rd));
 	}
 
-	// Every call of the game is a POST, so the method is only kept with the request.
 	private IEnumerator Send(RequestData rd)
 	{
 		WWWForm form = new WWWForm();

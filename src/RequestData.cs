@@ -12,7 +12,6 @@ public class RequestData
 	public WWW www;
 
 	public string path;
-	public string method;
 	public Dictionary<string, object> parameters;
 	public Action<RequestData> callback;
 }

@@ -48,7 +48,6 @@ public class SlotGame : MonoBehaviour
 	private MessageSpinResult spinResult;
 	private List<int> spinReels = new List<int>();
 	private List<int> stoppedReels = new List<int>();
-	private bool spinning;
 	private bool stopSent;
 	private int pauses; // QueueEventPause минус QueueEventResume
 
@@ -145,7 +144,6 @@ public class SlotGame : MonoBehaviour
 		resourcesPack = packObject.GetComponent<GameResourcesPack>();
 		resourcesPack.Init();
 
-		symbols = new Dictionary<int, SymbolInfo>();
 		foreach (SymbolInfo symbol in resourcesPack.symbols)
 		{
 			symbols[symbol.id] = symbol;
@@ -308,7 +306,7 @@ public class SlotGame : MonoBehaviour
 	/// </summary>
 	public bool CanSpin()
 	{
-		return free_spins > 0 || Player.current.money1 >= bet * lines;
+		return free_spins > 0 || Player.current.money1 >= maxBet;
 	}
 	#endregion
 
@@ -373,12 +371,10 @@ public class SlotGame : MonoBehaviour
 	#region SPIN
 	private void OnSpin(EventMessage mes)
 	{
-		MessageSpin ms = mes as MessageSpin;
-		spinReels = ms != null ? new List<int>(ms.reels) : GetReelsForSpin();
+		spinReels = new List<int>(((MessageSpin)mes).reels);
 		stoppedReels.Clear();
 		spinResult = null;
 		stopSent = false;
-		spinning = true;
 
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		param.Add("game_id", Game.current.currentGame.game_id);
@@ -439,12 +435,11 @@ public class SlotGame : MonoBehaviour
 	private void OnReelStop(EventMessage mes)
 	{
 		int id = ((MessageStopReel)mes).reel.id;
-		if (!spinning || !spinReels.Contains(id) || stoppedReels.Contains(id))
+		if (!spinReels.Contains(id) || stoppedReels.Contains(id))
 			return;
 		stoppedReels.Add(id);
 		if (stoppedReels.Count == spinReels.Count)
 		{
-			spinning = false;
 			StartCoroutine(ShowSpinResult());
 		}
 	}

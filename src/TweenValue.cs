@@ -8,15 +8,13 @@ public class TweenValue : UITweener
 {
 	public float from;
 	public float to;
-	public float value;
 	public Action<float> OnValueChange;
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = from + (to - from) * factor;
 		if (OnValueChange != null)
 		{
-			OnValueChange(value);
+			OnValueChange(from + (to - from) * factor);
 		}
 	}
 
@@ -25,7 +23,6 @@ public class TweenValue : UITweener
 		TweenValue tw = UITweener.Begin<TweenValue>(go, duration);
 		tw.from = from;
 		tw.to = to;
-		tw.value = from;
 		tw.OnValueChange = null;
 		return tw;
 	}
