@@ -16,7 +16,7 @@ namespace Facebook.Unity
 
 		private static readonly HashSet<string> granted = new HashSet<string>();
 
-		public static string AppId { get; private set; } = "0";
+		public static string AppId { get; } = "0";
 
 		public static bool IsInitialized { get; private set; }
 
@@ -25,7 +25,7 @@ namespace Facebook.Unity
 			get { return AccessToken.CurrentAccessToken != null; }
 		}
 
-		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
+		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
 		{
 			IsInitialized = true;
 			LogOut();   // a start of the game: no one is logged in yet
@@ -35,12 +35,12 @@ namespace Facebook.Unity
 			}
 		}
 
-		public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			LogIn(permissions, callback);
 		}
 
-		public static void LogInWithPublishPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
+		public static void LogInWithPublishPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			LogIn(permissions, callback);
 		}
@@ -48,10 +48,7 @@ namespace Facebook.Unity
 		private static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			granted.Add("public_profile");
-			if(permissions != null)
-			{
-				granted.UnionWith(permissions);
-			}
+			granted.UnionWith(permissions);
 			if(AccessToken.CurrentAccessToken == null)
 			{
 				AccessToken.CurrentAccessToken = new AccessToken("standin-" + Guid.NewGuid().ToString("N"), LocalUserId);
@@ -61,10 +58,7 @@ namespace Facebook.Unity
 			raw.fields.Add("access_token", AccessToken.CurrentAccessToken.TokenString);
 			raw.fields.Add("user_id", LocalUserId);
 			raw.fields.Add("granted_permissions", string.Join(",", granted));
-			if(callback != null)
-			{
-				callback(new FacebookResult(raw.serialized));
-			}
+			callback(new FacebookResult(raw.serialized));
 		}
 
 		public static void LogOut()
@@ -84,7 +78,7 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
 		{
-			API(query, method, callback, (IDictionary<string, string>)null);
+			API(query, method, callback);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
@@ -110,7 +104,7 @@ namespace Facebook.Unity
 			}
 		}
 
-		// The Graph answers: "me?fields=..", "me/permissions[/name]", "<id>/picture?redirect=..",
+		// The Graph answers: "me?fields=..", "me/permissions/<name>", "<id>/picture?redirect=..",
 		// "<id>/scores" (GET: no friends' scores; POST: success), other posts: a new id.
 		private static FacebookResult Graph(string query, HttpMethod method)
 		{
@@ -141,18 +135,15 @@ namespace Facebook.Unity
 				answer.fields.Add("id", LocalUserId);
 				answer.fields.Add("name", LocalUserName);
 			}
-			else if(path.Length > 1 && path[1] == "permissions")
+			else if(path.Length > 2 && path[1] == "permissions")
 			{
 				List<object> list = new List<object>();
-				foreach(string p in granted)
+				if(granted.Contains(path[2]))
 				{
-					if(path.Length == 2 || path[2] == p)
-					{
-						JSON item = new JSON();
-						item.fields.Add("permission", p);
-						item.fields.Add("status", "granted");
-						list.Add(item);
-					}
+					JSON item = new JSON();
+					item.fields.Add("permission", path[2]);
+					item.fields.Add("status", "granted");
+					list.Add(item);
 				}
 				answer.fields.Add("data", list);
 			}

@@ -1,12 +1,11 @@
-// Stand-in for the Facebook SDK's result classes: one result type answering every result
-// interface of src/Facebook/Unity/ResultInterfaces.cs (raw JSON text, error, cancelled flag).
+// Stand-in for the Facebook SDK's result classes: one result type answering the result interfaces
+// the FB stand-in hands back (graph, login, app request, pay): raw JSON text, error, cancelled flag.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Facebook.Unity
 {
-	internal class FacebookResult : IInternalResult, IGraphResult, ILoginResult, IAppRequestResult, IPayResult,
-		IAccessTokenRefreshResult, IAppLinkResult, IGroupCreateResult, IShareResult
+	internal class FacebookResult : IGraphResult, ILoginResult, IAppRequestResult, IPayResult
 	{
 		internal FacebookResult(string raw, Texture2D texture = null)
 		{
@@ -36,17 +35,10 @@ namespace Facebook.Unity
 		public IDictionary<string, object> ResultDictionary { get; private set; }
 		public string RawResult { get; private set; }
 		public bool Cancelled { get; private set; }
-		public string CallbackId { get { return null; } }
 		public IList<object> ResultList { get; private set; }
 		public Texture2D Texture { get; private set; }
 		public AccessToken AccessToken { get; private set; }
 		public string RequestID { get { return null; } }
 		public IEnumerable<string> To { get { return null; } }
-		public string Url { get { return null; } }
-		public string TargetUrl { get { return null; } }
-		public string Ref { get { return null; } }
-		public IDictionary<string, object> Extras { get { return null; } }
-		public string GroupId { get { return null; } }
-		public string PostId { get { return null; } }
 	}
 }

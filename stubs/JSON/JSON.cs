@@ -29,12 +29,7 @@ public class JSON
 	{
 		get
 		{
-			var stream = new MemoryStream();
-			using(var writer = new Utf8JsonWriter(stream, WriterOptions))
-			{
-				Write(writer, this);
-			}
-			return Encoding.UTF8.GetString(stream.ToArray());
+			return WriteValue(this);
 		}
 		set
 		{
@@ -153,8 +148,7 @@ public class JSON
 		case bool b: return b ? "true" : "false";
 		case JSON j: return j.serialized;
 		case IFormattable f: return f.ToString(null, CultureInfo.InvariantCulture);
-		case IEnumerable: return WriteValue(v);
-		default: return v.ToString();
+		default: return WriteValue(v);   // an array
 		}
 	}
 
@@ -162,11 +156,10 @@ public class JSON
 	{
 		switch(v)
 		{
-		case bool b: return b ? 1 : 0;
 		case string s:
 			double d;
 			return double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d) ? d : 0;
-		case IConvertible c when !(v is string): return c.ToDouble(CultureInfo.InvariantCulture);
+		case IConvertible c: return c.ToDouble(CultureInfo.InvariantCulture);
 		default: return 0;
 		}
 	}
@@ -194,7 +187,6 @@ public class JSON
 		if(t == typeof(string)) return ConvertString(v);
 		if(t == typeof(int)) return ConvertInt(v);
 		if(t == typeof(float)) return ConvertFloat(v);
-		if(t == typeof(bool)) return ConvertBool(v);
 		if(t == typeof(JSON)) return v as JSON ?? new JSON();
 		if(t.IsArray) return ConvertArray(v, t.GetElementType());
 		return v;
@@ -203,7 +195,7 @@ public class JSON
 	private static Array ConvertArray(object v, Type elementType)
 	{
 		var items = new List<object>();
-		if(v is IEnumerable e && !(v is string) && !(v is JSON))
+		if(v is IEnumerable e && !(v is string))
 		{
 			foreach(object o in e)
 			{
@@ -240,21 +232,11 @@ public class JSON
 		case int i: w.WriteNumberValue(i); break;
 		case long l: w.WriteNumberValue(l); break;
 		case float f: w.WriteNumberValue(f); break;
-		case double d: w.WriteNumberValue(d); break;
 		case JSON j:
 			w.WriteStartObject();
 			foreach(var kv in j.fields)
 			{
 				w.WritePropertyName(kv.Key);
-				Write(w, kv.Value);
-			}
-			w.WriteEndObject();
-			break;
-		case IDictionary dict:
-			w.WriteStartObject();
-			foreach(DictionaryEntry kv in dict)
-			{
-				w.WritePropertyName(System.Convert.ToString(kv.Key, CultureInfo.InvariantCulture));
 				Write(w, kv.Value);
 			}
 			w.WriteEndObject();
@@ -266,12 +248,6 @@ public class JSON
 				Write(w, o);
 			}
 			w.WriteEndArray();
-			break;
-		case IConvertible c:
-			w.WriteNumberValue(c.ToDecimal(CultureInfo.InvariantCulture));
-			break;
-		default:
-			w.WriteStringValue(v.ToString());
 			break;
 		}
 	}

@@ -1,9 +1,8 @@
 // Stand-in for NGUI's Localization and UILocalize: the table is the text asset "Localization"
-// (src/Resources), a CSV whose first line is "KEY,<Language>,<Language>..." and then one key a
-// line; Get answers the text of the current language (the first language's text when that cell
+// (src/Resources), plain comma-separated lines: "KEY,<Language>,<Language>..." first, then one
+// key a line; Get answers the text of the current language (the first language's text when that cell
 // is empty or the language unknown, the key itself when the key is missing).
 using System.Collections.Generic;
-using System.Text;
 using UnityEngine;
 
 public static class Localization
@@ -39,12 +38,8 @@ public static class Localization
 			return key;
 		}
 		int index = System.Array.IndexOf(mLanguages, mLanguage);
-		string s = index >= 0 && index < vals.Length ? vals[index] : null;
-		if(string.IsNullOrEmpty(s) && vals.Length > 0)
-		{
-			s = vals[0];
-		}
-		return s ?? key;
+		string s = index >= 0 && index < vals.Length ? vals[index] : "";
+		return s.Length > 0 ? s : vals[0];
 	}
 
 	private static void Load()
@@ -59,80 +54,21 @@ public static class Localization
 			// no table: keys answer themselves, the next call looks again
 			return;
 		}
-		List<List<string>> rows = ReadCSV(asset.text);
-		mLanguages = rows.Count > 0 ? rows[0].GetRange(1, rows[0].Count - 1).ToArray() : new string[0];
+		string[] lines = asset.text.Replace("\r", "").Split('\n');
+		mLanguages = lines[0].Split(',')[1..];
 		mDictionary = new Dictionary<string, string[]>();
-		for(int i = 1; i < rows.Count; i++)
+		for(int i = 1; i < lines.Length; i++)
 		{
-			if(rows[i].Count > 1 && rows[i][0].Length > 0)
+			string[] cells = lines[i].Split(',');
+			if(cells.Length > 1 && cells[0].Length > 0)
 			{
-				mDictionary[rows[i][0]] = rows[i].GetRange(1, rows[i].Count - 1).ToArray();
+				mDictionary[cells[0]] = cells[1..];
 			}
 		}
-		if(mLanguage == null && mLanguages.Length > 0)
+		if(mLanguage == null)
 		{
 			mLanguage = mLanguages[0];
 		}
-	}
-
-	// Fields split by commas; a quoted field may hold commas, doubled quotes and line breaks;
-	// "\n" written in a field is a line break.
-	private static List<List<string>> ReadCSV(string text)
-	{
-		List<List<string>> rows = new List<List<string>>();
-		List<string> row = new List<string>();
-		StringBuilder field = new StringBuilder();
-		bool quoted = false;
-		for(int i = 0; i < text.Length; i++)
-		{
-			char c = text[i];
-			if(quoted)
-			{
-				if(c == '"' && i + 1 < text.Length && text[i + 1] == '"')
-				{
-					field.Append('"');
-					i++;
-				}
-				else if(c == '"')
-				{
-					quoted = false;
-				}
-				else
-				{
-					field.Append(c);
-				}
-			}
-			else if(c == '"')
-			{
-				quoted = true;
-			}
-			else if(c == ',')
-			{
-				row.Add(field.ToString().Replace("\\n", "\n"));
-				field.Clear();
-			}
-			else if(c == '\n' || c == '\r')
-			{
-				if(c == '\r' && i + 1 < text.Length && text[i + 1] == '\n')
-				{
-					i++;
-				}
-				row.Add(field.ToString().Replace("\\n", "\n"));
-				field.Clear();
-				rows.Add(row);
-				row = new List<string>();
-			}
-			else
-			{
-				field.Append(c);
-			}
-		}
-		if(field.Length > 0 || row.Count > 0)
-		{
-			row.Add(field.ToString().Replace("\\n", "\n"));
-			rows.Add(row);
-		}
-		return rows;
 	}
 }
 

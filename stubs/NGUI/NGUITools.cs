@@ -48,12 +48,6 @@ public class BetterList<T>
 	public T[] buffer = new T[0];
 	public int size = 0;
 
-	public T this[int i]
-	{
-		get { return buffer[i]; }
-		set { buffer[i] = value; }
-	}
-
 	public void Add(T item)
 	{
 		if(size == buffer.Length)
@@ -61,10 +55,5 @@ public class BetterList<T>
 			System.Array.Resize(ref buffer, size == 0 ? 32 : size * 2);
 		}
 		buffer[size++] = item;
-	}
-
-	public void Clear()
-	{
-		size = 0;
 	}
 }

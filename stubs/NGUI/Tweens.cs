@@ -1,7 +1,8 @@
 // Stand-in for NGUI's tweens: UITweener (the base the game's own tweens subclass too) advances its
-// factor over engine time and calls onFinishAction at the end; TweenPosition, TweenScale,
-// TweenAlpha and TweenColor move the object's local position, local scale, widget/panel alpha and
-// widget colour from their value at Begin to the target.
+// factor over engine time (once, or back and forth) and calls onFinishAction at the end;
+// TweenPosition, TweenScale, TweenAlpha and TweenColor move the object's local position, local
+// scale, widget/panel (or sprite renderer) alpha and widget colour from their value at Begin to
+// the target.
 using System;
 using UnityEngine;
 
@@ -12,15 +13,12 @@ public abstract class UITweener : MonoBehaviour
 		Linear,
 		EaseIn,
 		EaseOut,
-		EaseInOut,
 		BounceIn,
-		BounceOut,
 	}
 
 	public enum Style
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -69,14 +67,7 @@ public abstract class UITweener : MonoBehaviour
 
 		tweenFactor += (duration > 0f ? Time.deltaTime / duration : 1f) * mDirection;
 
-		if(style == Style.Loop)
-		{
-			if(tweenFactor > 1f)
-			{
-				tweenFactor -= (float)Math.Floor(tweenFactor);
-			}
-		}
-		else if(style == Style.PingPong)
+		if(style == Style.PingPong)
 		{
 			if(tweenFactor > 1f)
 			{
@@ -108,7 +99,7 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	// Applies the method's curve to the factor and hands the value to the tween.
-	public void Sample(float factor, bool isFinished)
+	private void Sample(float factor, bool isFinished)
 	{
 		float val = Math.Clamp(factor, 0f, 1f);
 		switch(method)
@@ -119,14 +110,8 @@ public abstract class UITweener : MonoBehaviour
 		case Method.EaseOut:
 			val = (float)Math.Sin(0.5 * Math.PI * val);
 			break;
-		case Method.EaseInOut:
-			val = val - (float)(Math.Sin(val * 2.0 * Math.PI) / (2.0 * Math.PI));
-			break;
 		case Method.BounceIn:
 			val = BounceLogic(val);
-			break;
-		case Method.BounceOut:
-			val = 1f - BounceLogic(1f - val);
 			break;
 		}
 		OnUpdate(val, isFinished);

@@ -9,7 +9,7 @@ public class UIButtonColor : UIWidgetContainer
 	[SerializeField]
 	private bool mIsEnabled = true;
 
-	public virtual bool isEnabled
+	public bool isEnabled
 	{
 		get { return mIsEnabled; }
 		set { mIsEnabled = value; }
@@ -18,11 +18,6 @@ public class UIButtonColor : UIWidgetContainer
 
 public class UIButton : UIButtonColor
 {
-	public override bool isEnabled
-	{
-		get { return base.isEnabled; }
-		set { base.isEnabled = value; }
-	}
 }
 
 public class UIToggle : UIWidgetContainer
@@ -36,7 +31,6 @@ public class UIToggle : UIWidgetContainer
 	public bool value
 	{
 		get { return mIsActive; }
-		set { Set(value); }
 	}
 
 	public void Set(bool state)

@@ -16,15 +16,8 @@ public class UIWidget : UIRect
 {
 	public enum Pivot
 	{
-		TopLeft,
-		Top,
-		TopRight,
-		Left,
 		Center,
-		Right,
-		BottomLeft,
 		Bottom,
-		BottomRight,
 	}
 
 	// Set by NGUI at run time, never by the scene.
@@ -103,18 +96,12 @@ public abstract class UIBasicSprite : UIWidget
 	public enum Type
 	{
 		Simple,
-		Sliced,
-		Tiled,
 		Filled,
-		Advanced,
 	}
 
 	public enum FillDirection
 	{
 		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
 		Radial360,
 	}
 

@@ -1,22 +1,18 @@
 // Stand-in for the OpenIAB billing plug-in (namespace OnePF): billing is reported supported, every
-// purchase fails as unpaid, and the inventory holds no purchase unless a test puts one there with
-// OpenIAB.AddTestPurchase. Events reach OpenIABEventManager on the next frame, as the store's
-// answers do.
+// purchase is refused as unpaid (it prints "OpenIAB: purchase of <sku> refused: unpaid"), and the
+// inventory holds no purchase unless a test puts one there with OpenIAB.AddTestPurchase. Events
+// reach OpenIABEventManager on the next frame, as the store's answers do.
 using System.Collections.Generic;
 
 namespace OnePF
 {
 	public enum OptionsVerifyMode
 	{
-		VERIFY_EVERYTHING,
-		VERIFY_SKIP,
-		VERIFY_ONLY_KNOWN
+		VERIFY_SKIP
 	}
 
 	public enum SearchStrategy
 	{
-		BEST_FIT,
-		INSTALLER,
 		INSTALLER_THEN_BEST_FIT
 	}
 
@@ -68,10 +64,8 @@ namespace OnePF
 
 	public static class OpenIAB
 	{
-		/// <summary>
-		/// Billing result code the stand-in answers every purchase with (the store's "error").
-		/// </summary>
-		public const int UnpaidErrorCode = 6;
+		// Billing result code the stand-in answers every purchase with (the store's "error").
+		private const int UnpaidErrorCode = 6;
 
 		private static readonly Inventory inventory = new Inventory();
 

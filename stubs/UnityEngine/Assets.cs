@@ -6,13 +6,13 @@ namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public virtual int width { get; set; } = 64;
-		public virtual int height { get; set; } = 64;
+		public int width { get; set; } = 64;
+		public int height { get; set; } = 64;
 	}
 
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
+		public Texture2D() { }   // the host's blank assets
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		/// Takes the size from a PNG header (the pixels are not decoded).
 		public bool LoadImage(byte[] data)
@@ -32,7 +32,6 @@ namespace UnityEngine
 			for (int i = 0; i < 4; i++) { b[16 + i] = (byte)(width >> (24 - 8 * i)); b[20 + i] = (byte)(height >> (24 - 8 * i)); }
 			return b;
 		}
-		public void Apply() { }
 	}
 
 	/// A blank sprite covers a whole 64x64 texture.
@@ -43,7 +42,6 @@ namespace UnityEngine
 		public Rect textureRect = new Rect(0, 0, 64, 64);
 		public Vector2 pivot = new Vector2(32, 32);
 		public Vector2[] uv = { new Vector2(0, 1), new Vector2(1, 1), new Vector2(0, 0), new Vector2(1, 0) };
-		public float pixelsPerUnit = 100f;
 	}
 
 	public class Shader : Object
@@ -55,9 +53,7 @@ namespace UnityEngine
 	{
 		public Shader shader;
 		public Texture mainTexture;
-		public Color color = Color.white;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
 	}
 
 	public class Mesh : Object
@@ -66,7 +62,6 @@ namespace UnityEngine
 		public Vector2[] uv = new Vector2[0];
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
 	}
 
 	public class Font : Object { }
@@ -80,16 +75,13 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh mesh;
-		public Mesh sharedMesh { get => mesh; set => mesh = value; }
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get => sharedMaterial; set => sharedMaterial = value; }
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -104,37 +96,28 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop;
 		bool playing;
 		double startedAt;
 		public bool isPlaying => playing && (loop || clip == null || Engine.now < startedAt + clip.length);
 		public void Play() { playing = true; startedAt = Engine.now; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void UnPause() { playing = true; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class Collider : Component { public bool enabled = true; }
-	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
+	public class BoxCollider : Collider { }
 	public class Collider2D : Behaviour { }
-	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one, offset; }
-	public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
+	public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
+	public class CircleCollider2D : Collider2D { }
 
 	public class Rigidbody2D : Component
 	{
 		public bool isKinematic;
 		public Vector2 velocity;
-		public float gravityScale = 1f, angularVelocity;
 	}
 
-	public class Collision2D
-	{
-		public Collider2D collider;
-		public GameObject gameObject => collider?.gameObject;
-	}
+	public class Collision2D { }
 
 	public class Animator : Behaviour
 	{
@@ -144,7 +127,6 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit;
 		public void Emit(int count) { }
 	}
 	public class MeshParticleEmitter : ParticleEmitter { }

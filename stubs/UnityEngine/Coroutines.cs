@@ -13,14 +13,8 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; } = true;
-		public float progress => isDone ? 1f : 0f;
-		public bool allowSceneActivation = true;
-	}
+	/// Done at once (nothing loads in the background): a coroutine waiting on it goes on next frame.
+	public class AsyncOperation : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -61,7 +55,7 @@ namespace UnityEngine
 			switch (y)
 			{
 				case WaitForSeconds w: resumeAt = Engine.now + w.seconds; break;
-				case Coroutine _: case WWW _: case AsyncOperation _: waitFor = y; break;
+				case Coroutine _: case WWW _: waitFor = y; break;
 			}
 		}
 
@@ -74,7 +68,6 @@ namespace UnityEngine
 			{
 				Coroutine c => c.done,
 				WWW w => w.isDone,
-				AsyncOperation a => a.isDone,
 				_ => true,
 			};
 			if (ready) Advance();

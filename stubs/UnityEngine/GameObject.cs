@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): GameObject, Component, Behaviour and MonoBehaviour
 // with Unity's lifecycle (Awake/OnEnable/OnDisable called by name, Start before the first Update),
-// activation, component queries and SendMessage.
+// activation, component queries, SendMessage, and starting and stopping coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,14 +14,11 @@ namespace UnityEngine
 		[NonSerialized] internal readonly List<Component> components = new List<Component>();
 		[NonSerialized] internal bool prefab, keep;
 		public int layer;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool live => activeInHierarchy && !prefab;
-		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Transform()) { }
 		public GameObject(string name, params Type[] components)
 			: this(name, (Transform)Create(components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform)))
@@ -55,8 +52,8 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
+				foreach (var need in new[] { r.m_Type0, r.m_Type1 })
+					if (GetComponent(need) == null) AddComponent(need);
 			var c = (Component)Create(type);
 			Attach(c);
 			if (live) Wake(c);
@@ -96,7 +93,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => InChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -135,19 +131,12 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) => go.GetComponentsInChildren(includeInactive, result);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -184,9 +173,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
-			var mi = Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType)
-				&& m.GetParameters().Length == (value == null ? 0 : 1))
-				?? Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType));
+			var mi = Engine.Methods(GetType(), methodName).FirstOrDefault(m => typeof(IEnumerator).IsAssignableFrom(m.ReturnType));
 			if (mi == null) { Engine.Log.WriteLine("Error: Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			if (!go.live) return Begin(null, methodName);
 			var routine = (IEnumerator)Engine.Invoke(this, mi, mi.GetParameters().Length == 1 ? new[] { value } : null);
@@ -208,10 +195,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.owner == this && c.methodName == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == this) c.done = true; }
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Time, Application, Screen, SystemInfo, Input, Debug,
-// Resources, PlayerPrefs, SceneManager, the inspector attributes and the device plug-in bridge.
+// TextAsset and Resources, PlayerPrefs, SceneManager, Gizmos (draws nothing), the inspector attributes
+// and the device plug-in bridge.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,13 +13,10 @@ namespace UnityEngine
 	{
 		public static float time => (float)Engine.now;
 		public static float deltaTime => Engine.FrameTime;
-		public static float unscaledDeltaTime => Engine.FrameTime;
-		public static float realtimeSinceStartup => (float)Engine.now;
-		public static int frameCount => Engine.frame;
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Russian = 30, Spanish = 34, Ukrainian = 37, Unknown = 42 }
+	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum SystemLanguage { English = 10 }
 
 	public static class Application
 	{
@@ -28,7 +26,6 @@ namespace UnityEngine
 		public static string loadedLevelName => Engine.loadedScene;
 		public static string streamingAssetsPath => "file://" + Engine.StreamingAssetsFolder;
 		public static string temporaryCachePath { get { Directory.CreateDirectory(Engine.TemporaryCachePath); return Engine.TemporaryCachePath; } }
-		public static string persistentDataPath => temporaryCachePath;
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static int targetFrameRate = 30;
 		public static void Quit()
@@ -58,50 +55,36 @@ namespace UnityEngine
 		public static string operatingSystem => "Android OS 6.0";
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
 		/// The back key (Escape) is "up" during the frame after Engine.PressBack().
 		public static bool GetKeyUp(KeyCode key) => key == KeyCode.Escape && Engine.backThisFrame;
-		public static bool GetKeyDown(KeyCode key) => GetKeyUp(key);
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Log.WriteLine(message);
 		public static void LogWarning(object message) => Engine.Log.WriteLine("Warning: " + message);
-		public static void LogError(object message) => Engine.Log.WriteLine("Error: " + message);
-		public static void LogException(Exception e) => Engine.Report(e);
 	}
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
-		public string text { get; set; } = "";
-		public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
-		public override string ToString() => text;
+		public string text { get; }
 	}
 
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".csv", ".json", ".bytes", ".xml" };
-
-		/// What the host registered under that path, or a text asset read from Engine.ResourcesFolder.
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static Object Load(string path) => Load(path, typeof(Object));
-		public static Object Load(string path, Type type)
+		/// What the host registered under that path, or a text asset read from path.csv in Engine.ResourcesFolder.
+		public static T Load<T>(string path) where T : Object
 		{
 			foreach (var r in Engine.resources)
-				if (r.Key == path && type.IsInstanceOfType(r.Value) && r.Value) return r.Value;
-			if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
-			foreach (var ext in textExtensions)
-			{
-				string file = Path.Combine(Engine.ResourcesFolder, path + ext);
-				if (File.Exists(file)) return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
-			}
-			return null;
+				if (r.Key == path && r.Value is T asset && asset) return asset;
+			string file = Path.Combine(Engine.ResourcesFolder, path + ".csv");
+			if (typeof(T) != typeof(TextAsset) || !File.Exists(file)) return null;
+			return new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) } as T;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object =>
 			Engine.resources.Where(r => (r.Key == path || r.Key.StartsWith(path + "/")) && r.Value).Select(r => r.Value).OfType<T>().ToArray();
@@ -127,14 +110,10 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) => prefs.ContainsKey(key);
 		public static void DeleteKey(string key) { if (prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, value);
-		public static void SetFloat(string key, float value) => Set(key, (double)value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
 		public static int GetInt(string key, int defaultValue = 0) =>
 			prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out int i) ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) =>
-			prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? (float)v.GetDouble() : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) =>
 			prefs.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
@@ -156,9 +135,6 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) => default;
-		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) => default;
 		public void Dispose() { }
 	}
@@ -167,20 +143,18 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
+	public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
+	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 	/// AddComponent adds the required components first, as Unity does.
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public Type m_Type0, m_Type1;
 		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 }
 

@@ -18,7 +18,6 @@ namespace UnityEngine
 		[NonSerialized] string objectName = "";
 
 		public virtual string name { get => objectName; set => objectName = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
 		public override int GetHashCode() => id;
@@ -48,9 +47,6 @@ namespace UnityEngine
 					foreach (var g in tree) { g.destroyed = true; foreach (var c in g.components) { c.destroyed = true; if (c is MonoBehaviour m) m.StopAllCoroutines(); } }
 					go.transform.Detach();
 					break;
-				case Transform t:
-					Engine.Log.WriteLine("Error: Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
-					break;
 				case Component comp:
 					if (comp is MonoBehaviour mb)
 					{
@@ -61,55 +57,35 @@ namespace UnityEngine
 					comp.destroyed = true;
 					comp.gameObject.components.Remove(comp);
 					break;
-				case AssetBundle b:
-					b.Unload(false);
-					break;
-				default:
-					obj.destroyed = true;
-					break;
 			}
 		}
 
 		/// Keeps the object's root through scene loads.
 		public static void DontDestroyOnLoad(Object target)
 		{
-			var go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keep = true;
+			if (target is GameObject go) go.transform.root.gameObject.keep = true;
 		}
 
 		/// Active scene objects of that type (not prefabs, not inactive ones).
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			if (typeof(T) == typeof(GameObject)) return Engine.objects.Where(g => g.live).Cast<T>().ToArray();
 			return Engine.components.Where(c => !c.destroyed && c.gameObject.live).OfType<T>().ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-		public static Object Instantiate(Object original) => Clone(original, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, parent);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, null, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, null, rotation);
+		/// A GameObject or a component: the clone of its object tree, or the clone's counterpart of the component.
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, default);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-		static Object Clone(Object original, Vector3? position, Transform parent, Quaternion rotation = default)
+		static Object Clone(Object original, Vector3? position, Quaternion rotation)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-			var src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				var copy = (Object)Create(original.GetType());
-				CopyFields(original, copy, map, 0);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			var src = original as GameObject ?? ((Component)original).gameObject;
 			var root = CloneTree(src, map);
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
 			root.name = src.name + "(Clone)";
-			if (position.HasValue) { root.transform.localPosition = position.Value; root.transform.localRotation = rotation; }
-			if (parent != null) root.transform.Attach(parent);
+			if (position.HasValue) { root.transform.localPosition = position.Value; root.transform.localEulerAngles = rotation.eulerAngles; }
 			if (root.live) GameObject.Activate(root);
 			return (Object)map[original];
 		}
@@ -117,7 +93,7 @@ namespace UnityEngine
 		static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
 		{
 			var go = new GameObject(src.name, (Transform)Create(src.transform.GetType()));
-			go.activeSelf = src.activeSelf; go.layer = src.layer; go.tag = src.tag;
+			go.activeSelf = src.activeSelf; go.layer = src.layer;
 			map[src] = go;
 			map[src.transform] = go.transform;
 			foreach (var c in src.components)
@@ -127,11 +103,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		internal static object Create(Type t)
-		{
-			try { return Activator.CreateInstance(t, true); }
-			catch (MissingMethodException) { return System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t); }
-		}
+		internal static object Create(Type t) => Activator.CreateInstance(t, true);
 
 		/// Copies every instance field but the engine's own bookkeeping ([NonSerialized]) and delegates;
 		/// references into the cloned tree point at the clones; arrays, lists and [Serializable] classes

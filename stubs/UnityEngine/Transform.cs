@@ -19,13 +19,6 @@ namespace UnityEngine
 			get => euler;
 			set => euler = new Vector3(Mathf.Repeat(value.x, 360f), Mathf.Repeat(value.y, 360f), Mathf.Repeat(value.z, 360f));
 		}
-		public Quaternion localRotation { get => Quaternion.Euler(euler); set => localEulerAngles = value.eulerAngles; }
-		public Vector3 eulerAngles
-		{
-			get => parentT == null ? euler : parentT.eulerAngles + euler;
-			set => localEulerAngles = parentT == null ? value : value - parentT.eulerAngles;
-		}
-		public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
 		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
 		public Vector3 position
 		{
@@ -39,31 +32,22 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 		}
 		public void Rotate(float x, float y, float z) => localEulerAngles = euler + new Vector3(x, y, z);
-		public void Rotate(Vector3 eulers) => Rotate(eulers.x, eulers.y, eulers.z);
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root => parentT == null ? this : parentT.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-		public Transform Find(string n)
-		{
-			foreach (var c in children) if (c.name == n) return c;
-			return null;
-		}
 
 		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == parentT) return;
-			Vector3 pos = position, scale = lossyScale, rot = eulerAngles;
+			Vector3 pos = position, scale = lossyScale;
 			bool was = gameObject.live;
 			Detach();
 			if (p != null) Attach(p);
 			if (worldPositionStays)
 			{
 				position = pos;
-				eulerAngles = rot;
 				var ps = p == null ? Vector3.one : p.lossyScale;
 				localScale = new Vector3(ps.x == 0 ? 0 : scale.x / ps.x, ps.y == 0 ? 0 : scale.y / ps.y, ps.z == 0 ? 0 : scale.z / ps.z);
 			}
@@ -88,7 +72,6 @@ namespace UnityEngine
 	{
 		public enum Axis { Horizontal, Vertical }
 		public Vector2 sizeDelta;
-		public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
 			if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size;

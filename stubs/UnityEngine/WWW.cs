@@ -24,7 +24,7 @@ namespace UnityEngine
 		public string url { get; }
 		public WWW(string url) : this(url, (byte[])null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data) { }
-		public WWW(string url, byte[] postData)
+		WWW(string url, byte[] postData)
 		{
 			this.url = url;
 			task = Task.Run(() => Fetch(url, postData));
@@ -73,15 +73,7 @@ namespace UnityEngine
 		public float progress => done ? 1f : 0f;
 		public string error => done ? fail : null;
 		public byte[] bytes => data ?? new byte[0];
-		public string text
-		{
-			get
-			{
-				var b = bytes;
-				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-			}
-		}
+		public string text => Encoding.UTF8.GetString(bytes);
 		/// Sized from the PNG header when there is one (Unity answers an 8x8 texture for non-images).
 		public Texture2D texture
 		{
@@ -116,7 +108,6 @@ namespace UnityEngine
 		/// The fields, form-urlencoded.
 		public byte[] data => Encoding.UTF8.GetBytes(string.Join("&",
 			fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
-		public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
 	}
 
 	/// Its assets are what the host registered under the bundle's name (GameObjects come as prefabs).
@@ -135,9 +126,6 @@ namespace UnityEngine
 			}
 			return assets.Where(a => a).ToArray();
 		}
-		public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets().OfType<T>().ToArray();
-		public Object LoadAsset(string name) => LoadAllAssets().FirstOrDefault(a => a.name == name);
-		public T LoadAsset<T>(string name) where T : Object => LoadAllAssets().OfType<T>().FirstOrDefault(a => a.name == name);
 
 		/// With true, the assets loaded from it are destroyed too.
 		public void Unload(bool unloadAllLoadedObjects)
