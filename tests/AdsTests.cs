@@ -5,7 +5,6 @@ using Xunit;
 
 public class AdsTests
 {
-	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
 
 	static int Count(string text, string part) { return (text.Length - text.Replace(part, "").Length) / part.Length; }
 
@@ -14,7 +13,7 @@ public class AdsTests
 	{
 		// The login allows 3 videos (on adcolony); this answer grants 500 coins and leaves none.
 		using (TestGame game = TestGame.Start(g => g.Answer("bonus/rewardvideo_bonus_collect",
-			Read(g, "bonus/rewardvideo_bonus_collect").Replace("\"ad_rewardvideo_left\":2,\"ad_rewardvideo_money1\":1000", "\"ad_rewardvideo_left\":0,\"ad_rewardvideo_money1\":500"))))
+			g.Read("bonus/rewardvideo_bonus_collect").Replace("\"ad_rewardvideo_left\":2,\"ad_rewardvideo_money1\":1000", "\"ad_rewardvideo_left\":0,\"ad_rewardvideo_money1\":500"))))
 		{
 			Assert.True(LobbyScreen.current.buttonFreeCoins.isEnabled);
 			string clicked = game.Do("call LobbyScreen.OnFreeCoinsClick");
@@ -37,15 +36,14 @@ public class AdsTests
 	{
 		using (TestGame game = TestGame.Start(g =>
 		{
-			g.Answer("users/login", Read(g, "users/login").Replace(
+			g.Answer("users/login", g.Read("users/login").Replace(
 				"\"ad_show_after_launch\":\"nothing\",\"ad_show_in_lobby\":\"nothing\",\"ad_show_before_exit\":\"nothing\"",
 				"\"ad_show_after_launch\":\"video_interstitial\",\"ad_show_in_lobby\":\"static_interstitial\",\"ad_show_before_exit\":\"video_interstitial\"," +
 				"\"ad_static_platforms\":[\"seldatra\"],\"ad_video_platforms\":[\"nonesuch\",\"vungle\",\"chartboost\"]"));
 			// A spin asks for a video ad; game 1's bundle is already downloaded.
-			g.Answer("games/spin", Read(g, "games/spin").Replace("\"commands\":[]",
+			g.Answer("games/spin", g.Read("games/spin").Replace("\"commands\":[]",
 				"\"commands\":[{\"name\":\"ShowAds\",\"options\":{\"type\":\"video_interstitial\"}}]"));
-			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
-			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
+			g.Downloaded(1);
 		}))
 		{
 			// After launch (at login), then on entering the lobby.

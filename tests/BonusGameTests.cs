@@ -14,8 +14,7 @@ public class BonusGameTests
 	{
 		TestGame game = TestGame.Start(g =>
 		{
-			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
-			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
+			g.Downloaded(1);
 			if (spins != null) g.Answer("games/spin", "[" + spins + "]");
 			if (bonusChoice != null) g.Answer("games/bonus_choice", bonusChoice);
 			if (edit != null) edit(g);
@@ -32,11 +31,9 @@ public class BonusGameTests
 	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
 	static string SpinWith(int item, string options) { return Item("games/spin", item).Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
 
-	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
 
 	static string Last(TestGame game, string path) { lock (game.Server.Requests) return game.Server.Requests.Last(r => r.StartsWith(path + " ")); }
 
-	static void Shows(string screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
 
 	[Fact]
 	public void TheChosenBoxGoesToTheServerEveryBoxShowsItsPrizeAndAFreeSpinsPrizeStartsFreeSpins()
@@ -47,12 +44,12 @@ public class BonusGameTests
 		{
 			game.Do(Spin);
 			Assert.Contains("dialogs: DialogBoxGame", game.Do("wait 6", "show"));
-			Shows(game.Do("call DialogBoxGame.OnBoxSelect box5", "wait 3", "show"), "box5/prizeContent(Clone)/count: 3", "box1/prizeContent(Clone)/count: 500",
+			TestGame.Shows(game.Do("call DialogBoxGame.OnBoxSelect box5", "wait 3", "show"), "box5/prizeContent(Clone)/count: 3", "box1/prizeContent(Clone)/count: 500",
 				"box2/prizeContent(Clone)/count: 5", "box4/prizeContent(Clone)/count: 2", "box6/prizeContent(Clone)/count: 1");
 			Assert.Equal(0, canSpin);
 			game.Do("wait 2");
 			Assert.Contains("games/bonus_choice game=fs_boxes&choice=5&game_id=1", Last(game, "games/bonus_choice"));
-			Shows(game.Do("show"), "FreeSpinsPanel/freeSpinsCount", "wildContainer/label: 4");
+			TestGame.Shows(game.Do("show"), "FreeSpinsPanel/freeSpinsCount", "wildContainer/label: 4");
 			game.Do("wait 6");
 			Assert.Equal(2, game.Paths().Count(p => p == "games/spin"));   // the free spin went by itself
 			Assert.Equal(1, canSpin);
@@ -66,12 +63,12 @@ public class BonusGameTests
 		using (TestGame game = Open(SpinWith(0, coins), Item("games/bonus_choice", 1)))
 		{
 			game.Do(Spin);
-			Shows(game.Do("wait 6", "show"), "slot1/text: 1000", "slot3/text: 250", "slot5/text: 100");
+			TestGame.Shows(game.Do("wait 6", "show"), "slot1/text: 1000", "slot3/text: 250", "slot5/text: 100");
 			game.Do("call DialogCoinGame.OnStartClick", "send coin1 OnClick", "send slot3 OnTriggerEnter2D coin1", "wait 4");
-			Shows(game.Do("show"), "textWinCount: 250", "slot3/text: x3");
+			TestGame.Shows(game.Do("show"), "textWinCount: 250", "slot3/text: x3");
 			game.Do("send coin2 OnClick", "send slot2 OnTriggerEnter2D coin2", "wait 4", "call DialogCoinGame.OnRiskClick");
 			string lost = game.Do("send coin3 OnClick", "send slot1 OnTriggerEnter2D coin3", "wait 3", "show");
-			Shows(lost, "textWinCount: 0", "looseDialog/scaleObject/againCostLabel: 5", "slot2/text: x2");
+			TestGame.Shows(lost, "textWinCount: 0", "looseDialog/scaleObject/againCostLabel: 5", "slot2/text: x2");
 			Assert.DoesNotContain("slot1/text", lost);   // a zero of stage 3 shows the hat, no text
 			game.Do("call DialogCoinGame.OnAgainClick", "wait 4", "send coin4 OnClick", "send slot4 OnTriggerEnter2D coin4", "wait 3");
 			Assert.Contains("collectDialog/scaleObject/winLabel: You win 1500 coins!", game.Do("show"));
@@ -108,7 +105,7 @@ public class BonusGameTests
 			Assert.Equal(2, UIMatchDesk.current.score);   // 3 items, bet 1 on 20 lines: (int)(1 * 3 * 20 / 30)
 			Assert.Equal(1, UIMatchDesk.current.wilds);
 
-			Shows(game.Do("wait 62", "show"), "wonResultDialog/scaleObject/coinsText: You win 2 coins!", "wildText: +1");
+			TestGame.Shows(game.Do("wait 62", "show"), "wonResultDialog/scaleObject/coinsText: You win 2 coins!", "wildText: +1");
 			game.Do("call Mach3Dialog.OnCollectClick", "wait 2");
 			Assert.Contains("game=match3&game_id=1&bonus_wild=1&bonus_scatter=0&bonus_money1=2&price_money2=0", Last(game, "games/bonus_choice"));
 			Assert.Equal(3, Player.current.extraWild);
@@ -142,9 +139,9 @@ public class BonusGameTests
 	[Fact]
 	public void BoostsListTheirPricesBuyOnlyWithEnoughGemsAndAnActiveBoostLocksThePanel()
 	{
-		using (TestGame game = Open(null, null, g => g.Answer("users/login", Read(g, "users/login").Replace("\"money2\":50", "\"money2\":20"))))
+		using (TestGame game = Open(null, null, g => g.Answer("users/login", g.Read("users/login").Replace("\"money2\":50", "\"money2\":20"))))
 		{
-			Shows(game.Do("call BoostPanelController.OnOpenButtonClick", "show"), "BoostPanelController/content/cost2: 25", "BoostPanelController/content/value2: x3");
+			TestGame.Shows(game.Do("call BoostPanelController.OnOpenButtonClick", "show"), "BoostPanelController/content/cost2: 25", "BoostPanelController/content/value2: x3");
 			Assert.Contains("dialogs: BuyDialog", game.Do("call BoostPanelController.OnBuy2Click", "show"));
 			Assert.DoesNotContain("boost/buy", game.Paths());
 			game.Do("back", "call BoostControl.OnBoostClick");
@@ -161,10 +158,10 @@ public class BonusGameTests
 	public void ExtraSymbolsShowTheirCountsOnlyWhereTheGameSupportsThemAndOpenTheShopWithTheirPrices()
 	{
 		using (TestGame game = Open(Item("games/spin", 0).Replace("\"wild\":1", "\"wild\":0"), null,
-			g => g.Answer("payments/list", Read(g, "payments/list").Replace("\"wild_1\",\"price\":0.99", "\"wild_1\",\"price\":1.99"))))
+			g => g.Answer("payments/list", g.Read("payments/list").Replace("\"wild_1\",\"price\":0.99", "\"wild_1\",\"price\":1.99"))))
 		{
 			string screen = game.Do("show");
-			Shows(screen, "ExtraPanelController/wildContainer/label: 1", "ExtraPanelController/scatterContainer/label: 2");
+			TestGame.Shows(screen, "ExtraPanelController/wildContainer/label: 1", "ExtraPanelController/scatterContainer/label: 2");
 			Assert.DoesNotContain("bonusContainer", screen);
 			ExtraSymbolsControl symbols = UnityEngine.Object.FindObjectsOfType<ExtraSymbolsControl>().Single();
 			Assert.Same(symbols.imageWildPresent, symbols.imageWild.sprite2D);
@@ -172,7 +169,7 @@ public class BonusGameTests
 			game.Do(Spin);
 			Assert.Contains("ExtraPanelController/wildContainer/label: 0", game.Do("wait 3", "show"));
 			Assert.Same(symbols.imageWildNone, symbols.imageWild.sprite2D);
-			Shows(game.Do("call ExtraContainer.OnContainerClick", "show"), "dialogs: ExtraShopDialog", "wildCostText: $1.99", "scatterCostText: $0.99", "wildCountText: 0");
+			TestGame.Shows(game.Do("call ExtraContainer.OnContainerClick", "show"), "dialogs: ExtraShopDialog", "wildCostText: $1.99", "scatterCostText: $0.99", "wildCountText: 0");
 			Assert.Contains("dialogs: ExtraShopDialog", game.Do("back", "call ExtraSymbolsControl.OnAddButtonClick", "show"));
 		}
 	}

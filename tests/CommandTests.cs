@@ -18,8 +18,7 @@ public class CommandTests
 	{
 		TestGame game = TestGame.Start(g =>
 		{
-			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
-			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
+			g.Downloaded(1);
 			List<string> all = JsonDocument.Parse(File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))).RootElement
 				.EnumerateArray().Select(e => e.GetRawText()).ToList();
 			string answers = "[" + string.Join(",", all.GetRange(all.FindIndex(e => e.Contains("\"name\":\"" + command + "\"")), count)) + "]";
@@ -35,7 +34,6 @@ public class CommandTests
 		return game;
 	}
 
-	static void Shows(string screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
 
 	/// A lit symbol draws its sprite above the others.
 	static int Lit(int reel) { return SlotGame.current.reels[reel].GetComponentsInChildren<SpriteRenderer>().Count(r => r.sortingOrder == -12); }
@@ -52,10 +50,10 @@ public class CommandTests
 			game.Do(Spin);
 			game.Do("wait 5");
 			Assert.Equal(new[] { 1, 0, 1, 0, 1 }, Enumerable.Range(0, 5).Select(Lit));
-			Shows(game.Do("wait 3", "show"), "FreeSpinsPanel/freeSpinsCount: 1");
+			TestGame.Shows(game.Do("wait 3", "show"), "FreeSpinsPanel/freeSpinsCount: 1");
 			Assert.True(BetLocked());
 			Assert.False(SlotGame.CurrentSpinMode.canStop);   // the freeSpin mode
-			Shows(game.Do("wait 5", "show"), "FreeSpinsPanel/freeSpinsCount: 0");
+			TestGame.Shows(game.Do("wait 5", "show"), "FreeSpinsPanel/freeSpinsCount: 0");
 			Assert.DoesNotContain("freeSpinsCount", game.Do("wait 5", "show"));
 			Assert.Equal(3, game.Paths().Count(p => p == "games/spin"));
 			Assert.Contains(ESlotEvent.SlotEventFinishFreeSpins, events);
@@ -72,7 +70,7 @@ public class CommandTests
 		using (TestGame game = Open("ShowLevelUpBonus"))
 		{
 			game.Do(Spin);
-			Shows(game.Do("wait 4", "show"), "dialogs: LevelUpDialog", "levelText: 4", "bonusText: 500", "featuresText: New max bet: 10");
+			TestGame.Shows(game.Do("wait 4", "show"), "dialogs: LevelUpDialog", "levelText: 4", "bonusText: 500", "featuresText: New max bet: 10");
 			Assert.False(Resumed());
 			game.Do("call LevelUpDialog.OnCollectClick", "wait 1");
 			Assert.Equal("bonus/levelup_collect", game.Paths().Last());
@@ -91,7 +89,7 @@ public class CommandTests
 			Assert.Equal("games/list", game.Paths().Last());
 			Assert.Contains("dialogs: NewGameUnlockedDialog\n", game.Do("wait 6", "show"));
 			Assert.False(Resumed());
-			Shows(game.Do("call NewGameUnlockedDialog.OnLobbyClick", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
+			TestGame.Shows(game.Do("call NewGameUnlockedDialog.OnLobbyClick", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
 			Assert.True(Resumed());
 		}
 	}
@@ -119,9 +117,9 @@ public class CommandTests
 			Assert.Equal(new[] { 3, 0, 0, 0, 3 }, Enumerable.Range(0, 5).Select(Lit));
 			Assert.True(SlotGame.current.ReelIsLocked(0));
 			game.Do(Spin);
-			Shows(game.Do("wait 0.5", "show"), "reel 0: 7 7 7");
+			TestGame.Shows(game.Do("wait 0.5", "show"), "reel 0: 7 7 7");
 			Assert.Equal(3, Lit(0));
-			Shows(game.Do("wait 5", "show"), "reel 0: 7 7 7", "reel 1: 2 1 5", "reel 4: 4 5 6");
+			TestGame.Shows(game.Do("wait 5", "show"), "reel 0: 7 7 7", "reel 1: 2 1 5", "reel 4: 4 5 6");
 			Assert.False(SlotGame.current.ReelIsLocked(0));   // the second answer unlocks it
 		}
 	}
@@ -132,7 +130,7 @@ public class CommandTests
 		using (TestGame game = Open("ShiftReel"))
 		{
 			game.Do(Spin);
-			Shows(game.Do("wait 3", "show"), "reel 1: 8 4 5", "reel 3: 6 1 7", "reel 2: 2 3 4");
+			TestGame.Shows(game.Do("wait 3", "show"), "reel 1: 8 4 5", "reel 3: 6 1 7", "reel 2: 2 3 4");
 			Assert.True(events.IndexOf(ESlotEvent.SlotEventShiftReel) < events.IndexOf(ESlotEvent.SlotEventWin));
 		}
 	}
@@ -145,8 +143,8 @@ public class CommandTests
 			game.Do(Spin);
 			Assert.Contains("dialogs: RateUsDialog", game.Do("wait 4", "show"));
 			Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + Game.current.package_name, game.Do("call RateUsDialog.OnRateClick"));
-			Shows(game.Do("wait 1", "show"), "dialogs: ArtefactDialog", "pieceLabel: 2 / 4");   // artefacts_level 6: game 2, piece 2
-			Shows(game.Do("back", "wait 1", "show"), "dialogs: PromotionDialog", "typeLabel: sale", "textLabel: Coins -50% today");
+			TestGame.Shows(game.Do("wait 1", "show"), "dialogs: ArtefactDialog", "pieceLabel: 2 / 4");   // artefacts_level 6: game 2, piece 2
+			TestGame.Shows(game.Do("back", "wait 1", "show"), "dialogs: PromotionDialog", "typeLabel: sale", "textLabel: Coins -50% today");
 			Assert.False(Resumed());
 			game.Do("call PromotionDialog.OnOkClick", "wait 1");
 			Assert.True(events.IndexOf(ESlotEvent.ShowAds) < events.IndexOf(ESlotEvent.SlotEventCanSpin));
@@ -158,7 +156,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("ShowAds"))
 		{
-			Shows(game.Do("call MenuControl.OnClick", "call MenuDialog.OnPayoutsClick", "show"), "dialogs: UIPayTable", "Page1/label");
+			TestGame.Shows(game.Do("call MenuControl.OnClick", "call MenuDialog.OnPayoutsClick", "show"), "dialogs: UIPayTable", "Page1/label");
 			Assert.Contains("Page2/label", game.Do("call UIPayTable.OnNextClick", "show"));
 			Assert.Contains("Page1/label", game.Do("call UIPayTable.OnPrevClick", "show"));
 			Assert.Contains("dialogs: \n", game.Do("call UIPayTable.OnReturnToGameClick", "wait 1", "show"));

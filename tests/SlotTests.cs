@@ -17,9 +17,8 @@ public class SlotTests
 	{
 		TestGame game = TestGame.Start(g =>
 		{
-			Directory.CreateDirectory(Path.Combine(g.Folder, "host", "cache"));
-			File.Copy(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"), Path.Combine(g.Folder, "host", "cache", "game1.unity3d"));
-			JsonElement[] all = JsonDocument.Parse(Read(g, "games/spin")).RootElement.EnumerateArray().ToArray();
+			g.Downloaded(1);
+			JsonElement[] all = JsonDocument.Parse(g.Read("games/spin")).RootElement.EnumerateArray().ToArray();
 			if (spins != null) g.Answer("games/spin", "[" + string.Join(",", spins.Select(i => all[i].GetRawText())) + "]");
 			if (edit != null) edit(g);
 		});
@@ -32,18 +31,16 @@ public class SlotTests
 		return game;
 	}
 
-	static string Read(TestGame g, string path) { return File.ReadAllText(Path.Combine(g.DataFolder, path + ".json")); }
 
 	static int Spins(TestGame game) { return game.Paths().Count(p => p == "games/spin"); }
 
-	static void Shows(string screen, params string[] lines) { foreach (string line in lines) Assert.Contains(line, screen); }
 
 	[Fact]
 	public void OpeningAGameLoadsItsPackInitsTheReelsAndShowsBetAndLines()
 	{
 		using (TestGame game = Open())
 		{
-			Shows(game.Do("show"), "scene: slot", "BetControl/betCountText: 1", "LinesControl/linesCountText: 20", "MaxBetControl/maxBetCountText: 20", "reel 0: 4 3 2", "reel 4: 6 5 4");
+			TestGame.Shows(game.Do("show"), "scene: slot", "BetControl/betCountText: 1", "LinesControl/linesCountText: 20", "MaxBetControl/maxBetCountText: 20", "reel 0: 4 3 2", "reel 4: 6 5 4");
 			Assert.Contains("games/init game_id=1", game.Server.Requests.Last());
 			ESlotEvent[] order = { ESlotEvent.SlotEventOnSlotLoaded, ESlotEvent.SlotEventReceiveReels, ESlotEvent.SlotEventCanSpin };
 			Assert.Equal(order, events.Where(e => order.Contains(e)));
@@ -57,10 +54,10 @@ public class SlotTests
 	{
 		using (TestGame game = Open())
 		{
-			Shows(game.Do("call BetControl.OnClickMinus", "call LinesControl.OnClickPlus", "show"), "BetControl/betCountText: 1", "LinesControl/linesCountText: 20");
-			Shows(game.Do("call BetControl.OnClickPlus", "call BetControl.OnClickPlus", "call LinesControl.OnClickMinus", "show"),
+			TestGame.Shows(game.Do("call BetControl.OnClickMinus", "call LinesControl.OnClickPlus", "show"), "BetControl/betCountText: 1", "LinesControl/linesCountText: 20");
+			TestGame.Shows(game.Do("call BetControl.OnClickPlus", "call BetControl.OnClickPlus", "call LinesControl.OnClickMinus", "show"),
 				"BetControl/betCountText: 5", "LinesControl/linesCountText: 19", "MaxBetControl/maxBetCountText: 95");
-			Shows(game.Do("call MaxBetControl.OnMaxBetClick", "call BetControl.OnClickPlus", "show"), "BetControl/betCountText: 20", "MaxBetControl/maxBetCountText: 400");
+			TestGame.Shows(game.Do("call MaxBetControl.OnMaxBetClick", "call BetControl.OnClickPlus", "show"), "BetControl/betCountText: 20", "MaxBetControl/maxBetCountText: 400");
 		}
 	}
 
@@ -72,7 +69,7 @@ public class SlotTests
 			game.Do(Spin);
 			Assert.Contains("games/spin game_id=1&bet=1&lines=20", game.Server.Requests.Last());
 			Assert.Equal(9980, Player.current.money1);
-			Shows(game.Do("wait 2", "show"), "reel 0: 2 1 3", "reel 2: 2 1 5", "reel 4: 5 6 3");
+			TestGame.Shows(game.Do("wait 2", "show"), "reel 0: 2 1 3", "reel 2: 2 1 5", "reel 4: 5 6 3");
 			Assert.Equal(10010, Player.current.money1);
 			Assert.Equal(1520, Player.current.experience);
 		}
@@ -93,7 +90,7 @@ public class SlotTests
 	[Fact]
 	public void ASpinThePlayerCannotPayOpensTheCoinShopInstead()
 	{
-		using (TestGame game = Open(null, g => g.Answer("users/login", Read(g, "users/login").Replace("\"money1\":10000", "\"money1\":300"))))
+		using (TestGame game = Open(null, g => g.Answer("users/login", g.Read("users/login").Replace("\"money1\":10000", "\"money1\":300"))))
 		{
 			game.Do("call MaxBetControl.OnMaxBetClick");
 			game.Do(Spin);
@@ -123,7 +120,7 @@ public class SlotTests
 	[Fact]
 	public void TheBigWinDialogAndAQueuedWindowHoldTheQueueUntilTheyClose()
 	{
-		using (TestGame game = Open(new[] { 2 }, g => g.Answer("games/spin", Read(g, "games/spin")
+		using (TestGame game = Open(new[] { 2 }, g => g.Answer("games/spin", g.Read("games/spin")
 			.Replace("\"commands\":[]", "\"commands\":[{\"name\":\"ShowLevelUpBonus\",\"options\":{\"level\":4,\"max_bet\":10,\"reward\":500}}]"))))
 		{
 			events.Clear();
@@ -154,9 +151,9 @@ public class SlotTests
 	[Fact]
 	public void LeavingWithCoinsAsksFirstElseBackAndTheMenuGoStraightToTheLobby()
 	{
-		using (TestGame game = Open(null, g => g.Answer("games/init", "[" + Read(g, "games/init").Replace("\"coins\":0", "\"coins\":3") + "," + Read(g, "games/init") + "]")))
+		using (TestGame game = Open(null, g => g.Answer("games/init", "[" + g.Read("games/init").Replace("\"coins\":0", "\"coins\":3") + "," + g.Read("games/init") + "]")))
 		{
-			Shows(game.Do("back", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
+			TestGame.Shows(game.Do("back", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
 			Assert.Contains("scene: lobby", game.Do("call ConfirmExitExtraGame.OnExitClick", "wait 2", "show"));
 			Assert.Equal(1, events.Count(e => e == ESlotEvent.SlotEventOnSlotUnloaded));
 			Assert.Contains("scene: lobby", game.Do("send LobbyGameItem1 OnClick", "wait 2", "call BackButtonControl.OnClick", "wait 2", "show"));

@@ -38,6 +38,26 @@ public sealed class TestGame : IDisposable
 		File.WriteAllText(file, json);
 	}
 
+	/// A server answer as the test's data holds it: data/<path>.json.
+	public string Read(string path)
+	{
+		return File.ReadAllText(Path.Combine(DataFolder, path + ".json"));
+	}
+
+	/// Puts game id's bundle where the game caches it, as if it had been downloaded.
+	public void Downloaded(int id)
+	{
+		string cache = Path.Combine(Folder, "host", "cache");
+		Directory.CreateDirectory(cache);
+		File.Copy(Path.Combine(DataFolder, "bundles", "game" + id + ".unity3d"), Path.Combine(cache, "game" + id + ".unity3d"));
+	}
+
+	/// Each line is on the screen.
+	public static void Shows(string screen, params string[] lines)
+	{
+		foreach (string line in lines) Assert.Contains(line, screen);
+	}
+
 	/// Runs the commands and returns what they printed.
 	public string Do(params string[] commands)
 	{
