@@ -7,7 +7,7 @@ using UnityEngine;
 /// The artefact piece just won: four pieces a game, so artefacts_level 6 is the second piece of
 /// game 2. The picture is the museum's. The queue goes on when it closes.
 /// </summary>
-public class ArtefactDialog : DialogBase
+public class ArtefactDialog : QueueDialog
 {
 	public UITexture artefactImage;
 	public UILabel pieceLabel;
@@ -35,22 +35,5 @@ public class ArtefactDialog : DialogBase
 			artefactImage.mainTexture = www.texture;
 		}
 		www.Dispose();
-	}
-
-	public void OnOkClick()
-	{
-		HideDialog();
-	}
-
-	public override bool OnBackPress()
-	{
-		HideDialog();
-		return false;
-	}
-
-	public override void CloseDialog()
-	{
-		EventAggregator.CallEvent(ESlotEvent.QueueEventResume, null);
-		base.CloseDialog();
 	}
 }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// A promotion from the spin queue: its kind and the server's text. No EDialogType names it, so
 /// SlotGame shows it as a custom dialog. The queue goes on when it closes.
 /// </summary>
-public class PromotionDialog : DialogBase
+public class PromotionDialog : QueueDialog
 {
 	public UILabel typeLabel;
 	public UILabel textLabel;
@@ -15,22 +15,5 @@ public class PromotionDialog : DialogBase
 		MessageShowPromotion mes = (MessageShowPromotion)parameters["message"];
 		typeLabel.text = mes.promoType.ToString();
 		textLabel.text = mes.text;
-	}
-
-	public void OnOkClick()
-	{
-		HideDialog();
-	}
-
-	public override bool OnBackPress()
-	{
-		HideDialog();
-		return false;
-	}
-
-	public override void CloseDialog()
-	{
-		EventAggregator.CallEvent(ESlotEvent.QueueEventResume, null);
-		base.CloseDialog();
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Asks for a rating from the spin queue; rate opens the game's store page. The queue goes on when
 /// it closes.
 /// </summary>
-public class RateUsDialog : DialogBase
+public class RateUsDialog : QueueDialog
 {
 	public override EDialogType GetDialogType()
 	{
@@ -15,22 +15,5 @@ public class RateUsDialog : DialogBase
 	{
 		Application.OpenURL("https://play.google.com/store/apps/details?id=" + Game.current.package_name);
 		HideDialog();
-	}
-
-	public void OnLaterClick()
-	{
-		HideDialog();
-	}
-
-	public override bool OnBackPress()
-	{
-		HideDialog();
-		return false;
-	}
-
-	public override void CloseDialog()
-	{
-		EventAggregator.CallEvent(ESlotEvent.QueueEventResume, null);
-		base.CloseDialog();
 	}
 }
