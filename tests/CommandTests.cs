@@ -24,11 +24,7 @@ public class CommandTests
 			string answers = "[" + string.Join(",", all.GetRange(all.FindIndex(e => e.Contains("\"name\":\"" + command + "\"")), count)) + "]";
 			g.Answer("games/spin", edit == null ? answers : edit(answers));
 		});
-		foreach (ESlotEvent e in Enum.GetValues(typeof(ESlotEvent)))
-		{
-			ESlotEvent raised = e;
-			EventAggregator.AddListener(raised, m => events.Add(raised));
-		}
+		TestGame.Record(events);
 		game.Do("send LobbyGameItem1 OnClick", "wait 2");
 		events.Clear();
 		return game;

@@ -22,11 +22,7 @@ public class SlotTests
 			if (spins != null) g.Answer("games/spin", "[" + string.Join(",", spins.Select(i => all[i].GetRawText())) + "]");
 			if (edit != null) edit(g);
 		});
-		foreach (ESlotEvent e in Enum.GetValues(typeof(ESlotEvent)))
-		{
-			ESlotEvent raised = e;
-			EventAggregator.AddListener(raised, m => events.Add(raised));
-		}
+		TestGame.Record(events);
 		game.Do("send LobbyGameItem1 OnClick", "wait 2");
 		return game;
 	}

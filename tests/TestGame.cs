@@ -52,6 +52,16 @@ public sealed class TestGame : IDisposable
 		File.Copy(Path.Combine(DataFolder, "bundles", "game" + id + ".unity3d"), Path.Combine(cache, "game" + id + ".unity3d"));
 	}
 
+	/// Adds every slot event raised from now on to events, in order.
+	public static void Record(List<ESlotEvent> events)
+	{
+		foreach (ESlotEvent e in Enum.GetValues(typeof(ESlotEvent)))
+		{
+			ESlotEvent raised = e;
+			EventAggregator.AddListener(raised, m => events.Add(raised));
+		}
+	}
+
 	/// Each line is on the screen.
 	public static void Shows(string screen, params string[] lines)
 	{
