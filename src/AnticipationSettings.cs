@@ -5,52 +5,24 @@
 /// </summary>
 public class AnticipationSettings
 {
-	public int[] anticipationReels = new int[0];
-	public int[] anticipationSymbols = new int[0];
-	public int symbolsCount = 2;
-	public float addTimeRotation = 1f;
-	public float bounceDuration = 0.2f;
-	public float bounceImpositionPxl = 40f;
-	public float reelSpeed = 0f;
+	public int[] anticipationReels;
+	public int[] anticipationSymbols;
+	public int symbolsCount;
+	public float addTimeRotation;
+	public float bounceDuration;
+	public float bounceImpositionPxl;
+	// Rows per second added to the reel's speed for the extra rotation.
+	public float reelSpeed;
 
-	public AnticipationSettings()
-	{
-	}
-
-	/// <summary>
-	/// Every field keeps its default unless the key is present.
-	/// </summary>
 	public AnticipationSettings(JSON json)
 	{
-		if (json.fields.ContainsKey("anticipationReels"))
-		{
-			anticipationReels = json.ToArray<int>("anticipationReels");
-		}
-		if (json.fields.ContainsKey("anticipationSymbols"))
-		{
-			anticipationSymbols = json.ToArray<int>("anticipationSymbols");
-		}
-		if (json.fields.ContainsKey("symbolsCount"))
-		{
-			symbolsCount = json.ToInt("symbolsCount");
-		}
+		anticipationReels = json.ToArray<int>("anticipationReels");
+		anticipationSymbols = json.ToArray<int>("anticipationSymbols");
+		symbolsCount = json.ToInt("symbolsCount");
 		// 1500 becomes 1.5f seconds.
-		if (json.fields.ContainsKey("addTimeRotation"))
-		{
-			addTimeRotation = json.ToInt("addTimeRotation") * 0.001f;
-		}
-		if (json.fields.ContainsKey("bounceDuration"))
-		{
-			bounceDuration = json.ToInt("bounceDuration") * 0.001f;
-		}
-		if (json.fields.ContainsKey("bounceImpositionPxl"))
-		{
-			bounceImpositionPxl = json.ToFloat("bounceImpositionPxl");
-		}
-		// Rows per second added to the reel's speed for the extra rotation.
-		if (json.fields.ContainsKey("reelSpeed"))
-		{
-			reelSpeed = json.ToFloat("reelSpeed");
-		}
+		addTimeRotation = json.ToInt("addTimeRotation") * 0.001f;
+		bounceDuration = json.ToInt("bounceDuration") * 0.001f;
+		bounceImpositionPxl = json.ToFloat("bounceImpositionPxl");
+		reelSpeed = json.ToFloat("reelSpeed");
 	}
 }

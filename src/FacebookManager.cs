@@ -58,6 +58,7 @@ public class FacebookManager : MonoBehaviour
 		// back to the player from before the login, when the login changed it
 		if(PlayerPrefs.HasKey("OLD_AUTH_KEY"))
 		{
+			PlayerPrefs.DeleteKey("FB_INITED");
 			Player.current.OnFbLogout();
 		}
 		EventAggregator.CallEvent(ESlotEvent.SlotEventSocialProfileChanged);

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Sends the game's requests to the server: a form POST of the parameters and the auth key to
 /// domain + "/" + path. A failed request (transport error or an "error" field) opens ErrorDialog and
-/// still calls back with isSuccess false; the dialog's retry sends it again.
+/// does not call back; the dialog's retry sends it again and calls back when that succeeds.
 /// </summary>
 public class GameServer : MonoBehaviour
 {
@@ -93,7 +93,7 @@ public class GameServer : MonoBehaviour
 		{
 			DialogManager.ShowDialog(EDialogType.ErrorDialog, new Dictionary<string, object> { { "request", rd } });
 		}
-		if (rd.callback != null)
+		else if (rd.callback != null)
 		{
 			rd.callback(rd);
 		}

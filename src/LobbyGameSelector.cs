@@ -41,8 +41,8 @@ public class LobbyGameSelector : MonoBehaviour
 
     void Start()
     {
-        InitItems(Game.current.gameList, 0);
         SetItemsPositions();
+        InitItems(Game.current.gameList, 0);
         if (Game.current.currentGame != null)
         {
 			LobbyGameItem_old item = itemsList.Find(i => i.game_id == Game.current.currentGame.game_id);

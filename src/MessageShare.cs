@@ -1,14 +1,12 @@
 // публикация в соцсети
 public class MessageShare : EventMessage
 {
-	public EShareType shareType;
 	public string title;
 	public string message;
 	public string imageUrl = string.Empty; // картинки для публикации нет
 
 	public MessageShare(EShareType shareType, string title, string message)
 	{
-		this.shareType = shareType;
 		this.title = title;
 		this.message = message;
 	}

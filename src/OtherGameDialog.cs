@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -46,12 +47,25 @@ public class OtherGameDialog : DialogBase
 public class OtherGameItem : MonoBehaviour
 {
 	public UILabel nameLabel;
+	public UITexture imageTexture;
 	OtherGamesInfo info;
 
 	public void Init(OtherGamesInfo info)
 	{
 		this.info = info;
 		nameLabel.text = info.name;
+		StartCoroutine(LoadImage());
+	}
+
+	private IEnumerator LoadImage()
+	{
+		WWW www = new WWW(info.image_url);
+		yield return www;
+		if(www.error == null)
+		{
+			imageTexture.mainTexture = www.texture;
+		}
+		www.Dispose();
 	}
 
 	public void OnClick()

@@ -414,6 +414,7 @@ public class Player : MonoBehaviour {
 		GameServer.ResetSession();
 
 		Player.OnPlayerInited = OnPlayerReinited;
+		parsesettings = false;
 		LoginPlayer();
 	}
 	

@@ -12,7 +12,7 @@ public class SlotGame : MonoBehaviour
 	public static SlotGame current;
 
 	public static SpinMode CurrentSpinMode = new SpinMode();
-	public static AnticipationSettings CurrentAnticipation = new AnticipationSettings();
+	public static AnticipationSettings CurrentAnticipation;
 
 	public static System.Action<float> OnBetChange;
 	public static System.Action<int> OnLinesChange;
@@ -63,7 +63,6 @@ public class SlotGame : MonoBehaviour
 	{
 		current = this;
 		CurrentSpinMode = new SpinMode();
-		CurrentAnticipation = new AnticipationSettings();
 
 		EventAggregator.AddListener(ESlotEvent.SlotEventSpin, OnSpin);
 		EventAggregator.AddListener(ESlotEvent.SlotEventStopClick, OnStopClick);
@@ -446,6 +445,8 @@ public class SlotGame : MonoBehaviour
 
 	private IEnumerator ShowSpinResult()
 	{
+		// Starts in the last reel's stop event: a frame later, so that reel takes a shift too.
+		yield return null;
 		MessageSpinResult result = spinResult;
 		pauses = 0;
 		EventAggregator.CallEvent(ESlotEvent.SlotEventAllReelsStop, result);

@@ -1,38 +1,31 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
+using System.Collections.Generic;
 using Xunit;
 
 public class BonusGameTests
 {
-	static readonly string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
-	int canSpin;   // SlotEventCanSpin raised since the slot opened: a spin's queue has run to its end
+	readonly List<ESlotEvent> events = new List<ESlotEvent>();   // every slot event raised, in order
 
-	/// The slot of game 1 (its bundle already downloaded); spins and bonusChoice answer in turn.
+	/// The slot of game 1; spins and bonusChoice answer in turn.
 	TestGame Open(string spins, string bonusChoice, Action<TestGame> edit = null)
 	{
-		TestGame game = TestGame.Start(g =>
+		TestGame game = TestGame.OpenSlot(spins, events, g =>
 		{
-			g.Downloaded(1);
-			if (spins != null) g.Answer("games/spin", "[" + spins + "]");
 			if (bonusChoice != null) g.Answer("games/bonus_choice", bonusChoice);
 			if (edit != null) edit(g);
 		});
-		EventAggregator.AddListener(ESlotEvent.SlotEventCanSpin, m => canSpin++);
-		game.Do("send LobbyGameItem1 OnClick", "wait 2");
-		canSpin = 0;
+		events.Clear();
 		return game;
 	}
 
-	/// An item of a data/<path>.json array of the repository.
-	static string Item(string path, int item) { return JsonDocument.Parse(File.ReadAllText(Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data", path + ".json"))).RootElement[item].GetRawText(); }
+	// A spin's queue has run to its end as often as the button got ready again.
+	int CanSpin() { return events.Count(e => e == ESlotEvent.SlotEventCanSpin); }
+
+	static string Item(string path, int item) { return TestGame.Items(path)[item]; }
 
 	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
 	static string SpinWith(int item, string options) { return Item("games/spin", item).Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
-
-
-	static string Last(TestGame game, string path) { lock (game.Server.Requests) return game.Server.Requests.Last(r => r.StartsWith(path + " ")); }
 
 
 	[Fact]
@@ -42,17 +35,17 @@ public class BonusGameTests
 		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + Item("games/spin", 0),
 			Item("games/bonus_choice", 0).Replace("\"free_spins\":0", "\"free_spins\":3").Replace("\"wild\":1", "\"wild\":4")))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: DialogBoxGame", game.Do("wait 6", "show"));
 			TestGame.Shows(game.Do("call DialogBoxGame.OnBoxSelect box5", "wait 3", "show"), "box5/prizeContent(Clone)/count: 3", "box1/prizeContent(Clone)/count: 500",
 				"box2/prizeContent(Clone)/count: 5", "box4/prizeContent(Clone)/count: 2", "box6/prizeContent(Clone)/count: 1");
-			Assert.Equal(0, canSpin);
+			Assert.Equal(0, CanSpin());
 			game.Do("wait 2");
-			Assert.Contains("games/bonus_choice game=fs_boxes&choice=5&game_id=1", Last(game, "games/bonus_choice"));
+			Assert.Contains("games/bonus_choice game=fs_boxes&choice=5&game_id=1", game.Last("games/bonus_choice"));
 			TestGame.Shows(game.Do("show"), "FreeSpinsPanel/freeSpinsCount", "wildContainer/label: 4");
 			game.Do("wait 6");
 			Assert.Equal(2, game.Paths().Count(p => p == "games/spin"));   // the free spin went by itself
-			Assert.Equal(1, canSpin);
+			Assert.Equal(1, CanSpin());
 		}
 	}
 
@@ -62,7 +55,7 @@ public class BonusGameTests
 		string coins = "{\"game\":\"coins\",\"coins_bonus\":1000,\"stage1\":[1,2,4,5,10,1,2,4,5,10],\"stage2\":[1,2,3,1,2,3,1,2,3,2],\"stage3\":[0,2,0,3,0,2,0,3,0,2]}";
 		using (TestGame game = Open(SpinWith(0, coins), Item("games/bonus_choice", 1)))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			TestGame.Shows(game.Do("wait 6", "show"), "slot1/text: 1000", "slot3/text: 250", "slot5/text: 100");
 			game.Do("call DialogCoinGame.OnStartClick", "send coin1 OnClick", "send slot3 OnTriggerEnter2D coin1", "wait 4");
 			TestGame.Shows(game.Do("show"), "textWinCount: 250", "slot3/text: x3");
@@ -74,9 +67,9 @@ public class BonusGameTests
 			Assert.Contains("collectDialog/scaleObject/winLabel: You win 1500 coins!", game.Do("show"));
 			Assert.Equal(45, Player.current.money2);
 			game.Do("call DialogCoinGame.OnCollectClick", "wait 3");
-			Assert.Contains("games/bonus_choice game=coins&choice=[2,1,0,3]&game_id=1&price_money2=5", Last(game, "games/bonus_choice"));
+			Assert.Contains("games/bonus_choice game=coins&choice=[2,1,0,3]&game_id=1&price_money2=5", game.Last("games/bonus_choice"));
 			Assert.Equal(11480, Player.current.money1);
-			Assert.Equal(1, canSpin);
+			Assert.Equal(1, CanSpin());
 		}
 	}
 
@@ -85,7 +78,7 @@ public class BonusGameTests
 	{
 		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), Item("games/bonus_choice", 2)))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
 			// No row of three on the board (ids (x + 2y) % 4); the top row 4 4 2 4, the first a wild.
 			MatchItem[,] m = UIMatchDesk.current.matrix;
@@ -107,9 +100,9 @@ public class BonusGameTests
 
 			TestGame.Shows(game.Do("wait 62", "show"), "wonResultDialog/scaleObject/coinsText: You win 2 coins!", "wildText: +1");
 			game.Do("call Mach3Dialog.OnCollectClick", "wait 2");
-			Assert.Contains("game=match3&game_id=1&bonus_wild=1&bonus_scatter=0&bonus_money1=2&price_money2=0", Last(game, "games/bonus_choice"));
+			Assert.Contains("game=match3&game_id=1&bonus_wild=1&bonus_scatter=0&bonus_money1=2&price_money2=0", game.Last("games/bonus_choice"));
 			Assert.Equal(3, Player.current.extraWild);
-			Assert.Equal(1, canSpin);
+			Assert.Equal(1, CanSpin());
 		}
 	}
 
@@ -118,21 +111,21 @@ public class BonusGameTests
 	{
 		using (TestGame game = Open(SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[1,0,1]}") + "," + SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[0,1]}"), "{}"))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: FirstDoubleDialog", game.Do("wait 8", "show"));
-			Assert.Equal(0, canSpin);
+			Assert.Equal(0, CanSpin());
 			game.Do("call FirstDoubleDialog.HideDialog", "send DoubleButtonControl OnClick");
 			Assert.Equal(10060, Player.current.money1);   // 10010 with the win of 50, doubled
 			Assert.Contains("WinControl/winText: 100", game.Do("wait 1", "show"));
 			game.Do("send DoubleButtonControl OnClick");
 			Assert.Equal(9960, Player.current.money1);
-			Assert.Contains("game=double&choice=2&game_id=1", Last(game, "games/bonus_choice"));
+			Assert.Contains("game=double&choice=2&game_id=1", game.Last("games/bonus_choice"));
 
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: \n", game.Do("wait 8", "show"));
 			game.Do("send DoubleButtonControl OnClick");
 			Assert.Equal(9960, Player.current.money1);   // the first click lost the spin's win
-			Assert.Contains("game=double&choice=1&game_id=1", Last(game, "games/bonus_choice"));
+			Assert.Contains("game=double&choice=1&game_id=1", game.Last("games/bonus_choice"));
 		}
 	}
 
@@ -147,7 +140,7 @@ public class BonusGameTests
 			game.Do("back", "call BoostControl.OnBoostClick");
 			Assert.Contains("BoostControl/panelBoost/cost3: 50", game.Do("show"));
 			game.Do("call BoostControl.OnBuy1Click");
-			Assert.Contains("boost/buy boost=1", Last(game, "boost/buy"));
+			Assert.Contains("boost/buy boost=1", game.Last("boost/buy"));
 			Assert.Equal(1, Player.current.active_boost);
 			Assert.False(BoostPanelController.current.openButton.isEnabled);
 			Assert.True(BoostPanelController.current.iconBoost.gameObject.activeSelf);
@@ -166,7 +159,7 @@ public class BonusGameTests
 			ExtraSymbolsControl symbols = UnityEngine.Object.FindObjectsOfType<ExtraSymbolsControl>().Single();
 			Assert.Same(symbols.imageWildPresent, symbols.imageWild.sprite2D);
 			Assert.Same(symbols.imageBonusNone, symbols.imageBonus.sprite2D);
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("ExtraPanelController/wildContainer/label: 0", game.Do("wait 3", "show"));
 			Assert.Same(symbols.imageWildNone, symbols.imageWild.sprite2D);
 			TestGame.Shows(game.Do("call ExtraContainer.OnContainerClick", "show"), "dialogs: ExtraShopDialog", "wildCostText: $1.99", "scatterCostText: $0.99", "wildCountText: 0");

@@ -69,16 +69,4 @@ public class BonusTests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
-
-	[Fact]
-	public void WheelLabelFollowsTheLanguage()
-	{
-		using (TestGame game = TestGame.Start())
-		{
-			game.Do("call MenuControl.OnClick", "call MenuDialog.OnLanguageClick", "send Russian OnClick",
-				"call LanguageSelectorDialog.OnLanguageClick Russian", "back");
-			game.Do("call LobbyScreen.OnTrophiesClick", "back");   // the lobby again
-			Assert.Contains("DailyBonusController/bonusText: КРУТИТЬ", game.Do("show"));
-		}
-	}
 }

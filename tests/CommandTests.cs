@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -10,26 +8,17 @@ using Xunit;
 public class CommandTests
 {
 	readonly List<ESlotEvent> events = new List<ESlotEvent>();   // every slot event raised, in order
-	static readonly string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
 
 	/// The slot of game 1; its spins answer, in turn, count entries of data/games/spin.json from the
 	/// first one carrying the command; edit may change their text.
 	TestGame Open(string command, int count = 1, Func<string, string> edit = null)
 	{
-		TestGame game = TestGame.Start(g =>
-		{
-			g.Downloaded(1);
-			List<string> all = JsonDocument.Parse(File.ReadAllText(Path.Combine(g.DataFolder, "games", "spin.json"))).RootElement
-				.EnumerateArray().Select(e => e.GetRawText()).ToList();
-			string answers = "[" + string.Join(",", all.GetRange(all.FindIndex(e => e.Contains("\"name\":\"" + command + "\"")), count)) + "]";
-			g.Answer("games/spin", edit == null ? answers : edit(answers));
-		});
-		TestGame.Record(events);
-		game.Do("send LobbyGameItem1 OnClick", "wait 2");
+		List<string> all = TestGame.Items("games/spin");
+		string answers = string.Join(",", all.GetRange(all.FindIndex(e => e.Contains("\"name\":\"" + command + "\"")), count));
+		TestGame game = TestGame.OpenSlot(edit == null ? answers : edit(answers), events);
 		events.Clear();
 		return game;
 	}
-
 
 	/// A lit symbol draws its sprite above the others.
 	static int Lit(int reel) { return SlotGame.current.reels[reel].GetComponentsInChildren<SpriteRenderer>().Count(r => r.sortingOrder == -12); }
@@ -43,7 +32,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("StartFreeSpins", 3))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			game.Do("wait 5");
 			Assert.Equal(new[] { 1, 0, 1, 0, 1 }, Enumerable.Range(0, 5).Select(Lit));
 			TestGame.Shows(game.Do("wait 3", "show"), "FreeSpinsPanel/freeSpinsCount: 1");
@@ -65,7 +54,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("ShowLevelUpBonus"))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			TestGame.Shows(game.Do("wait 4", "show"), "dialogs: LevelUpDialog", "levelText: 4", "bonusText: 500", "featuresText: New max bet: 10");
 			Assert.False(Resumed());
 			game.Do("call LevelUpDialog.OnCollectClick", "wait 1");
@@ -80,7 +69,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("NewGameAvailable", 1, a => a.Replace("\"coins\":0", "\"coins\":3")))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: NewGameUnlockedDialog, MapDialog", game.Do("wait 3", "show"));
 			Assert.Equal("games/list", game.Paths().Last());
 			Assert.Contains("dialogs: NewGameUnlockedDialog\n", game.Do("wait 6", "show"));
@@ -95,7 +84,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("HighlightCoin"))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			game.Do("wait 4");
 			Assert.False(Resumed());
 			Assert.Contains("GamePanelController/skulCounter: 1 / 10", game.Do("wait 5", "show"));
@@ -108,11 +97,11 @@ public class CommandTests
 	{
 		using (TestGame game = Open("LockReel", 2))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			game.Do("wait 6");
 			Assert.Equal(new[] { 3, 0, 0, 0, 3 }, Enumerable.Range(0, 5).Select(Lit));
 			Assert.True(SlotGame.current.ReelIsLocked(0));
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			TestGame.Shows(game.Do("wait 0.5", "show"), "reel 0: 7 7 7");
 			Assert.Equal(3, Lit(0));
 			TestGame.Shows(game.Do("wait 5", "show"), "reel 0: 7 7 7", "reel 1: 2 1 5", "reel 4: 4 5 6");
@@ -121,12 +110,12 @@ public class CommandTests
 	}
 
 	[Fact]
-	public void ShiftsMoveTheirReelsDownOrUpByTheSymbolsTheyBringBesideTheQueue()
+	public void ShiftsMoveTheirReelsDownOrUpByTheSymbolsTheyBringBesideTheQueueTheLastReelToStopToo()
 	{
-		using (TestGame game = Open("ShiftReel"))
+		using (TestGame game = Open("ShiftReel", 1, a => a.Replace("\"reel\":3", "\"reel\":4")))
 		{
-			game.Do(Spin);
-			TestGame.Shows(game.Do("wait 3", "show"), "reel 1: 8 4 5", "reel 3: 6 1 7", "reel 2: 2 3 4");
+			game.Do(TestGame.Spin);
+			TestGame.Shows(game.Do("wait 3", "show"), "reel 1: 8 4 5", "reel 4: 4 5 7", "reel 3: 5 6 1");
 			Assert.True(events.IndexOf(ESlotEvent.SlotEventShiftReel) < events.IndexOf(ESlotEvent.SlotEventWin));
 		}
 	}
@@ -136,7 +125,7 @@ public class CommandTests
 	{
 		using (TestGame game = Open("ShowRateUs"))
 		{
-			game.Do(Spin);
+			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: RateUsDialog", game.Do("wait 4", "show"));
 			Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=" + Game.current.package_name, game.Do("call RateUsDialog.OnRateClick"));
 			TestGame.Shows(game.Do("wait 1", "show"), "dialogs: ArtefactDialog", "pieceLabel: 2 / 4");   // artefacts_level 6: game 2, piece 2

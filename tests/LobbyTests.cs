@@ -101,7 +101,8 @@ public class LobbyTests
 		using (TestGame game = TestGame.Start())
 		{
 			game.Do("call LobbyScreen.OnOtherGamesClick");
-			Assert.Contains("OtherGame1/nameLabel: Other Game 1", game.Do("show"));
+			Assert.Contains("OtherGame1/nameLabel: Other Game 1", game.Do("wait 1", "show"));
+			Assert.NotNull(Find<OtherGameItem>("OtherGame1").imageTexture.mainTexture);
 			Assert.Contains("OpenURL https://example.com/other1", game.Do("send OtherGame1 OnClick"));
 			game.Do("back");
 			Assert.Contains("dialogs: \n", game.Do("show"));
@@ -113,6 +114,7 @@ public class LobbyTests
 	{
 		using (TestGame game = TestGame.Start())
 		{
+			Assert.Equal(1f, Engine.AllObjects().OfType<LobbyGameItem_old>().Single(i => i.currentAngle == 180).GetComponent<UI2DSprite>().alpha);
 			game.Do("send OtherGamesItem OnClick");
 			Assert.Contains("OtherGame1/nameLabel: Other Game 2", game.Do("show"));   // the banners
 			game.Do("back");

@@ -71,27 +71,41 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void AnotherPlayerAfterLoginAndThePlayerFromBeforeAfterLogout()
+	public void AnotherPlayerAfterLoginAndThePlayerFromBeforeAfterLogoutInThisStartAndTheNext()
 	{
+		string folder, login = null;
 		using (TestGame game = TestGame.Start(g =>
 		{
 			string other = "{\"user\":{\"key\":\"k2\"},\"player\":{\"id\":42,\"level\":9,\"experience\":1500,\"exp_start\":1200,\"exp_next\":2000,\"money1\":777,\"money2\":5}}";
 			g.Answer("facebook/attach", other);
-			string login = File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json"));
-			g.Answer("users/login", "[" + login + "," + other + "," + login + "]");
+			login = File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json"));
+			g.Answer("users/login", "[" + login + "," + other + "]");
 		}))
 		{
+			folder = game.Folder;
 			game.Do("call LobbyScreen.OnFBShareClick");
 			Assert.Contains("ExperienceControl/levelText: 9", game.Do("show"));
 			List<string> after = game.Paths().SkipWhile(p => p != "facebook/attach").ToList();
 			Assert.Equal(new[] { "facebook/attach", "users/login", "games/list" }, after.Take(3));
-			Assert.Contains("key=k2", game.Server.Requests.Last(r => r.StartsWith("users/login")));
+			Assert.Contains("key=k2", game.Last("users/login"));
 
 			game.Do("call MenuControl.OnClick");
 			Assert.Contains("buttonLogout/label: FACEBOOK / Log Out", game.Do("show"));
 			game.Do("call MenuDialog.OnLogoutClick");
 			Assert.Contains("ExperienceControl/levelText: 3", game.Do("show"));
-			Assert.Contains("key=k1", game.Server.Requests.Last(r => r.StartsWith("users/login")));
+			Assert.Contains("key=k1", game.Last("users/login"));
+
+			// Connecting again attaches again and brings the other player back.
+			game.Do("call LobbyScreen.OnFBShareClick");
+			Assert.Equal(2, game.Paths().Count(p => p == "facebook/attach"));
+			Assert.Contains("ExperienceControl/levelText: 9", game.Do("show"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+		// The next start is the other player's; connecting and logging out goes back to the first.
+		using (TestGame again = TestGame.Start(g => g.Answer("users/login", login), folder))
+		{
+			again.Do("call LobbyScreen.OnFBShareClick", "call MenuControl.OnClick", "call MenuDialog.OnLogoutClick");
+			Assert.Contains("key=k1", again.Last("users/login"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}

@@ -45,21 +45,16 @@ public class StartTests
 	}
 
 	[Fact]
-	public void AnErrorReplyOpensErrorDialogWhoseRetrySendsTheRequestAgain()
+	public void AFailedLoginOpensErrorDialogWhoseRetryLogsInAndLoadsTheLobby()
 	{
-		using (TestGame game = TestGame.Start(g => g.Answer("bonus/info",
-			"[{\"error\":\"server busy\"},{\"error\":\"server busy\"}" + string.Concat(Enumerable.Repeat("," + System.IO.File.ReadAllText(System.IO.Path.Combine(g.DataFolder, "bonus", "info.json")), 5)) + "]")))
+		using (TestGame game = TestGame.Start(g => g.Answer("users/login", "[{\"error\":\"server busy\"}," + g.Read("users/login") + "]")))
 		{
-			Assert.Contains("ErrorDialog", game.Do("show"));
-			int asked = game.Paths().Count(p => p == "bonus/info");
+			TestGame.Shows(game.Do("show"), "scene: start", "dialogs: ErrorDialog");
+			Assert.DoesNotContain("games/list", game.Paths());
 			game.Do("call ErrorDialog.OnRetryClick");
-			Assert.Contains("ErrorDialog", game.Do("show"));   // failed again: the dialog opens again
-			game.Do("call ErrorDialog.OnRetryClick");
-			Assert.True(game.Paths().Count(p => p == "bonus/info") > asked);
 			string screen = game.Do("show");
-			Assert.Contains("scene: lobby", screen);
+			TestGame.Shows(screen, "scene: lobby", "Money1Control/moneyText: 10000", "ExperienceControl/levelText: 3");
 			Assert.DoesNotContain("ErrorDialog", screen);
-			Assert.Contains("BonusController/bonusText: 00:", screen);
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -28,6 +29,30 @@ public sealed class TestGame : IDisposable
 		game.Host = HostSession.Start(game.Server.Url, Path.Combine(game.Folder, "host"));
 		game.Output = game.Host.StartOutput;
 		return game;
+	}
+
+	public static readonly string[] Spin = { "send SpinButton OnPress true", "send SpinButton OnPress false" };
+
+	/// The slot of game 1, its bundle already downloaded: spins (JSON items) answer games/spin in
+	/// turn, edit may change the other answers, events records every slot event from the start.
+	public static TestGame OpenSlot(string spins = null, List<ESlotEvent> events = null, Action<TestGame> edit = null)
+	{
+		TestGame game = Start(g =>
+		{
+			g.Downloaded(1);
+			if (spins != null) g.Answer("games/spin", "[" + spins + "]");
+			if (edit != null) edit(g);
+		});
+		if (events != null) Record(events);
+		game.Do("send LobbyGameItem1 OnClick", "wait 2");
+		return game;
+	}
+
+	/// The items of the repository's data/<path>.json array.
+	public static List<string> Items(string path)
+	{
+		string file = Path.Combine(HostSession.RepoFolder(), "stubs", "GameServer", "data", path + ".json");
+		using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file))) return doc.RootElement.EnumerateArray().Select(e => e.GetRawText()).ToList();
 	}
 
 	/// Writes a server answer: data/<path>.json.
@@ -80,6 +105,12 @@ public sealed class TestGame : IDisposable
 	public List<string> Paths()
 	{
 		lock (Server.Requests) return Server.Requests.Select(r => r.Split(' ')[0]).ToList();
+	}
+
+	/// The last request to path, with its form fields.
+	public string Last(string path)
+	{
+		lock (Server.Requests) return Server.Requests.Last(r => r.StartsWith(path + " "));
 	}
 
 	public void Dispose()
