@@ -62,7 +62,7 @@ public static class Dialogs
 				c.transform.SetParent(d.looseDialog.GetComponent<InGameDialog>().scaleObject.transform, false);
 		});
 		Add<EarnedVideoRewardDialog>();
-		Add<ErrorDialog>();
+		Add<ErrorDialog>(d => Build.Add<UILocalize>(d.descrText.gameObject).key = "TEXT_ERROR");   // its text outside debug builds
 		Add<ExtraShopDialog>();
 		Add<FBRatingDialog>(d =>
 		{
@@ -133,6 +133,9 @@ public static class Dialogs
 			Localized(Build.Child(d, "buttonLanguage").transform, "label", "BTN_MENU_LANGUAGE");
 		});
 		Add<NewGameUnlockedDialog>();
+		// The sprites of the resource "gameicons" that it looks its icon up in, one a game.
+		for (int id = 1; id <= Scenes.GameCount; id++)
+			Engine.RegisterResource("gameicons/game_" + id + "_short", Build.Blank<Sprite>("game_" + id + "_short"));
 		Add<SettingsDialog>(d => Localized(d, "header", "TEXT_HEADER_SETTINGS"));
 		Add<OtherGameDialog>();
 		Add<RateUsDialog>();

@@ -83,7 +83,9 @@ public class HostSession
 		return log.ToString();
 	}
 
-	/// call Type.Method [args]: the method (public or not) on the newest active component of that type.
+	/// call Type.Method [args]: as a button wired in the scene, a public instance method (not a property's
+	/// accessor, not one of MonoBehaviour's own) on the newest active component of that type; an argument
+	/// that does not convert prints a line.
 	void Call(string[] w)
 	{
 		int dot = w.Length > 1 ? w[1].LastIndexOf('.') : -1;
@@ -93,25 +95,25 @@ public class HostSession
 		if (type == null) { Engine.Log.WriteLine("no type " + typeName); return; }
 		string[] args = w.Skip(2).ToArray();
 		MethodInfo method = null;
-		for (Type t = type; t != null && method == null; t = t.BaseType)
-			method = t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
-		if (method == null) { Engine.Log.WriteLine("no method " + typeName + "." + methodName + " with " + args.Length + " arguments"); return; }
-		object target = null;
-		if (!method.IsStatic)
-		{
-			target = Engine.AllObjects().OfType<Component>().LastOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
-			if (target == null) { Engine.Log.WriteLine("no active " + typeName); return; }
-		}
+		for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && method == null; t = t.BaseType)
+			method = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
+				.FirstOrDefault(m => m.Name == methodName && !m.IsSpecialName && m.GetParameters().Length == args.Length);
+		if (method == null) { Engine.Log.WriteLine("no public method " + typeName + "." + methodName + " with " + args.Length + " arguments"); return; }
+		Component target = Engine.AllObjects().OfType<Component>().LastOrDefault(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy);
+		if (target == null) { Engine.Log.WriteLine("no active " + typeName); return; }
 		ParameterInfo[] ps = method.GetParameters();
 		object[] values = new object[args.Length];
-		for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
 		try
 		{
+			for (int i = 0; i < args.Length; i++) values[i] = Convert(args[i], ps[i].ParameterType);
 			object result = method.Invoke(target, values);
 			if (method.ReturnType != typeof(void)) Engine.Log.WriteLine("= " + result);
 		}
 		catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+		catch (Exception e) when (e is FormatException || e is OverflowException || e is InvalidCastException || e is ArgumentException)
+		{
+			Engine.Log.WriteLine("cannot convert " + string.Join(" ", args) + " to " + string.Join(", ", ps.Select(p => p.ParameterType.Name)));
+		}
 	}
 
 	static object Convert(string s, Type t)

@@ -5,27 +5,23 @@ public class AdsApplovin : AdsPlatformBase, IAdsPlatform
 {
 	public AdsApplovin()
 	{
-		AppLovin.onAppLovinEventReceived += OnAppLovinEvent;
+		AppLovin.onInterstitialShown += OnAdShown;
+		AppLovin.onInterstitialClosed += OnInterstitialClosed;
+		AppLovin.onRewardApproved += OnRewardApproved;
 		AppLovin.InitializeSdk();
 		AppLovin.LoadRewardedInterstitial();
 	}
 
-	void OnAppLovinEvent(string ev)
+	void OnInterstitialClosed()
 	{
-		switch (ev)
-		{
-		case "DISPLAYEDINTER":
-			OnAdShown();
-			break;
-		case "HIDDENINTER":
-			OnAdClosed();
-			// The next rewarded video is loaded as soon as one closes.
-			AppLovin.LoadRewardedInterstitial();
-			break;
-		case "REWARDAPPROVEDINFO":
-			EventAggregator.CallEvent(ESlotEvent.OnGetVideoReward);
-			break;
-		}
+		OnAdClosed();
+		// The next rewarded video is loaded as soon as one closes.
+		AppLovin.LoadRewardedInterstitial();
+	}
+
+	void OnRewardApproved()
+	{
+		EventAggregator.CallEvent(ESlotEvent.OnGetVideoReward);
 	}
 
 	public void ShowInterstitial()

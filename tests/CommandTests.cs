@@ -73,6 +73,7 @@ public class CommandTests
 			Assert.Contains("dialogs: NewGameUnlockedDialog, MapDialog", game.Do("wait 3", "show"));
 			Assert.Equal("games/list", game.Paths().Last());
 			Assert.Contains("dialogs: NewGameUnlockedDialog\n", game.Do("wait 6", "show"));
+			Assert.Equal("game_4_short", Engine.AllObjects().OfType<NewGameUnlockedDialog>().Single().gameIcon.sprite2D.name);
 			Assert.False(Resumed());
 			TestGame.Shows(game.Do("call NewGameUnlockedDialog.OnLobbyClick", "show"), "scene: slot", "dialogs: ConfirmExitExtraGame");
 			Assert.True(Resumed());

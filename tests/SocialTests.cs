@@ -46,6 +46,7 @@ public class SocialTests
 			Assert.Contains("dialogs: FBRatingDialog", screen);
 			Assert.Contains("ratingBlank(Clone)/labelName: Anna", screen);
 			Assert.Contains("ratingBlank(Clone)/labelLevel: [ffff99]★[-] Level 7", screen);
+			Assert.Contains("friendBlank(Clone)/labelName: Local Player", game.Do("call FBRatingDialog.OnFriendsClick", "show"));   // the score it posted
 			Assert.All(Engine.AllObjects().OfType<FacebookFriendItem>().Where(i => i.gameObject.activeInHierarchy),
 				i => Assert.NotNull(i.textureItem.mainTexture));
 			Assert.True(File.Exists(Path.Combine(game.Folder, "host", "cache", "100001.jpg")));

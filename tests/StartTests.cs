@@ -49,12 +49,24 @@ public class StartTests
 	{
 		using (TestGame game = TestGame.Start(g => g.Answer("users/login", "[{\"error\":\"server busy\"}," + g.Read("users/login") + "]")))
 		{
-			TestGame.Shows(game.Do("show"), "scene: start", "dialogs: ErrorDialog");
+			TestGame.Shows(game.Do("show"), "scene: start", "dialogs: ErrorDialog", "descrText: Something went wrong. Please try again.");
 			Assert.DoesNotContain("games/list", game.Paths());
 			game.Do("call ErrorDialog.OnRetryClick");
 			string screen = game.Do("show");
 			TestGame.Shows(screen, "scene: lobby", "Money1Control/moneyText: 10000", "ExperienceControl/levelText: 3");
 			Assert.DoesNotContain("ErrorDialog", screen);
+		}
+	}
+
+	[Fact]
+	public void CallReachesOnlyAButtonsPublicMethodsAndABadArgumentLeavesTheSessionGoing()
+	{
+		using (TestGame game = TestGame.Start())
+		{
+			Assert.Contains("no public method", game.Do("call Player.set_money2 100"));
+			Assert.Equal(50, Player.current.money2);
+			Assert.Contains("cannot convert", game.Do("call LobbyGameSelector.OnPress x"));
+			Assert.Contains("dialogs: MapDialog", game.Do("call LobbyScreen.OnMapClick", "show"));
 		}
 	}
 }

@@ -1,12 +1,13 @@
-// Stand-in for the AppLovin SDK: shows nothing (logs "ad shown: ..."). An interstitial reports itself displayed and
-// hidden at once, a rewarded one approved in between. Events come through a C# event here
-// instead of the SDK's UnitySendMessage listener.
+// Stand-in for the AppLovin SDK: shows nothing (logs "ad shown: ..."). An interstitial reports itself shown and
+// closed at once, a rewarded one its reward approved in between.
 using System;
 using UnityEngine;
 
 public static class AppLovin
 {
-	public static event Action<string> onAppLovinEventReceived;
+	public static event Action onInterstitialShown;
+	public static event Action onInterstitialClosed;
+	public static event Action onRewardApproved;
 
 	public static void InitializeSdk()
 	{
@@ -24,20 +25,15 @@ public static class AppLovin
 	public static void ShowInterstitial()
 	{
 		Debug.Log("ad shown: applovin interstitial");
-		Send("DISPLAYEDINTER");
-		Send("HIDDENINTER");
+		onInterstitialShown?.Invoke();
+		onInterstitialClosed?.Invoke();
 	}
 
 	public static void ShowRewardedInterstitial()
 	{
 		Debug.Log("ad shown: applovin rewarded video");
-		Send("DISPLAYEDINTER");
-		Send("REWARDAPPROVEDINFO");
-		Send("HIDDENINTER");
-	}
-
-	static void Send(string ev)
-	{
-		onAppLovinEventReceived?.Invoke(ev);
+		onInterstitialShown?.Invoke();
+		onRewardApproved?.Invoke();
+		onInterstitialClosed?.Invoke();
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity.FB): a sign-in service. Init calls back
 // at once, no one logged in; a login logs in one local user with a token made here; API answers
-// the few Graph paths the game calls from that user (profile, permissions, picture, an empty list
-// of friends' scores, posts succeed); AppRequest and Canvas.Pay answer cancelled. The result
-// interfaces are the SDK's, in src/Facebook/Unity.
+// the few Graph paths the game calls from that user (profile, permissions, picture, the app's
+// scores: that user's entry once its score was posted, posts succeed); AppRequest and Canvas.Pay
+// answer cancelled. The result interfaces are the SDK's, in src/Facebook/Unity.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,6 +15,7 @@ namespace Facebook.Unity
 		private const string LocalUserName = "Local Player";
 
 		private static readonly HashSet<string> granted = new HashSet<string>();
+		private static int? score;   // the score posted for the local user, none until then
 
 		public static string AppId { get; } = "0";
 
@@ -28,7 +29,8 @@ namespace Facebook.Unity
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null)
 		{
 			IsInitialized = true;
-			LogOut();   // a start of the game: no one is logged in yet
+			LogOut();   // a start of the game: no one is logged in yet, no score posted
+			score = null;
 			if(onInitComplete != null)
 			{
 				onInitComplete();
@@ -69,7 +71,7 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
 		{
-			FacebookResult result = Graph(query, method);
+			FacebookResult result = Graph(query, method, formData);
 			if(callback != null)
 			{
 				callback(result);
@@ -78,7 +80,13 @@ namespace Facebook.Unity
 
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, WWWForm formData)
 		{
-			API(query, method, callback);
+			Dictionary<string, string> fields = new Dictionary<string, string>();
+			foreach(string field in System.Text.Encoding.UTF8.GetString(formData.data).Split('&', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] pair = field.Split('=', 2);
+				fields[Uri.UnescapeDataString(pair[0])] = pair.Length > 1 ? Uri.UnescapeDataString(pair[1]) : "";
+			}
+			API(query, method, callback, fields);
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to = null, IEnumerable<object> filters = null,
@@ -105,8 +113,9 @@ namespace Facebook.Unity
 		}
 
 		// The Graph answers: "me?fields=..", "me/permissions/<name>", "<id>/picture?redirect=..",
-		// "<id>/scores" (GET: no friends' scores; POST: success), other posts: a new id.
-		private static FacebookResult Graph(string query, HttpMethod method)
+		// "<id>/scores" (GET: the logged-in user's entry, once its score was posted; POST: keeps the
+		// score), other posts: a new id.
+		private static FacebookResult Graph(string query, HttpMethod method, IDictionary<string, string> formData)
 		{
 			string[] parts = query.TrimStart('/').Split(new[] { '?' }, 2);
 			string[] path = parts[0].Split('/');
@@ -149,7 +158,23 @@ namespace Facebook.Unity
 			}
 			else if(path.Length > 1 && path[1] == "scores" && method == HttpMethod.GET)
 			{
-				answer.fields.Add("data", new List<object>());
+				List<object> list = new List<object>();
+				if(IsLoggedIn && score != null)
+				{
+					JSON user = new JSON();
+					user.fields.Add("id", LocalUserId);
+					user.fields.Add("name", LocalUserName);
+					JSON entry = new JSON();
+					entry.fields.Add("score", score.Value);
+					entry.fields.Add("user", user);
+					list.Add(entry);
+				}
+				answer.fields.Add("data", list);
+			}
+			else if(mine && path.Length > 1 && path[1] == "scores" && formData != null && formData.ContainsKey("score"))
+			{
+				score = int.Parse(formData["score"]);
+				answer.fields.Add("success", true);
 			}
 			else if(method == HttpMethod.POST && path[path.Length - 1].Contains(":"))
 			{

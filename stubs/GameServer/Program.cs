@@ -115,25 +115,12 @@ public class GameServerStub
 
 static class Program
 {
-	// args: <port> [dataFolder]; port 0 picks a free port.
+	// args: <port> <dataFolder>; port 0 picks a free port.
 	public static void Main(string[] args)
 	{
-		int port = args.Length > 0 ? int.Parse(args[0]) : 0;
-		string data = args.Length > 1 ? args[1] : FindData(AppContext.BaseDirectory) ?? FindData(Directory.GetCurrentDirectory());
-		GameServerStub server = GameServerStub.Start(data, port);
+		GameServerStub server = GameServerStub.Start(args[1], int.Parse(args[0]));
 		Console.WriteLine("listening " + server.Url);
 		Console.Out.Flush();
 		Thread.Sleep(Timeout.Infinite);
-	}
-
-	// The data folder beside the project source: walks up to stubs/GameServer/data.
-	static string FindData(string from)
-	{
-		for (DirectoryInfo dir = new DirectoryInfo(from); dir != null; dir = dir.Parent)
-		{
-			if (File.Exists(Path.Combine(dir.FullName, "GameServer.csproj"))) return Path.Combine(dir.FullName, "data");
-			if (Directory.Exists(Path.Combine(dir.FullName, "stubs/GameServer/data"))) return Path.Combine(dir.FullName, "stubs/GameServer/data");
-		}
-		return null;
 	}
 }
