@@ -22,18 +22,16 @@ public class BonusGameTests
 	// A spin's queue has run to its end as often as the button got ready again.
 	int CanSpin() { return events.Count(e => e == ESlotEvent.SlotEventCanSpin); }
 
-	static string Item(string path, int item) { return TestGame.Items(path)[item]; }
-
 	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
-	static string SpinWith(int item, string options) { return Item("games/spin", item).Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
+	static string SpinWith(int item, string options) { return TestGame.Items("games/spin")[item].Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
 
 
 	[Fact]
 	public void TheChosenBoxGoesToTheServerEveryBoxShowsItsPrizeAndAFreeSpinsPrizeStartsFreeSpins()
 	{
 		string awards = "{\"1\":{\"money1\":500},\"2\":{\"money2\":5},\"3\":{\"wild\":1},\"4\":{\"scatter\":2},\"5\":{\"free_spins\":3},\"6\":{\"bonus\":1}}";
-		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + Item("games/spin", 0),
-			Item("games/bonus_choice", 0).Replace("\"free_spins\":0", "\"free_spins\":3").Replace("\"wild\":1", "\"wild\":4")))
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"fs_boxes\",\"awards\":" + awards + "}") + "," + TestGame.Items("games/spin")[0],
+			TestGame.Items("games/bonus_choice")[0].Replace("\"free_spins\":0", "\"free_spins\":3").Replace("\"wild\":1", "\"wild\":4")))
 		{
 			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: DialogBoxGame", game.Do("wait 6", "show"));
@@ -53,7 +51,7 @@ public class BonusGameTests
 	public void CoinStagesPayTheBonusDividedThenMultiplyAndALostRiskCanBeReplayedForGemsCountedInTheCollect()
 	{
 		string coins = "{\"game\":\"coins\",\"coins_bonus\":1000,\"stage1\":[1,2,4,5,10,1,2,4,5,10],\"stage2\":[1,2,3,1,2,3,1,2,3,2],\"stage3\":[0,2,0,3,0,2,0,3,0,2]}";
-		using (TestGame game = Open(SpinWith(0, coins), Item("games/bonus_choice", 1)))
+		using (TestGame game = Open(SpinWith(0, coins), TestGame.Items("games/bonus_choice")[1]))
 		{
 			game.Do(TestGame.Spin);
 			TestGame.Shows(game.Do("wait 6", "show"), "slot1/text: 1000", "slot3/text: 250", "slot5/text: 100");
@@ -76,7 +74,7 @@ public class BonusGameTests
 	[Fact]
 	public void AMatch3SwapMakingARowOfThreeRemovesAndScoresItAnotherGoesBackAndTheCollectSendsTheWins()
 	{
-		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), Item("games/bonus_choice", 2)))
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), TestGame.Items("games/bonus_choice")[2]))
 		{
 			game.Do(TestGame.Spin);
 			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
@@ -150,7 +148,7 @@ public class BonusGameTests
 	[Fact]
 	public void ExtraSymbolsShowTheirCountsOnlyWhereTheGameSupportsThemAndOpenTheShopWithTheirPrices()
 	{
-		using (TestGame game = Open(Item("games/spin", 0).Replace("\"wild\":1", "\"wild\":0"), null,
+		using (TestGame game = Open(TestGame.Items("games/spin")[0].Replace("\"wild\":1", "\"wild\":0"), null,
 			g => g.Answer("payments/list", g.Read("payments/list").Replace("\"wild_1\",\"price\":0.99", "\"wild_1\",\"price\":1.99"))))
 		{
 			string screen = game.Do("show");

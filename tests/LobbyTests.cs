@@ -47,7 +47,7 @@ public class LobbyTests
 	public void ArtifactsProgressCountsThePiecesOnTheGameAfterTheLastOpenedOne()
 	{
 		using (TestGame game = TestGame.Start(g => g.Answer("users/login",
-			File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json")).Replace("\"artefacts_level\":5", "\"artefacts_level\":10"))))
+			g.Read("users/login").Replace("\"artefacts_level\":5", "\"artefacts_level\":10"))))
 		{
 			Assert.Contains("LobbyGameItem3/statusSprite/artifactsProgress/countLabel: 2", game.Do("show"));
 		}

@@ -101,7 +101,7 @@ public class MenuTests
 	{
 		// Free spins left: the slot plays, and brings back, the free-spins track.
 		using (TestGame game = TestGame.Start(g => g.Answer("games/init",
-			System.IO.File.ReadAllText(System.IO.Path.Combine(g.DataFolder, "games", "init.json")).Replace("\"free_spins\":0", "\"free_spins\":3"))))
+			g.Read("games/init").Replace("\"free_spins\":0", "\"free_spins\":3"))))
 		{
 			game.Do("send LobbyGameItem1 OnClick", "call LoadGameDialog.OnLoadClick", "wait 3", "send LobbyGameItem1 OnClick", "wait 3");
 			Assert.Contains("scene: slot", game.Do("show"));

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using OnePF;
 using UnityEngine;
@@ -6,8 +5,6 @@ using Xunit;
 
 public class ShopTests
 {
-	static string List(TestGame g) { return File.ReadAllText(Path.Combine(g.DataFolder, "payments", "list.json")); }
-
 	static BuyLineDialog[] Rows()
 	{
 		return Engine.AllObjects().OfType<BuyLineDialog>().Where(r => r.gameObject.activeInHierarchy).ToArray();
@@ -17,7 +14,7 @@ public class ShopTests
 	public void EachShopListsItsPacksAndRefreshesThemWhenOpened()
 	{
 		// The second payments/list (the one the open shop asks for) changes the most popular pack's price.
-		using (TestGame game = TestGame.Start(g => g.Answer("payments/list", "[" + List(g) + "," + List(g).Replace("4.99", "3.99") + "]")))
+		using (TestGame game = TestGame.Start(g => g.Answer("payments/list", "[" + g.Read("payments/list") + "," + g.Read("payments/list").Replace("4.99", "3.99") + "]")))
 		{
 			game.Do("call Money1Control.OnAddCoinsClick");
 			string screen = game.Do("show");
@@ -78,8 +75,8 @@ public class ShopTests
 		OpenIAB.AddTestPurchase(Purchase.CreateForIOS("coins_3", "sig3"));
 		string folder;
 		using (TestGame game = TestGame.Start(g => g.Answer("payments/google_process",
-			"[" + File.ReadAllText(Path.Combine(g.DataFolder, "payments", "google_process.json")).Replace("10000", "60000") + ","
-			+ File.ReadAllText(Path.Combine(g.DataFolder, "payments", "google_process.json")).Replace("10000", "360000") + "]")))
+			"[" + g.Read("payments/google_process").Replace("10000", "60000") + ","
+			+ g.Read("payments/google_process").Replace("10000", "360000") + "]")))
 		{
 			folder = game.Folder;
 			string[] sent = game.Server.Requests.Where(r => r.StartsWith("payments/google_process")).ToArray();

@@ -79,7 +79,7 @@ public class SocialTests
 		{
 			string other = "{\"user\":{\"key\":\"k2\"},\"player\":{\"id\":42,\"level\":9,\"experience\":1500,\"exp_start\":1200,\"exp_next\":2000,\"money1\":777,\"money2\":5}}";
 			g.Answer("facebook/attach", other);
-			login = File.ReadAllText(Path.Combine(g.DataFolder, "users", "login.json"));
+			login = g.Read("users/login");
 			g.Answer("users/login", "[" + login + "," + other + "]");
 		}))
 		{
