@@ -116,8 +116,7 @@ public class LobbyGameItem : MonoBehaviour
 
     IEnumerator ShowLoadProgress()
     {
-        // Runs until LoadGame sets www to null, then marks the item loaded, even after a failed
-        // download.
+        // Runs until LoadGame sets www to null; then the cache decides whether the item is loaded.
         while (www != null)
         {
             if(progressSprite != null)
@@ -133,7 +132,8 @@ public class LobbyGameItem : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         Destroy(progressObject);
-        isLoaded = true;
+        isLoaded = GameCache.isGameCached(info);
+        UpdateStatus();
     }
 
     void CreateProgress()

@@ -238,7 +238,8 @@ public class LobbyGameItem_old : MonoBehaviour
             yield return new WaitForSeconds(0.1f);
         }
         Destroy(progressObject);
-        isLoaded = true;
+        isLoaded = GameCache.isGameCached(info);
+        lockSprite.enabled = !isLoaded;
     }
 
     void CreateProgress()

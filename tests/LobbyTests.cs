@@ -44,6 +44,19 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AFailedDownloadLeavesTheItemOfferingTheDownloadAgain()
+	{
+		using (TestGame game = TestGame.Start(g => File.Delete(Path.Combine(g.DataFolder, "bundles", "game1.unity3d"))))
+		{
+			game.Do("send LobbyGameItem1 OnClick", "call LoadGameDialog.OnLoadClick", "wait 1");
+			Assert.Same(LobbyScreen.current.loadSprite, Status(1));
+			game.Do("send LobbyGameItem1 OnClick");
+			Assert.Equal("lobby", Application.loadedLevelName);
+			Assert.Contains("LoadGameDialog(Clone)/text: Download Game 1?", game.Do("show"));
+		}
+	}
+
+	[Fact]
 	public void ArtifactsProgressCountsThePiecesOnTheGameAfterTheLastOpenedOne()
 	{
 		using (TestGame game = TestGame.Start(g => g.Answer("users/login",
