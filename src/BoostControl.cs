@@ -75,9 +75,10 @@ public class BoostControl : GameBaseControl {
             valueTexts[i-1].text = boost.ToInt("value").ToString();
         }
         // Re-applies the current boost now that isInited is true, so unlocking is no longer
-        // blocked.
-        OnBoostStateChanged(Player.current.active_boost, Player.current.active_boost);
+        // blocked and the buttons take the boost's state.
         isInited = true;
+        OnBoostStateChanged(Player.current.active_boost, Player.current.active_boost);
+        SetMode();
     }
 
     public void OnBoostClick() {

@@ -221,6 +221,9 @@ public class BoostPanelController : MonoBehaviour
 
 	void OnBuyClick(int id)
 	{
+		// No buy before the boost list has loaded or while one is pending.
+		if (!isInited)
+			return;
 		// Too little currency opens the gems shop instead of buying.
 		if (Player.current.money2 < boostPrice[id])
 		{

@@ -62,7 +62,7 @@ public class DialogBase : MonoBehaviour {
 		Destroy(gameObject);
 	}
 	
-	private void OnDestroy()
+	protected virtual void OnDestroy()
 	{
 		if (OnCloseDialog != null)
 		{

@@ -92,8 +92,9 @@ public class DialogCoinGame : DialogBase
 		PrizeSlotObject.OnPrizeSelect += OnPrizeSelect;
 	}
 
-	private void OnDestroy()
+	protected override void OnDestroy()
 	{
+		base.OnDestroy();
 		CoinObject.OnCoinClick -= OnCoinClick;
 		CoinObject.onSelect -= OnCoinSelect;
 		CoinObject.onCollision -= OnCoinCollisions;

@@ -116,6 +116,7 @@ public class DoubleButtonControl : MonoBehaviour
     {
         // The result is fixed by the server array: 1 wins, anything else loses.
         pause = true;
+        collider.enabled = false;
         doubleState = hits[currentHit] == 1 ? true : false;
         SetButtonColor();
         currentHit++;
@@ -145,6 +146,7 @@ public class DoubleButtonControl : MonoBehaviour
         if (currentHit >= maxHit)
         {
             SendResult();
+            doubleProcess = false;
         }
         EventAggregator.CallEvent(ESlotEvent.SlotEventDoubleWin, null);
     }
@@ -166,6 +168,7 @@ public class DoubleButtonControl : MonoBehaviour
         Player.current.money1 -= lastWin;
         winControl.OnWinEvent(0f);
         SendResult();
+        doubleProcess = false;
         EventAggregator.CallEvent(ESlotEvent.SlotEventSkipWinAnimation, null);
         StartCoroutine("WaitAndContinue", false);
         EventAggregator.CallEvent(ESlotEvent.SlotEventDoubleLoose, null);
@@ -175,6 +178,7 @@ public class DoubleButtonControl : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
         if (!withContinue) doubleProcess = false;
+        collider.enabled = doubleProcess;
         pause = false;
     }
 

@@ -105,8 +105,8 @@ public class FBRatingDialog : DialogBase
 
             StartCoroutine(LoadNextImageFriend());
             FillFriends();
+            friendsInited = true;
         }
-        friendsInited = true;
     }
 
     IEnumerator LoadNextImageFriend()

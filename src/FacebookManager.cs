@@ -198,10 +198,11 @@ public class FacebookManager : MonoBehaviour
 			SetRatingScore();
 		}
 			
-		// Also called after an error or a cancel, so callers always get their callback back.
+		// Also called after an error or a cancel, so callers always get their callback back, once.
 		if(onSetScore != null)
 		{
 			onSetScore();
+			onSetScore = null;
 		}
 	}
 	#endregion

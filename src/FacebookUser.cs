@@ -99,6 +99,10 @@ public class FacebookUser
 		{
 			fb_image = CacheManager.LoadTexture(fb_id + ".jpg");
 			imgIsLoaded = true;
+			if(onImageLoaded != null)
+			{
+				onImageLoaded();
+			}
 			if(fb_id == AccessToken.CurrentAccessToken.UserId)
 			{
 				EventAggregator.CallEvent(ESlotEvent.SlotEventFBLoggedIn);

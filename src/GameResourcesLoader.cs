@@ -46,8 +46,9 @@ public class GameResourcesLoader : MonoBehaviour
         WWW www = WWW.LoadFromCacheOrDownload(info.url, 0);
         yield return (object) www;
         // The WWW is disposed right after the callback, so the callback must take what it needs
-        // from it before returning.
-        info.OnLoadAction(www);
+        // from it before returning; a callback that throws is logged and the queue goes on.
+        try { info.OnLoadAction(www); }
+        catch (Exception e) { Debug.LogException(e); }
         www.Dispose();
         this.loadList.RemoveAt(0);
       }

@@ -24,7 +24,7 @@ public class LineNails : MonoBehaviour {
         var nails = transform.GetComponentsInChildren<NailHandler>();
         for ( int i = nails.Length - 1; i >= 0; i-- )
         {
-            Destroy(nails[i]);
+            Destroy(nails[i].gameObject);
         }
 
         // With the defaults, start.x is -(64*10)/4 = -160.

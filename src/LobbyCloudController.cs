@@ -20,9 +20,9 @@ public class LobbyCloudController : MonoBehaviour
         if(firstTime)
         {
             startPos.x = Random.Range(-w.width / 2, w.width / 2);
-            // On the first run the duration scales with the start x: a cloud starting at the left
-            // edge gets 0 seconds, one at the right edge gets the full speed value.
-            realSpeed = this.speed * (startPos.x + w.width / 2) / w.width;
+            // On the first run the duration scales with the distance left to the target edge: a
+            // cloud starting at that edge gets 0 seconds, one at the other edge the full speed value.
+            realSpeed = this.speed * (toRight ? w.width / 2 - startPos.x : startPos.x + w.width / 2) / w.width;
         }
         else
         {

@@ -201,7 +201,7 @@ public class LobbyGameSelector : MonoBehaviour
             {
 				if (180 - Mathf.Abs(item.currentAngle) < minAngle)
                 {
-					minAngle = 180 - item.currentAngle;
+					minAngle = 180 - Mathf.Abs(item.currentAngle);
 					selectItem = item;
 				}
 			}

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Coroutine-driven variant; isPlaying is raised and lowered only inside Go.
+/// Coroutine-driven variant; isPlaying is raised inside Go and lowered when Go ends or Stop ends it.
 /// </summary>
 [ExecuteInEditMode]
 public class SpriteRendererAnimation : MonoBehaviour
@@ -53,6 +53,7 @@ public class SpriteRendererAnimation : MonoBehaviour
     {
         // Stopping by name only reaches coroutines started with the same string name.
         StopCoroutine("Go");
+        isPlaying = false;
     }
 
     IEnumerator Go()

@@ -36,8 +36,14 @@ public class Transition : MonoBehaviour
 
 	public static void Set(bool _active)
 	{
-        current.boxCollider2D.enabled = _active;
-        current.boxCollider.enabled = _active;
+        // A hide still fading out is stopped, so it cannot end an overlay shown after it. Hiding
+        // keeps input blocked until its fade has ended.
+        current.StopAllCoroutines();
+        if (_active)
+        {
+            current.boxCollider2D.enabled = _active;
+            current.boxCollider.enabled = _active;
+        }
 
         current.StartCoroutine(current.SetTransition(_active));
 

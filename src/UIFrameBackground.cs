@@ -35,6 +35,13 @@ public class UIFrameBackground : MonoBehaviour
     ((Renderer) this.mr).sortingOrder = -13;
   }
 
+  // The mesh and material belong to this background alone.
+  private void OnDestroy()
+  {
+    UnityEngine.Object.Destroy(((Renderer) this.mr).sharedMaterial);
+    UnityEngine.Object.Destroy(this.mesh);
+  }
+
   /// <summary>
   /// Awake must have run first, and sprite must not be null.
   /// </summary>

@@ -48,6 +48,13 @@ public class UIFrameMeshRenderer : MonoBehaviour {
 		mr.sharedMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
 	}
 
+	// The mesh and material belong to this frame alone.
+	void OnDestroy()
+	{
+		Destroy(mr.sharedMaterial);
+		Destroy(mesh);
+	}
+
 	void Start () {
 	}
 	

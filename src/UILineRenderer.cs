@@ -126,8 +126,8 @@ public class UILineRenderer : UI2DSprite {
 	public static Vector3 RotateVector(Vector3 v, float angle)
 	{
 		Vector3 new_v = v;
-		// Mathf.Sin and Cos take radians, so the angle passed here is used as radians.
-		float rad = angle;
+		// The angle is in degrees; Mathf.Sin and Cos take radians.
+		float rad = angle * Mathf.PI / 180;
 		float csr = Mathf.Sin(rad);
 		float ccr = Mathf.Cos(rad);
 		
@@ -171,9 +171,9 @@ public class UILineRenderer : UI2DSprite {
 		} 
 		else //the two line segments do not intersect 
 		{ 
-			// When the lengthened edges do not cross, the far extended end of the first edge is
-			// used.
-			return p2;
+			// When the lengthened edges do not cross, as parallel edges do, the first edge's own
+			// end is used.
+			return p2 - (p2 - p1).normalized * 100.0f;
 		} 
 	} 
 

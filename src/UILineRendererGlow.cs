@@ -136,7 +136,7 @@ public class UILineRendererGlow : UITexture {
 	public static Vector3 RotateVector(Vector3 v, float angle)
 	{
 		Vector3 new_v = v;
-		float rad = angle;
+		float rad = angle * Mathf.PI / 180;
 		float csr = Mathf.Sin(rad);
 		float ccr = Mathf.Cos(rad);
 		
@@ -176,7 +176,7 @@ public class UILineRendererGlow : UITexture {
 		} 
 		else //the two line segments do not intersect 
 		{ 
-			return p2;
+			return p2 - (p2 - p1).normalized * 100.0f;
 		} 
 	} 
 

@@ -149,7 +149,7 @@ public class MatchItem
         {
         }
         OnEndTween();
-        Object.Destroy(uiitem);
+        Object.Destroy(uiitem.gameObject);
     }
 
     void OnDestroy()
@@ -349,7 +349,7 @@ public class UIMatchDesk : MonoBehaviour {
     IEnumerator WaitAndFinish()
     {
         yield return new WaitForSeconds(0.5f);
-        while (!MatchItem.CanMove && containsWonCombination)
+        while (!MatchItem.CanMove || containsWonCombination)
         {
             yield return new WaitForSeconds(0.5f);
         }

@@ -105,6 +105,6 @@ public class UIMatchItem : MonoBehaviour {
         UIMatchItem.selected = null;
         var tween = this.gameObject.GetComponent<TweenScale>();
         Destroy(tween);
-        transform.localScale = Vector2.one;
+        transform.localScale = Vector3.one;
     }
 }

@@ -336,16 +336,13 @@ public class UIReel : MonoBehaviour
             last_delta = (Vector3)delta * speed * t * 0.5f;
             for (int i = 0; i < symbols.Length; ++i)
             {
-                // Moves against the spin direction; a sprite above start_pos goes back down by the
-                // same span.
+                // Moves against the spin direction; a sprite past start_pos goes back by the same
+                // span.
                 symbols[i].transform.localPosition += last_delta;
-                if (delta.y > 0)
+                if ((delta.y > 0 && symbols[i].transform.localPosition.y > start_pos.y) || (delta.y < 0 && symbols[i].transform.localPosition.y < start_pos.y))
                 {
-                    if (symbols[i].transform.localPosition.y > start_pos.y)
-                    {
-                        symbols[i].transform.localPosition -= start_pos - finish_pos;
-                        SetNextSymbolShift(i, symbols[i]);
-                    }
+                    symbols[i].transform.localPosition -= start_pos - finish_pos;
+                    SetNextSymbolShift(i, symbols[i]);
                 }
             }
         }

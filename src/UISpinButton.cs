@@ -124,10 +124,10 @@ public class UISpinButton : MonoBehaviour
 		SlotGame.current.SetSpinMode("autoSpin");
 
 		// Clears auto_mode for the call below, because OnButtonClick would otherwise take the auto
-		// branch and stop the auto-spin it is starting.
+		// branch and stop the auto-spin it is starting; a spin it cannot pay stops the auto-spin.
 		auto_mode = false;
 		OnButtonClick();
-		auto_mode = true;
+		auto_mode = auto_counter > 0;
 	}
 
 	public void StopAutoSpin(EventMessage mes)

@@ -127,9 +127,10 @@ public class UISymbol : MonoBehaviour
 			activePrefab.transform.localPosition = symbol.activePrefabPivot;
 		}
 		spriteSymbol.sortingOrder = activeDepth;
+		isActive = true;
 
-		// The name given here matches no coroutine started in this class.
-		StopCoroutine("ActiveAnimation");
+		// Stops the frame timer of an earlier highlight, so it cannot reset this one.
+		StopAllCoroutines();
         CreateFrame(time, combinationId);
         CheckActiveAnimation();
     }
@@ -223,6 +224,8 @@ public class UISymbol : MonoBehaviour
         {
             frameInfo = SlotGame.current.resourcesPack.frames[symbol.activeFrameId - 1];
 
+            if (frame != null)
+                DestroyImmediate(frame.gameObject);
             frame = NGUITools.AddChild<UIFrameMeshRenderer>(gameObject);
             frame.Init(frameInfo.size, LinesTexturesCache.current.cache[combinationId - 1], 32f);
             frame.transform.localPosition = frameInfo.pivot;

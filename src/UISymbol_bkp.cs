@@ -25,8 +25,8 @@ public class UISymbol_bkp : MonoBehaviour
 
     private void Awake()
     {        
-        // Only spriteSymbol1 is created here; spriteSymbol is never assigned in this class.
         spriteSymbol1 = GUITools.AddChild<UI2DSprite>(gameObject);        
+        spriteSymbol = GUITools.AddChild<SpriteRenderer>(gameObject);
     }
 
     public void SetNormal(bool resetState = false)

@@ -24,9 +24,9 @@ public class WinCombination
 		win_symbol = json.ToInt("symbol");
 		win_symbols = json.ToArray<int[]>("pos");
 		multiplier = json.ToInt("multiplier");
-		// This lookup comes before the ContainsKey check in GetCombinationTime, so an unknown
-		// symbol id fails here.
-		animationFrame = SlotGame.current.symbols[win_symbol].activeFrameType;
+		// An unknown symbol id keeps the frame type none, as GetCombinationTime gives it 2 s.
+		if (SlotGame.current.symbols.ContainsKey(win_symbol))
+			animationFrame = SlotGame.current.symbols[win_symbol].activeFrameType;
 		this.winResultInt = winResultInt;
 		playingTime = GetCombinationTime();
 	}

@@ -68,6 +68,7 @@ public class BonusGameTests
 			Assert.Contains("games/bonus_choice game=coins&choice=[2,1,0,3]&game_id=1&price_money2=5", game.Last("games/bonus_choice"));
 			Assert.Equal(11480, Player.current.money1);
 			Assert.Equal(1, CanSpin());
+			Assert.Empty(DialogManager.current.dialogsList);   // the closed dialog left the manager
 		}
 	}
 
@@ -95,6 +96,9 @@ public class BonusGameTests
 			Assert.DoesNotContain(top[3], m.Cast<MatchItem>());
 			Assert.Equal(2, UIMatchDesk.current.score);   // 3 items, bet 1 on 20 lines: (int)(1 * 3 * 20 / 30)
 			Assert.Equal(1, UIMatchDesk.current.wilds);
+			game.Do("wait 1");
+			Assert.All(UIMatchDesk.current.deskTransform.GetComponentsInChildren<UI2DSprite>().Where(s => s.depth == 2),
+				s => Assert.NotNull(s.GetComponent<UIMatchItem>()));   // a removed tile's picture went with it
 
 			TestGame.Shows(game.Do("wait 62", "show"), "wonResultDialog/scaleObject/coinsText: You win 2 coins!", "wildText: +1");
 			game.Do("call Mach3Dialog.OnCollectClick", "wait 2");
@@ -112,12 +116,16 @@ public class BonusGameTests
 			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: FirstDoubleDialog", game.Do("wait 8", "show"));
 			Assert.Equal(0, CanSpin());
-			game.Do("call FirstDoubleDialog.HideDialog", "send DoubleButtonControl OnClick");
+			game.Do("call FirstDoubleDialog.HideDialog");
+			DoubleButtonControl.current.OnClick();   // a click as NGUI sends it, while the collider is on
 			Assert.Equal(10060, Player.current.money1);   // 10010 with the win of 50, doubled
+			Assert.False(DoubleButtonControl.current.collider.enabled);   // no click during the step's pause
 			Assert.Contains("WinControl/winText: 100", game.Do("wait 1", "show"));
+			Assert.True(DoubleButtonControl.current.collider.enabled);
 			game.Do("send DoubleButtonControl OnClick");
 			Assert.Equal(9960, Player.current.money1);
 			Assert.Contains("game=double&choice=2&game_id=1", game.Last("games/bonus_choice"));
+			Assert.Single(game.Paths(), p => p == "games/bonus_choice");   // the loss sends its step once
 
 			game.Do(TestGame.Spin);
 			Assert.Contains("dialogs: \n", game.Do("wait 8", "show"));

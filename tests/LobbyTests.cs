@@ -141,6 +141,8 @@ public class LobbyTests
 			Assert.Equal(0, Engine.ExceptionCount);
 			game.Do("send LobbyGameItem_old2 OnClick");
 			Assert.Equal("slot", Application.loadedLevelName);
+			game.Do("wait 2", "back", "wait 2");   // back in the lobby, game 2 turned straight to the front
+			Assert.Equal(1f, Find<LobbyGameItem_old>("LobbyGameItem_old2").GetComponent<UI2DSprite>().alpha);
 		}
 	}
 }

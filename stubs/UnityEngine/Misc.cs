@@ -67,6 +67,7 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Engine.Log.WriteLine(message);
 		public static void LogWarning(object message) => Engine.Log.WriteLine("Warning: " + message);
+		public static void LogException(Exception exception) => Engine.Report(exception);
 	}
 
 	public class TextAsset : Object
