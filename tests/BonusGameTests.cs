@@ -109,6 +109,24 @@ public class BonusGameTests
 	}
 
 	[Fact]
+	public void ASwapJustBeforeTheTimeRunsOutHasItsWholeCascadeScoredBeforeTheResult()
+	{
+		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), TestGame.Items("games/bonus_choice")[2]))
+		{
+			game.Do(TestGame.Spin);
+			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
+			MatchItem[,] m = UIMatchDesk.current.matrix;
+			foreach (int i in Enumerable.Range(0, 49)) { m[i % 7, i / 7].id = (i % 7 + 2 * (i / 7)) % 4; m[i % 7, i / 7].itemType = EMatch3ItemType.item; }
+			// (2,5) down makes 4 4 4 in the bottom row; the fallen row then makes 5 5 5.
+			m[0, 6].id = m[1, 6].id = m[2, 5].id = 4;
+			m[1, 5].id = m[2, 6].id = m[3, 6].id = 5;
+			game.Do("wait 59.2", "send match3[2,5] OnPress true", "send match3[2,5] OnDrag 0,-50", "wait 4");
+			Assert.Equal(10, UIMatchDesk.current.score);
+			Assert.Contains("coinsText: You win 10 coins!", game.Do("show"));
+		}
+	}
+
+	[Fact]
 	public void TheDoubleExplainsItselfOnceThenEachClickWinsOrLosesByTheServersListAndSendsTheSteps()
 	{
 		using (TestGame game = Open(SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[1,0,1]}") + "," + SpinWith(1, "{\"game\":\"double\",\"double_bonus\":[0,1]}"), "{}"))

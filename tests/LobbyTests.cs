@@ -57,6 +57,17 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void AGameThatFailsToLoadLeavesTheNextGameLoading()
+	{
+		using (TestGame game = TestGame.Start(g => { g.Downloaded(1); g.Downloaded(2); File.WriteAllText(Path.Combine(g.Folder, "host", "cache", "game1.unity3d"), "broken"); }))
+		{
+			game.Do("send LobbyGameItem1 OnClick", "wait 2", "call MenuControl.OnClick", "call MenuDialog.OnLobbyClick", "wait 2");
+			Assert.Contains("reel 0: 4 3 2", game.Do("send LobbyGameItem2 OnClick", "wait 2", "show"));
+			Assert.Contains("games/init game_id=2", game.Last("games/init"));
+		}
+	}
+
+	[Fact]
 	public void ArtifactsProgressCountsThePiecesOnTheGameAfterTheLastOpenedOne()
 	{
 		using (TestGame game = TestGame.Start(g => g.Answer("users/login",
