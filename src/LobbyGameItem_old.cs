@@ -80,7 +80,10 @@ public class LobbyGameItem_old : MonoBehaviour
             // Fades in between 130 and 170 degrees, e.g. 150 gives alpha 0.5; above 170 it is 1.
             sprite.alpha = (a - 130) / (40);
         }
-        else sprite.alpha = 1f;
+        else
+        {
+            sprite.alpha = 1f;
+        }
 
         if (a < 90)
         {
