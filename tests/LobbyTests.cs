@@ -90,6 +90,7 @@ public class LobbyTests
 			BetterList<Vector3> verts = new BetterList<Vector3>();
 			map.ui_line.OnFill(verts, new BetterList<Vector2>(), new BetterList<Color32>());
 			Assert.Equal(9 * 4, verts.size);   // one segment, game 1 to game 2
+			Assert.Equal(16f, (verts.buffer[0] - verts.buffer[1]).magnitude, 3);   // a quad's end across the line: 16 wide
 			game.Do("call MapDialog.CloseDialog");
 			Assert.Contains("dialogs: \n", game.Do("show"));
 			Assert.True(LobbyScreen.current.currentRoot.gameObject.activeSelf);
