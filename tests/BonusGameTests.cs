@@ -22,6 +22,16 @@ public class BonusGameTests
 	// A spin's queue has run to its end as often as the button got ready again.
 	int CanSpin() { return events.Count(e => e == ESlotEvent.SlotEventCanSpin); }
 
+	/// Spins into the match-3 game and starts it on a board with no row of three: ids (x + 2y) % 4, all plain.
+	static MatchItem[,] StartPlainMatch3(TestGame game)
+	{
+		game.Do(TestGame.Spin);
+		game.Do("wait 6", "call Mach3Dialog.OnStartClick");
+		MatchItem[,] m = UIMatchDesk.current.matrix;
+		foreach (int i in Enumerable.Range(0, 49)) { m[i % 7, i / 7].id = (i % 7 + 2 * (i / 7)) % 4; m[i % 7, i / 7].itemType = EMatch3ItemType.item; }
+		return m;
+	}
+
 	/// Spin 0 (a loss) or 1 (a win of 50) of data/games/spin.json, starting the bonus game of options.
 	static string SpinWith(int item, string options) { return TestGame.Items("games/spin")[item].Replace("\"commands\":[]", "\"commands\":[{\"name\":\"StartBonusGame\",\"options\":" + options + "}]"); }
 
@@ -77,11 +87,8 @@ public class BonusGameTests
 	{
 		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), TestGame.Items("games/bonus_choice")[2]))
 		{
-			game.Do(TestGame.Spin);
-			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
-			// No row of three on the board (ids (x + 2y) % 4); the top row 4 4 2 4, the first a wild.
-			MatchItem[,] m = UIMatchDesk.current.matrix;
-			foreach (int i in Enumerable.Range(0, 49)) { m[i % 7, i / 7].id = (i % 7 + 2 * (i / 7)) % 4; m[i % 7, i / 7].itemType = EMatch3ItemType.item; }
+			// The top row 4 4 2 4, the first a wild.
+			MatchItem[,] m = StartPlainMatch3(game);
 			m[0, 0].id = m[1, 0].id = m[3, 0].id = m[0, 6].id = m[1, 6].id = m[3, 6].id = 4;   // the bottom row keeps a move
 			m[0, 0].itemType = EMatch3ItemType.wild;
 			MatchItem[] top = { m[0, 0], m[1, 0], m[2, 0], m[3, 0] };
@@ -113,10 +120,7 @@ public class BonusGameTests
 	{
 		using (TestGame game = Open(SpinWith(0, "{\"game\":\"match3\"}"), TestGame.Items("games/bonus_choice")[2]))
 		{
-			game.Do(TestGame.Spin);
-			game.Do("wait 6", "call Mach3Dialog.OnStartClick");
-			MatchItem[,] m = UIMatchDesk.current.matrix;
-			foreach (int i in Enumerable.Range(0, 49)) { m[i % 7, i / 7].id = (i % 7 + 2 * (i / 7)) % 4; m[i % 7, i / 7].itemType = EMatch3ItemType.item; }
+			MatchItem[,] m = StartPlainMatch3(game);
 			// (2,5) down makes 4 4 4 in the bottom row; the fallen row then makes 5 5 5.
 			m[0, 6].id = m[1, 6].id = m[2, 5].id = 4;
 			m[1, 5].id = m[2, 6].id = m[3, 6].id = 5;
