@@ -96,7 +96,7 @@ public class BonusController : MonoBehaviour {
         if (timerStarted)
             return;
 
-        GameObject go = GameObject.Instantiate(particles) as GameObject;
+        GameObject go = GameObject.Instantiate(particles);
         go.transform.parent = transform;
         go.transform.localPosition = new Vector3(0, 32, 0);
         go.transform.localEulerAngles = new Vector3(-88, 179, 179);

@@ -78,7 +78,7 @@ public class BonusWheel : MonoBehaviour {
         emitter.Emit(200);
         CreateHightLightSprite();
         TweenAlpha ta = TweenAlpha.Begin(hightLightObject, 0.5f, 1);
-        ta.@from = 0;
+        ta.from = 0;
         ta.method = UITweener.Method.EaseOut;
         ta.style = UITweener.Style.PingPong;
 

@@ -110,7 +110,7 @@ public class BoostPanelController : MonoBehaviour
 		// The scene position overrides the field defaults; the visible spot is 304 px to the right
 		// of it.
 		hidePosition = panel.transform.localPosition;
-		visiblePosition = (Vector2)hidePosition + new Vector2(304, 0);
+		visiblePosition = hidePosition + new Vector2(304, 0);
 	}
 
 	void OnGetBoostList(RequestData req)

@@ -63,7 +63,7 @@ public class BuyDialog : DialogBase
 		
 		foreach (Price price in priceList)
 		{
-			GameObject cloned = (GameObject)GameObject.Instantiate(blankItem.gameObject);
+			GameObject cloned = GameObject.Instantiate(blankItem.gameObject);
 			cloned.transform.SetParent(grid);
 			cloned.transform.localScale = Vector3.one;
 			BuyLineDialog buyLine = cloned.GetComponent<BuyLineDialog>();

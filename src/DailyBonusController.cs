@@ -50,7 +50,7 @@ public class DailyBonusController : MonoBehaviour
         MessageBonusInfo mesBonusInfo = (MessageBonusInfo)mes;
         prize = new WheelPrize();
         prize.id = mesBonusInfo.dailyBonus_id;
-        prize.prizeType = (mesBonusInfo.dailyBonus_type);
+        prize.prizeType = mesBonusInfo.dailyBonus_type;
         prize.count = mesBonusInfo.dailyBonus_count;
         TimerDailyBonus.StartTimer(mesBonusInfo.dailyBonusTimer);
         // StartTimer leaves current null when no time is left, so the bonus is ready at once.
@@ -170,7 +170,7 @@ public class DailyBonusController : MonoBehaviour
                 MessageBonusInfo mesBonusInfo = new MessageBonusInfo(result.Result);
                 prize = new WheelPrize();
                 prize.id = mesBonusInfo.dailyBonus_id;
-                prize.prizeType = (mesBonusInfo.dailyBonus_type);
+                prize.prizeType = mesBonusInfo.dailyBonus_type;
                 prize.count = mesBonusInfo.dailyBonus_count;
             }
         });

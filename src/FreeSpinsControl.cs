@@ -59,8 +59,7 @@ public class FreeSpinsControl : MonoBehaviour
                 TweenValue.BeginLabel(freeSpinsCount, 1f, startValue, SlotGame.current.free_spins, "{0:0}").onFinishAction = OnFinishTweenLabel;
             else
             {
-                TweenValue tw = freeSpinsCount.GetComponent<TweenValue>();
-                Destroy(tw);
+                Destroy(freeSpinsCount.GetComponent<TweenValue>());
                 freeSpinsCount.text = SlotGame.current.free_spins.ToString();
             }
         }
@@ -69,8 +68,7 @@ public class FreeSpinsControl : MonoBehaviour
     void OnFinishTweenLabel()
     {
         freeSpinsCount.text = SlotGame.current.free_spins.ToString();
-        TweenValue tw = freeSpinsCount.GetComponent<TweenValue>();
-        Destroy(tw);
+        Destroy(freeSpinsCount.GetComponent<TweenValue>());
     }
 
     private void OnSpin(EventMessage mes)

@@ -309,8 +309,8 @@ public class GameSettings
 	public static void Init()
 	{
 		// A missing key defaults to on, and any stored value other than 1 reads as off.
-		m_soundEnable = PlayerPrefs.GetInt("SOUND", 1) == 1 ? true : false;
-		m_musicEnable = PlayerPrefs.GetInt("MUSIC", 1) == 1 ? true : false;
+		m_soundEnable = PlayerPrefs.GetInt("SOUND", 1) == 1;
+		m_musicEnable = PlayerPrefs.GetInt("MUSIC", 1) == 1;
 		m_language = PlayerPrefs.GetString("GAMELANGUAGE", "English");
 	}
 

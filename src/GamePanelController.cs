@@ -189,7 +189,7 @@ public class GamePanelController : MonoBehaviour {
 
 		// Moves the copied coin sprite toward local origin of parentTransform over the same 0.5 s
 		// the coroutine waits.
-		TweenPosition tp = TweenPosition.Begin(coinObj, 0.5f, Vector3.zero);
+		TweenPosition.Begin(coinObj, 0.5f, Vector3.zero);
 		StartCoroutine(AnimateCoin(coinObj));
 	}
 
@@ -204,7 +204,7 @@ public class GamePanelController : MonoBehaviour {
 		yield return new WaitForSeconds(0.5f);
 		Show();
 
-		GameObject go_coin = GameObject.Instantiate(coinAnimation) as GameObject;
+		GameObject go_coin = GameObject.Instantiate(coinAnimation);
 		go_coin.transform.parent = go.transform;
 		go_coin.transform.localScale = Vector3.one;
 		go_coin.transform.localPosition = Vector3.zero;
@@ -213,7 +213,7 @@ public class GamePanelController : MonoBehaviour {
 		go.GetComponent<UI2DSprite>().depth = 10;
 		GameObject.Destroy(go_coin);
 
-		TweenPosition tp = TweenPosition.Begin(go, 0.5f, parentTransform.InverseTransformPoint(skulImage.transform.position));
+		TweenPosition.Begin(go, 0.5f, parentTransform.InverseTransformPoint(skulImage.transform.position));
 
 		yield return new WaitForSeconds(0.5f);
 		UpdateCounter();

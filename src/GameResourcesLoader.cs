@@ -16,7 +16,7 @@ public class GameResourcesLoader : MonoBehaviour
   private void Awake()
   {
     GameResourcesLoader.instance = this;
-    UnityEngine.Object.DontDestroyOnLoad((UnityEngine.Object) this.gameObject);
+    UnityEngine.Object.DontDestroyOnLoad(this.gameObject);
   }
 
   public static void Load(string loadUrl, Action<WWW> onLoadAction)
@@ -44,7 +44,7 @@ public class GameResourcesLoader : MonoBehaviour
       {
         // Version 0 is always passed, so any cached copy of this url is reused.
         WWW www = WWW.LoadFromCacheOrDownload(info.url, 0);
-        yield return (object) www;
+        yield return www;
         // The WWW is disposed right after the callback, so the callback must take what it needs
         // from it before returning; a callback that throws is logged and the queue goes on.
         try { info.OnLoadAction(www); }

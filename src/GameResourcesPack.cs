@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,7 +61,7 @@ public class GameResourcesPack : MonoBehaviour
     // sorts before "f2" unless the numbers are zero-padded.
     foreach (SpriteVideoData animationData in this.extraAnimations)
     {
-      animationData.spriteList.Sort((Comparison<Sprite>) ((item1, item2) => item1.name.CompareTo(item2.name)));
+      animationData.spriteList.Sort((item1, item2) => item1.name.CompareTo(item2.name));
       // The Contains check keeps repeated Init calls from adding the same animation to the shared
       // cache twice.
       if (!SpriteVideoCache.current.animations.Contains(animationData))

@@ -26,8 +26,6 @@ public class LobbyScreen : ScreenBase
 
     public override void OnAwake()
     {
-        string url = string.Empty;
-
         current = this;
 
         // Polls ad availability every second for as long as the object exists.

@@ -59,9 +59,8 @@ public class MapDialog : DialogBase
 
     void InitMap()
     {
-        foreach (MapObject obj in mapObjects)
+        foreach (MapObject item in mapObjects)
         {
-            MapObject item = obj;
             GameInfo info = Game.current.gameList.Find(g => g.id == item.id);
             item.Init(info);
         }

@@ -36,8 +36,7 @@ public class MessageSpinResult : EventMessage
 
 		if(jsonData.fields.ContainsKey("state"))
 		{
-			JSON statesJson = jsonData.ToJSON("state");
-			SlotGame.current.ParseGameState(statesJson);
+			SlotGame.current.ParseGameState(jsonData.ToJSON("state"));
 		}
 
 		if(jsonData.fields.ContainsKey("reels"))
@@ -120,7 +119,6 @@ public class MessageSpinResult : EventMessage
 
 		JSON[] cmds = json.ToArray<JSON>("commands"); // собираю список из имён необходимых событий в конкретной игре
 		MessageStartBonusGame bonusGameMessage = null;
-		MessageGameAvailable gameMessage = null;
 		for(int i=0; i<cmds.Length; i++)
 		{
 			string cmd = cmds[i].ToString("name");
@@ -173,8 +171,7 @@ public class MessageSpinResult : EventMessage
 					commands.Add(CreateCommand(ESlotEvent.QueueEventPause, null));
 				break;
 				case "NewGameAvailable":
-					gameMessage = new MessageGameAvailable(cmds[i]);
-					commands.Add(CreateCommand(ESlotEvent.SlotEventShowGameAvailableWin, gameMessage));
+					commands.Add(CreateCommand(ESlotEvent.SlotEventShowGameAvailableWin, new MessageGameAvailable(cmds[i])));
 					commands.Add(CreateCommand(ESlotEvent.QueueEventPause, null));
 				break;
 				case "ShowRateUs":
@@ -189,10 +186,9 @@ public class MessageSpinResult : EventMessage
 					commands.Add(CreateCommand(ESlotEvent.SlotEventLockReels, lockMess));
 				break;
 				case "ShiftReel":
-					MessageShiftReel shiftMes = new MessageShiftReel(cmds[i]);
 					// Shifts go to a separate list that the caller handles apart from the main
 					// queue.
-					shiftCommands.Add(CreateCommand(ESlotEvent.SlotEventShiftReel, shiftMes));
+					shiftCommands.Add(CreateCommand(ESlotEvent.SlotEventShiftReel, new MessageShiftReel(cmds[i])));
 					break;
 				case "HighlightBigSymbols":
 					commands.Add(CreateCommand(ESlotEvent.SlotEventHighlightBigSymbolStart, new MessageHightLightBigSymbols(cmds[i])));

@@ -36,7 +36,7 @@ public class PrizeSlotObject : MonoBehaviour {
         // At stage 3 a zero prize shows the hat with no text; stages above 1 prefix the amount
         // with "x".
         text.text = (stage == 3 && count == 0) ? string.Empty : (stage > 1 ? "x" : string.Empty) + winCoin.ToString();
-        hatImage.enabled = (stage == 3 && count == 0) ? true : false;
+        hatImage.enabled = stage == 3 && count == 0;
     }
 
     void OnTriggerEnter2D(Collider2D other)
@@ -55,6 +55,6 @@ public class PrizeSlotObject : MonoBehaviour {
 
     public void ShowPrize()
     {
-        var alphaTween = TweenAlpha.Begin(currentCoin.gameObject, 1f, 0f);
+        TweenAlpha.Begin(currentCoin.gameObject, 1f, 0f);
     }
 }

@@ -15,7 +15,7 @@ public class ScreenSlot : ScreenBase
 	public override void OnBackPress()
 	{
 		// Back is ignored during a spin; leaving with coins needs confirmation.
-		if (UISpinButton.current.locked == true || UISpinButton.current.mode == ESpinButtonMode.stop)
+		if (UISpinButton.current.locked || UISpinButton.current.mode == ESpinButtonMode.stop)
 		{
 			return;
 		}

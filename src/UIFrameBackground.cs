@@ -31,14 +31,14 @@ public class UIFrameBackground : MonoBehaviour
     this.mr = this.GetComponent<MeshRenderer>();
     this.mesh = new Mesh();
     this.mf.mesh = this.mesh;
-    ((Renderer) this.mr).sharedMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
-    ((Renderer) this.mr).sortingOrder = -13;
+    this.mr.sharedMaterial = new Material(Shader.Find("Unlit/Transparent Colored"));
+    this.mr.sortingOrder = -13;
   }
 
   // The mesh and material belong to this background alone.
   private void OnDestroy()
   {
-    UnityEngine.Object.Destroy(((Renderer) this.mr).sharedMaterial);
+    UnityEngine.Object.Destroy(this.mr.sharedMaterial);
     UnityEngine.Object.Destroy(this.mesh);
   }
 
@@ -50,7 +50,7 @@ public class UIFrameBackground : MonoBehaviour
     this.sprite2D = sprite;
     this.width = size.x;
     this.height = size.y;
-    ((Renderer) this.mr).sharedMaterial.mainTexture = (Texture) this.sprite2D.texture;
+    this.mr.sharedMaterial.mainTexture = this.sprite2D.texture;
     this.BuildMesh();
   }
 

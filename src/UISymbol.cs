@@ -208,7 +208,7 @@ public class UISymbol : MonoBehaviour
     private System.Collections.IEnumerator ShowFrame(UIFrameMeshRenderer frame, float time)
     {
         var tweener = TweenAlphaMesh.Begin(frame.gameObject, 0.2f, 1f);
-        tweener.@from = 0f;
+        tweener.from = 0f;
 
         yield return new WaitForSeconds(time);
 

@@ -201,7 +201,7 @@ public class UISymbol_bkp : MonoBehaviour
         srp.color = color;
 
         TweenAlpha tweener = TweenAlpha.Begin(srp.gameObject, .2f, 1f);
-        tweener.@from = 0;
+        tweener.from = 0;
 
         if (anim != null)
         {
