@@ -34,12 +34,12 @@ public class BezierLine : MonoBehaviour
             points[0] = Vector3.zero;
         }
 
-        int segments = points.Length;
-        Array.Resize(ref points, segments + 1);
-        segments += 1;
-        Array.Resize(ref segments_per_line, segments - 1);
+        int pointCount = points.Length;
+        Array.Resize(ref points, pointCount + 1);
+        pointCount += 1;
+        Array.Resize(ref segments_per_line, pointCount - 1);
         // Two tangents per segment, e.g. 3 points give 2 segments and 4 tangents.
-        Array.Resize(ref tangents, (segments - 2) * 2 + 2);
+        Array.Resize(ref tangents, (pointCount - 2) * 2 + 2);
         points[points.Length - 1] = point;
         segments_per_line[segments_per_line.Length - 1] = 50;
 

@@ -30,7 +30,7 @@ public class DialogBoxGame : DialogBase
     
     private BoxPrize selectedBoxPrize;
 
-    private GameObject selectedPrize;
+    private GameObject selectedBox;
     public GameObject openBoxAnimation;
 
     [Space(10)]
@@ -115,7 +115,7 @@ public class DialogBoxGame : DialogBase
             boxes[i].GetComponent<UIButton>().isEnabled = false;
         }
         
-        selectedPrize = sender;
+        selectedBox = sender;
 	    selectedBoxPrize = prizes[sender];
 	    
 		StartCoroutine(ShowPrizes());
@@ -145,17 +145,17 @@ public class DialogBoxGame : DialogBase
 		yield return new WaitForSeconds(0.5f);
 		
         GameSound.PlayFX(soundBoxSelect);
-		ShowSinglePrize(true, selectedPrize);
+		ShowSinglePrize(true, selectedBox);
         
         yield return new WaitForSeconds(3f);
         
         GameSound.PlayFX(soundOtherBoxes);
 
-		foreach (GameObject trans in boxes)
+		foreach (GameObject box in boxes)
 		{
-			if (trans != selectedPrize)
+			if (box != selectedBox)
 			{
-				ShowSinglePrize(false, trans);
+				ShowSinglePrize(false, box);
 			}
         }
 
@@ -165,24 +165,24 @@ public class DialogBoxGame : DialogBase
 
 		parameters.Add("game", gameName);
         // The server receives the award id, not the box index.
-        parameters.Add("choice", prizes[selectedPrize].id);
+        parameters.Add("choice", prizes[selectedBox].id);
         parameters.Add("game_id", Game.current.currentGame.game_id);
 
         GameServer.current.Request("games/bonus_choice", "POST", parameters, OnChois);
     }
 
-    private void ShowSinglePrize(bool isSelected, GameObject trans)
+    private void ShowSinglePrize(bool isSelected, GameObject box)
 	{
-		BoxPrize boxPrize = prizes[trans];
+		BoxPrize boxPrize = prizes[box];
 		
-		SpriteAnimation anim = trans.GetComponentInChildren<SpriteAnimation>();
+		SpriteAnimation anim = box.GetComponentInChildren<SpriteAnimation>();
 		anim.Play();
 		
-		Transform cloned = (Transform)Instantiate(prizeContent);
+		Transform cloned = Instantiate(prizeContent);
 		cloned.gameObject.SetActive(true);
 		UI2DSprite prizeIconSprite = cloned.GetComponentInChildren<UI2DSprite>();
 		UILabel prizeLabel = cloned.GetComponentInChildren<UILabel>();
-        cloned.SetParent(trans.transform);
+        cloned.SetParent(box.transform);
         
 		cloned.localPosition = Vector2.zero;
 		cloned.localScale = Vector2.zero;
@@ -227,8 +227,7 @@ public class DialogBoxGame : DialogBase
 	{
 		if (req.isSuccess)
 		{
-            JSON jsonData = req.Result;
-            StartCoroutine(WaitAndCloseDialog(jsonData));
+            StartCoroutine(WaitAndCloseDialog(req.Result));
         }
         else
         {
@@ -255,8 +254,7 @@ public class DialogBoxGame : DialogBase
 	    // applied.
 	    if (selectedBoxPrize != null && selectedBoxPrize.currencyType == ECurrencyType.free_spins)
 	    {
-            MessageStartFreeSpins msfs = new MessageStartFreeSpins(selectedBoxPrize.count);
-            EventAggregator.CallEvent(ESlotEvent.SlotEventStartFreeSpins, msfs);
+            EventAggregator.CallEvent(ESlotEvent.SlotEventStartFreeSpins, new MessageStartFreeSpins(selectedBoxPrize.count));
         }
 
         HideDialog();

@@ -51,7 +51,7 @@ public class DialogManager : MonoBehaviour
 		int newDialogSortingOrder = GetSortingOrderForNewDialog();
 
         GameObject prefab = Resources.Load<GameObject>("Dialogs/" + dialogType.ToString());
-		GameObject go = (GameObject) Instantiate (prefab, Vector3.zero, Quaternion.identity);
+		GameObject go = Instantiate (prefab, Vector3.zero, Quaternion.identity);
 
 		DialogBase dialogBase = go.GetComponent<DialogBase>();
 		if (dialogBase.dialogPanel != null)
@@ -79,7 +79,7 @@ public class DialogManager : MonoBehaviour
 		}
 		int newDialogSortingOrder = GetSortingOrderForNewDialog();
 
-        GameObject go = (GameObject) Instantiate (dialogPrefab, Vector3.zero, Quaternion.identity);
+        GameObject go = Instantiate (dialogPrefab, Vector3.zero, Quaternion.identity);
 
 		DialogBase dialogBase = go.GetComponent<DialogBase>();
 		if (dialogBase.dialogPanel != null)
@@ -103,14 +103,14 @@ public class DialogManager : MonoBehaviour
 	{
 		int order = 0;
 		
-		UIPanel[] uiPanel = GameObject.FindObjectsOfType<UIPanel>();
-        if (uiPanel.Length > 0)
+		UIPanel[] panels = GameObject.FindObjectsOfType<UIPanel>();
+        if (panels.Length > 0)
         {
-            for (int i = 0; i < uiPanel.Length; i++)
+            for (int i = 0; i < panels.Length; i++)
             {
-                if (uiPanel[i].depth > order)
+                if (panels[i].depth > order)
                 {
-                    order = uiPanel[i].depth;
+                    order = panels[i].depth;
                 }
             }
         }

@@ -117,7 +117,7 @@ public class DoubleButtonControl : MonoBehaviour
         // The result is fixed by the server array: 1 wins, anything else loses.
         pause = true;
         collider.enabled = false;
-        doubleState = hits[currentHit] == 1 ? true : false;
+        doubleState = hits[currentHit] == 1;
         SetButtonColor();
         currentHit++;
         if (doubleState)
@@ -135,11 +135,11 @@ public class DoubleButtonControl : MonoBehaviour
         RunWinAnimation();
         // Local copy of the current win, before doubling; the field keeps the doubled amount for a
         // later loss.
-        float lastWin = winControl.lastWin;
-        winControl.OnWinEvent(lastWin * 2f);
-        this.lastWin = lastWin*2f;
+        float oldWin = winControl.lastWin;
+        winControl.OnWinEvent(oldWin * 2f);
+        this.lastWin = oldWin*2f;
         // Adds the old win, so the balance shows the win doubled.
-        Player.current.money1 += lastWin;
+        Player.current.money1 += oldWin;
         // Continues only while hits remain; the last win ends the round.
         StartCoroutine("WaitAndContinue", (currentHit < maxHit));
 
@@ -154,7 +154,7 @@ public class DoubleButtonControl : MonoBehaviour
     void RunWinAnimation()
     {
         float animationTime = 1f;
-        GameObject go = (GameObject)Instantiate(doubleWinAnim);
+        GameObject go = Instantiate(doubleWinAnim);
         go.transform.parent = transform;
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

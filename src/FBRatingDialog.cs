@@ -92,8 +92,8 @@ public class FBRatingDialog : DialogBase
     {
         if (string.IsNullOrEmpty(res.Error))
         {
-            JSON j = new JSON(res.RawResult);
-            JSON[] jsons = j.ToArray<JSON>("data");
+            JSON json = new JSON(res.RawResult);
+            JSON[] jsons = json.ToArray<JSON>("data");
 
             friends = new List<FacebookUser>();
             for (int i = 0; i < jsons.Length; i++)
@@ -123,13 +123,13 @@ public class FBRatingDialog : DialogBase
 
     void FillFriends()
     {
-        foreach (FacebookUser f in friends)
+        foreach (FacebookUser user in friends)
         {
-            GameObject obj = GameObject.Instantiate(friendBlank.gameObject) as GameObject;
-            obj.transform.parent = friendBlank.transform.parent;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.GetComponent<FacebookFriendItem>().Init(f);
+            GameObject item = GameObject.Instantiate(friendBlank.gameObject);
+            item.transform.parent = friendBlank.transform.parent;
+            item.transform.localPosition = Vector3.zero;
+            item.transform.localScale = Vector3.one;
+            item.GetComponent<FacebookFriendItem>().Init(user);
         }
         friendBlank.transform.parent = this.transform;
         friendBlank.gameObject.SetActive(false);
@@ -148,11 +148,11 @@ public class FBRatingDialog : DialogBase
             return;
         }
 
-        JSON j = req.Result;
+        JSON json = req.Result;
 
-        if (j.fields.ContainsKey("score_table"))
+        if (json.fields.ContainsKey("score_table"))
         {
-            JSON[] jsons = j.ToArray<JSON>("score_table");
+            JSON[] jsons = json.ToArray<JSON>("score_table");
 
             rating = new List<FacebookUser>();
             for (int i = 0; i < jsons.Length; i++)
@@ -180,13 +180,13 @@ public class FBRatingDialog : DialogBase
 
     void FillRating()
     {
-        foreach (FacebookUser f in rating)
+        foreach (FacebookUser user in rating)
         {
-            GameObject obj = GameObject.Instantiate(ratingBlank.gameObject) as GameObject;
-            obj.transform.parent = ratingBlank.transform.parent;
-            obj.transform.localPosition = Vector3.zero;
-            obj.transform.localScale = Vector3.one;
-            obj.GetComponent<FacebookFriendItem>().Init(f);
+            GameObject item = GameObject.Instantiate(ratingBlank.gameObject);
+            item.transform.parent = ratingBlank.transform.parent;
+            item.transform.localPosition = Vector3.zero;
+            item.transform.localScale = Vector3.one;
+            item.GetComponent<FacebookFriendItem>().Init(user);
         }
         ratingBlank.transform.parent = this.transform;
         ratingBlank.gameObject.SetActive(false);

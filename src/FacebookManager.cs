@@ -136,8 +136,8 @@ public class FacebookManager : MonoBehaviour
 		{
 			if(req.Result.fields.ContainsKey("player")) // merging two accounts
 			{
-				JSON pleasant = req.Result.ToJSON("player");
-				if(pleasant.ToInt("id") != Player.current.id)
+				JSON playerJson = req.Result.ToJSON("player");
+				if(playerJson.ToInt("id") != Player.current.id)
 				{
 					Player.current.OnFBLogin(req, OnPlayerReinited);
 				}

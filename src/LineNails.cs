@@ -40,9 +40,9 @@ public class LineNails : MonoBehaviour {
             // start.x is added twice here, so with the defaults nail i sits at -320 + 64*i, from
             // -320 to 256.
             nail.transform.localPosition = start + new Vector3(x, 0, 0);
-            var h = nail.GetComponent<NailHandler>();
-            h.m_NailOn = m_NailOn;
-            h.m_NailOff = m_NailOff;
+            var handler = nail.GetComponent<NailHandler>();
+            handler.m_NailOn = m_NailOn;
+            handler.m_NailOff = m_NailOff;
         }
     }
 }

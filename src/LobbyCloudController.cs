@@ -16,13 +16,13 @@ public class LobbyCloudController : MonoBehaviour
         UIWidget w = GetComponent<UIWidget>();
         Vector2 startPos = Vector2.zero;
         startPos.y = Random.Range(-w.height / 2, w.height / 2);
-        float realSpeed = this.speed;
+        float duration = this.speed;
         if(firstTime)
         {
             startPos.x = Random.Range(-w.width / 2, w.width / 2);
             // On the first run the duration scales with the distance left to the target edge: a
             // cloud starting at that edge gets 0 seconds, one at the other edge the full speed value.
-            realSpeed = this.speed * (toRight ? w.width / 2 - startPos.x : startPos.x + w.width / 2) / w.width;
+            duration = this.speed * (toRight ? w.width / 2 - startPos.x : startPos.x + w.width / 2) / w.width;
         }
         else
         {
@@ -34,7 +34,7 @@ public class LobbyCloudController : MonoBehaviour
         targetPosition.x = (w.width / 2) * (toRight?1:-1);
         target.localPosition = startPos;
         // Each finished tween calls Init(false), so the cloud loops forever.
-        TweenPosition.Begin(target.gameObject, realSpeed, targetPosition).onFinishAction = OnFinish;
+        TweenPosition.Begin(target.gameObject, duration, targetPosition).onFinishAction = OnFinish;
         
     }
 

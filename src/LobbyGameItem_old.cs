@@ -70,31 +70,31 @@ public class LobbyGameItem_old : MonoBehaviour
 
     public void SetScale()
     {
-        float a = Mathf.Abs(m_currentAngle);
-        if(a < 130)
+        float absAngle = Mathf.Abs(m_currentAngle);
+        if(absAngle < 130)
         {
             sprite.alpha = 0f;
         }
-        else if (a <=170)
+        else if (absAngle <=170)
         {
             // Fades in between 130 and 170 degrees, e.g. 150 gives alpha 0.5; above 170 it is 1.
-            sprite.alpha = (a - 130) / (40);
+            sprite.alpha = (absAngle - 130) / 40;
         }
         else
         {
             sprite.alpha = 1f;
         }
 
-        if (a < 90)
+        if (absAngle < 90)
         {
             transform.localScale = Vector2.zero;
             sprite.alpha = 0f;
         }
-        else if (a <= 180)
+        else if (absAngle <= 180)
         {
-            // Scale is cos(180 - a), so 180 gives 1 and 120 gives 0.5; below 90 the item is
+            // Scale is cos(180 - absAngle), so 180 gives 1 and 120 gives 0.5; below 90 the item is
             // hidden.
-            transform.localScale = Vector2.one * Mathf.Cos((180f - a) * Mathf.PI / (180));
+            transform.localScale = Vector2.one * Mathf.Cos((180f - absAngle) * Mathf.PI / 180);
         }
 
         SetRotation();
@@ -102,21 +102,21 @@ public class LobbyGameItem_old : MonoBehaviour
 
     public void SetRotation()
     {
-        float a = Mathf.Abs(m_currentAngle);
+        float absAngle = Mathf.Abs(m_currentAngle);
         m_currentRotation.y = 0;
-        float f = m_currentAngle > 0 ? 1 : -1;
-        if (a < 130)
+        float side = m_currentAngle > 0 ? 1 : -1;
+        if (absAngle < 130)
         {
             m_currentRotation.y = 0;
         }
-        else if(a <= 160)
+        else if(absAngle <= 160)
         {
-            m_currentRotation.y = 30 * f;
+            m_currentRotation.y = 30 * side;
         }
-        else if (a <= 180)
+        else if (absAngle <= 180)
         {
             // Tilt falls off linearly from 30 degrees at 160 to 0 at 180, e.g. 170 gives 15.
-            m_currentRotation.y = 30 * f * (1 - (a - 160) / 20);
+            m_currentRotation.y = 30 * side * (1 - (absAngle - 160) / 20);
         }
 
         transform.localEulerAngles = m_currentRotation;

@@ -59,13 +59,13 @@ public class LobbyGameSelector : MonoBehaviour
 		// Spreads the items evenly over 360 degrees, starting at the front (180), e.g. 6 items sit
 		// 60 degrees apart.
 		float part = 360f / itemsList.Count;
-		float flag = 180;
+		float angle = 180;
 		foreach (LobbyGameItem_old item in itemsList)
 		{
-			item.currentAngle = flag;
+			item.currentAngle = angle;
 			item.UpdateItemPosition(x, z, r, r_coeff);
 			item.SetScale();
-			flag -= part;
+			angle -= part;
 		}
 
         SetDeltaPositions(0);
@@ -173,8 +173,7 @@ public class LobbyGameSelector : MonoBehaviour
         // Sorts from far to near by z so nearer items get higher depths and draw on top.
         itemsList.Sort((item1, item2) => 
         {
-            Vector3 v2 = item2.transform.localPosition;
-            return ( v2.z).CompareTo(item1.transform.localPosition.z); 
+            return item2.transform.localPosition.z.CompareTo(item1.transform.localPosition.z); 
         });
 
         int depth = -60;

@@ -48,8 +48,8 @@ public class MenuDialog : DialogBase
         }
         else
         {
-            UILabel text = buttonLogout.GetComponentInChildren<UILabel>();
-            text.text = "FACEBOOK / Log Out";
+            UILabel label = buttonLogout.GetComponentInChildren<UILabel>();
+            label.text = "FACEBOOK / Log Out";
         }
 
         soundEnable = GameSettings.MusicEnable;

@@ -14,11 +14,11 @@ public class NewGameUnlockedDialog : DialogBase
     {
         Game.current.UpdateGameList();
         MessageGameAvailable mes = (MessageGameAvailable)parameters["new_game"];
-        string front = "game_" + mes.game_id + "_short";
+        string iconName = "game_" + mes.game_id + "_short";
         Sprite[] sprites = Resources.LoadAll<Sprite>("gameicons");
         for (int i = 0; i < sprites.Length; i++)
         {
-            if (sprites[i].name == front)
+            if (sprites[i].name == iconName)
             {
                 gameIcon.sprite2D = sprites[i];
                 gameIcon.MakePixelPerfect();

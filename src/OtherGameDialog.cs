@@ -27,11 +27,11 @@ public class OtherGameDialog : DialogBase
 			int index = 0;
 			foreach (OtherGamesInfo info in (List<OtherGamesInfo>)list)
 			{
-				GameObject obj = GameObject.Instantiate(blankItem.gameObject) as GameObject;
-				obj.name = "OtherGame" + (++index);
-				obj.transform.SetParent(blankItem.transform.parent);
-				obj.transform.localScale = Vector3.one;
-				obj.GetComponent<OtherGameItem>().Init(info);
+				GameObject item = GameObject.Instantiate(blankItem.gameObject);
+				item.name = "OtherGame" + (++index);
+				item.transform.SetParent(blankItem.transform.parent);
+				item.transform.localScale = Vector3.one;
+				item.GetComponent<OtherGameItem>().Init(info);
 			}
 		}
 		blankItem.gameObject.SetActive(false);

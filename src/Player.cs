@@ -95,8 +95,6 @@ public class Player : MonoBehaviour {
 			return m_level;	
 		}
 		set{
-			float old_value = m_level;
-			
 			if(m_level != value)
 			{
 				m_level = value;
@@ -274,7 +272,7 @@ public class Player : MonoBehaviour {
 	/// <summary>
 	/// The caller is called back once the first login finishes.
 	/// </summary>
-	public static void Init(Action OnPlayerInited)
+	public static void Init(Action onPlayerInited)
 	{	
 		GameObject temp = new GameObject("Player");		
 		current = temp.AddComponent<Player>();
@@ -282,7 +280,7 @@ public class Player : MonoBehaviour {
 		DontDestroyOnLoad(temp);
 		
 		
-		Player.OnPlayerInited = OnPlayerInited;
+		Player.OnPlayerInited = onPlayerInited;
 	}
 	
 	void Awake()
@@ -307,9 +305,7 @@ public class Player : MonoBehaviour {
 		// This login does not apply game_settings.
 		parsesettings = false;
 		
-		JSON json = responce.Result;
-		
-		ParsePlayer(json);	
+		ParsePlayer(responce.Result);	
 	}
 	
 	void Start()
@@ -348,14 +344,12 @@ public class Player : MonoBehaviour {
 	
 	public static string GetOS()
 	{
-		string os = "Android";
-		return os;
+		return "Android";
 	}
 	
 	public void OnPlayerCreated(RequestData responce)
 	{
-		JSON json = responce.Result;
-		ParseUser(json);
+		ParseUser(responce.Result);
 		
 		LoginPlayer();
 	}
@@ -391,8 +385,7 @@ public class Player : MonoBehaviour {
 		PlayerPrefs.SetString("OLD_AUTH_KEY", PlayerPrefs.GetString("AUTH_KEY"));
 		PlayerPrefs.Save();
 
-		JSON json = responce.Result;
-		ParseUser(json);
+		ParseUser(responce.Result);
 		
 		GameServer.ResetSession();
 
@@ -544,8 +537,6 @@ public class Player : MonoBehaviour {
 	
 	void OnGetRefreshPlayer(RequestData req)
 	{
-		JSON result = req.Result;
-		
-		ParsePlayer(result);
+		ParsePlayer(req.Result);
 	}
 }

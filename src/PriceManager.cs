@@ -46,29 +46,29 @@ public class PriceManager :  MonoBehaviour
 			return;
 		}
 		
-		JSON temp = req.Result;
+		JSON result = req.Result;
 		
-		if(temp.fields.ContainsKey("coins_shop"))
+		if(result.fields.ContainsKey("coins_shop"))
 		{
-			JSON[] list = temp.ToArray<JSON>("coins_shop");
+			JSON[] list = result.ToArray<JSON>("coins_shop");
 			AddPriceList(ECurrencyType.coin, list);
 		}
 		
-		if(temp.fields.ContainsKey("gems_shop"))
+		if(result.fields.ContainsKey("gems_shop"))
 		{
-			JSON[] list = temp.ToArray<JSON>("gems_shop");
+			JSON[] list = result.ToArray<JSON>("gems_shop");
 			AddPriceList(ECurrencyType.gem, list);
 		}
 		
-		if(temp.fields.ContainsKey("symbols_shop"))
+		if(result.fields.ContainsKey("symbols_shop"))
 		{
-			JSON[] list = temp.ToArray<JSON>("symbols_shop");
+			JSON[] list = result.ToArray<JSON>("symbols_shop");
 			
 			foreach(JSON it in list)
 			{
-				string symSource = it.ToString("kind");
+				string kind = it.ToString("kind");
 				// Unknown symbol kinds are skipped.
-				switch(symSource)
+				switch(kind)
 				{
 					case "scatter":						
 						AddPriceSingle(ECurrencyType.scatter, it);
@@ -98,11 +98,8 @@ public class PriceManager :  MonoBehaviour
 	
 	void AddPriceList(ECurrencyType c_type, JSON[] j_list)
 	{
-		foreach(JSON it in j_list)
+		foreach(JSON json in j_list)
 		{
-			JSON json = it;
-			
-			
 			if(refreshMode)
 			{
 				// The match is by packet name alone, whatever the currency type.

@@ -54,7 +54,7 @@ public class ScreenMuseum : ScreenBase
 
     // The two expositions alternate: the incoming game goes into the one not on screen, so the
     // outgoing one can slide away at the same time.
-    MuseumExposition currentExposition = expositions[GetNextExpositionId()];
+    MuseumExposition nextExposition = expositions[GetNextExpositionId()];
     MuseumExposition oldExposition = expositions[current_exposition_id];
 
     // The first selection has nothing to slide out, so it fills the visible exposition and the
@@ -73,16 +73,16 @@ public class ScreenMuseum : ScreenBase
       return;
     }
 
-    currentExposition.LoadGame(id);
+    nextExposition.LoadGame(id);
 
-    currentExposition.expositionTitle.text = items.Find((MuseumGameItem g) => { return g.id == id; }).gameName;
+    nextExposition.expositionTitle.text = items.Find((MuseumGameItem g) => { return g.id == id; }).gameName;
 
     ScrollBackground(current_game_id, id);
 
     // A higher id enters from the right and pushes the old one left; a lower id mirrors this.
     if (id > current_game_id)
     {
-      TweenPosition tp = TweenPosition.Begin(currentExposition.gameObject, 0.4f, new Vector2(0, -40));
+      TweenPosition tp = TweenPosition.Begin(nextExposition.gameObject, 0.4f, new Vector2(0, -40));
 			tp.from = new Vector2(1280, -40);
         
       TweenPosition tp2 = TweenPosition.Begin(oldExposition.gameObject, 0.4f, new Vector2(-1280, -40));
@@ -90,7 +90,7 @@ public class ScreenMuseum : ScreenBase
     }
     else
     {
-      TweenPosition tp = TweenPosition.Begin(currentExposition.gameObject, 0.4f, new Vector2(0, -40));
+      TweenPosition tp = TweenPosition.Begin(nextExposition.gameObject, 0.4f, new Vector2(0, -40));
 			tp.from = new Vector2(-1280, -40);
         
       TweenPosition tp2 = TweenPosition.Begin(oldExposition.gameObject, 0.4f, new Vector2(1280, -40));

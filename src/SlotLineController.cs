@@ -51,12 +51,12 @@ public class SlotLineController : MonoBehaviour
   private void ShowWinLines(EventMessage mes)
   {
     MessageShowLines messageShowLines = (MessageShowLines) mes;
-    Dictionary<int, int> dictionary = new Dictionary<int, int>();
+    Dictionary<int, int> rowCounts = new Dictionary<int, int>();
     for (int index = 0; index < messageShowLines.lines.Length; ++index)
     {
       // Line ids are 1-based; an id of 0 or less passes this check and fails on the index.
       if (messageShowLines.lines[index] <= this.lines.Length)
-        this.lines[messageShowLines.lines[index] - 1].lineObject.ShowLineBlink(messageShowLines.playingTime, this.GetDeltaY(ref dictionary, this.lines[messageShowLines.lines[index] - 1]));
+        this.lines[messageShowLines.lines[index] - 1].lineObject.ShowLineBlink(messageShowLines.playingTime, this.GetDeltaY(ref rowCounts, this.lines[messageShowLines.lines[index] - 1]));
     }
   }
 
@@ -94,15 +94,15 @@ public class SlotLineController : MonoBehaviour
   /// </summary>
   public void ShowLines(int count)
   {
-    Dictionary<int, int> dictionary = new Dictionary<int, int>();
+    Dictionary<int, int> rowCounts = new Dictionary<int, int>();
     this.HideAllLines(0.0f);
     for (int index = 0; index < count; ++index)
     {
-      if ((Object) this.lines[index].lineObject != (Object) null)
+      if (this.lines[index].lineObject != null)
       {
         this.lines[index].lineObject.StopAllCoroutines();
         // Offsets are worked out per call, so each call starts counting rows from zero.
-        float deltaY = (float) this.GetDeltaY(ref dictionary, this.lines[index]);
+        float deltaY = this.GetDeltaY(ref rowCounts, this.lines[index]);
         this.lines[index].lineObject.transform.localPosition = new Vector3(0.0f, deltaY, 0.0f);
         TweenAlpha tweenAlpha = TweenAlpha.Begin(this.lines[index].lineObject.gameObject, 1.8f, 0.0f);
         tweenAlpha.method = UITweener.Method.EaseIn;
@@ -115,7 +115,7 @@ public class SlotLineController : MonoBehaviour
   {
     for (int index = 0; index < this.lines.Length; ++index)
     {
-      if ((Object) this.lines[index].lineObject != (Object) null)
+      if (this.lines[index].lineObject != null)
       {
         this.lines[index].lineObject.StopAllCoroutines();
         TweenAlpha.Begin(this.lines[index].lineObject.gameObject, timeHide, 0.0f);
@@ -129,7 +129,7 @@ public class SlotLineController : MonoBehaviour
   public static Color GetLineColor(int line_id)
   {
     // Any id with no matching line, or no controller, gets white.
-    if ((Object) SlotLineController.current == (Object) null || line_id <= 0)
+    if (SlotLineController.current == null || line_id <= 0)
       return Color.white;
     if (line_id <= SlotLineController.current.lines.Length)
       return SlotLineController.current.lines[line_id - 1].color;
@@ -144,22 +144,22 @@ public class SlotLineController : MonoBehaviour
     // The old line objects are destroyed and rebuilt from the JSON each time this is called.
     this.lines = new LineInfo[0];
     List<LineInfo> lineInfoList = new List<LineInfo>();
-    foreach (UILineRenderer componentsInChild in this.gameObject.GetComponentsInChildren<UILineRenderer>())
-      Object.Destroy((Object) componentsInChild.gameObject);
+    foreach (UILineRenderer lineRenderer in this.gameObject.GetComponentsInChildren<UILineRenderer>())
+      Object.Destroy(lineRenderer.gameObject);
     JSON json = new JSON(this.jsonText);
     // If startX and finishX are missing, the line runs from -580 to 580.
-    float val1 = !json.fields.ContainsKey("startX") ? -580f : json.ToFloat("startX");
-    float val2 = !json.fields.ContainsKey("finishX") ? 580f : json.ToFloat("finishX");
-    int[] intArray1 = json.ToArray<int>("x_positions");
-    int[] intArray2 = json.ToArray<int>("y_positions");
-    foreach (JSON json1 in json.ToArray<JSON>("lines"))
+    float startX = !json.fields.ContainsKey("startX") ? -580f : json.ToFloat("startX");
+    float finishX = !json.fields.ContainsKey("finishX") ? 580f : json.ToFloat("finishX");
+    int[] xPositions = json.ToArray<int>("x_positions");
+    int[] yPositions = json.ToArray<int>("y_positions");
+    foreach (JSON lineJson in json.ToArray<JSON>("lines"))
     {
       LineInfo lineInfo = new LineInfo();
-      lineInfo.id = json1.ToInt("number");
-      lineInfo.points = json1.ToArray<int>("cells");
+      lineInfo.id = lineJson.ToInt("number");
+      lineInfo.points = lineJson.ToArray<int>("cells");
       lineInfo.color = Color.white;
       lineInfo.lineObject = NGUITools.AddChild<UILineRenderer>(this.gameObject);
-      if ((Object) LinesTexturesCache.current != (Object) null && lineInfo.id > 0 && LinesTexturesCache.current.cache.Count >= lineInfo.id)
+      if (LinesTexturesCache.current != null && lineInfo.id > 0 && LinesTexturesCache.current.cache.Count >= lineInfo.id)
       {
         lineInfo.sprite = LinesTexturesCache.current.cache[lineInfo.id - 1];
         lineInfo.lineObject.sprite2D = lineInfo.sprite;
@@ -167,21 +167,21 @@ public class SlotLineController : MonoBehaviour
       lineInfo.lineObject.name = "Line " + lineInfo.id.ToString();
       lineInfo.lineObject.color = lineInfo.color;
       List<Vector3> vector3List = new List<Vector3>();
-      Vector3 zero = Vector3.zero;
+      Vector3 point = Vector3.zero;
       for (int index = 0; index < lineInfo.points.Length; ++index)
       {
         // Cell k of a line sets the column x from x_positions[k] and the row y from
         // y_positions[cells[k]]; both arrays must be long enough.
-        zero = new Vector3((float) intArray1[index], (float) intArray2[lineInfo.points[index]]);
-        vector3List.Add(zero);
+        point = new Vector3(xPositions[index], yPositions[lineInfo.points[index]]);
+        vector3List.Add(point);
       }
       // The end point repeats the last cell's y at finishX, and the start point repeats the first
       // cell's y at startX, so the line spans the whole width.
-      zero.x = val2;
-      vector3List.Add(zero);
-      zero = vector3List[0];
-      zero.x = val1;
-      vector3List.Insert(0, zero);
+      point.x = finishX;
+      vector3List.Add(point);
+      point = vector3List[0];
+      point.x = startX;
+      vector3List.Insert(0, point);
       lineInfo.lineObject.points = vector3List.ToArray();
       lineInfoList.Add(lineInfo);
     }
@@ -208,6 +208,6 @@ public class SlotLineController : MonoBehaviour
     byte r = byte.Parse(hex.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
     byte g = byte.Parse(hex.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
     byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-    return (Color) new Color32(r, g, b, byte.MaxValue);
+    return new Color32(r, g, b, byte.MaxValue);
   }
 }

@@ -80,13 +80,13 @@ public class SpriteAnimation : MonoBehaviour
 
             // A frame_rate of 12 gives a step of about 0.083 s. A frame_rate of 0 gives an
             // infinite step, so no frame ever advances.
-            float rate = 1f / frame_rate;
+            float step = 1f / frame_rate;
 
-            if(rate < mDelta)
+            if(step < mDelta)
             {
                 // Carry the leftover time instead of zeroing it, so timing does not drift. At most
                 // one frame advances per Update, even after a long stall.
-                mDelta = rate > 0f?mDelta - rate:0f;
+                mDelta = step > 0f?mDelta - step:0f;
 
                 currentFrame++;
 

@@ -137,13 +137,13 @@ public class UILineRendererGlow : UITexture {
 	{
 		Vector3 new_v = v;
 		float rad = angle * Mathf.PI / 180;
-		float csr = Mathf.Sin(rad);
-		float ccr = Mathf.Cos(rad);
+		float sin = Mathf.Sin(rad);
+		float cos = Mathf.Cos(rad);
 		
 		float ox = new_v.x;
 		float oy = new_v.y;
-		new_v.x = ccr * ox - csr * oy;
-		new_v.y = ccr * oy + csr * ox;
+		new_v.x = cos * ox - sin * oy;
+		new_v.y = cos * oy + sin * ox;
 		return new_v;
 	}
 	

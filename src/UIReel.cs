@@ -148,8 +148,8 @@ public class UIReel : MonoBehaviour
     {
         // There is no delay when stopped by the button without extra rotation time; otherwise
         // spinStopDelay is used.
-        float t = stopScenario.byStopButton && stopScenario.addTimeRotation == 0 ? 0f : stopScenario.spinStopDelay;
-        yield return new WaitForSeconds(t);
+        float delay = stopScenario.byStopButton && stopScenario.addTimeRotation == 0 ? 0f : stopScenario.spinStopDelay;
+        yield return new WaitForSeconds(delay);
         // Adds reelSpeed on top of the current speed for the final stretch.
         speed += stopScenario.reelSpeed;
         yield return new WaitForSeconds(stopScenario.addTimeRotation);//! добавленное время ожидания перед остановкой реела
@@ -196,7 +196,7 @@ public class UIReel : MonoBehaviour
                 SortSymbols();
                 for (i = symbols.Length-1; i >= 0; i--)
                 {
-                    symbols_on_reel.Add(j++, symbols[i] as UISymbol);
+                    symbols_on_reel.Add(j++, symbols[i]);
                 }
 
                 reelMode = EReelMode.stop; //! - остановка в текущем реле при спине
@@ -396,11 +396,11 @@ public class UIReel : MonoBehaviour
         }
     }
 
-    public Vector3 GetSymbolPosition(int id)
+    public Vector3 GetSymbolPosition(int row)
     {
         // Row 0 is the top: with count 3 and delta.y 220, row 0 is 440 above the reel and row 2 is
         // level with it.
-        return transform.localPosition + ((Vector3)delta * (count - 1 - id));
+        return transform.localPosition + ((Vector3)delta * (count - 1 - row));
     }
 
     List<UISymbol> activeSymbols = new List<UISymbol>();
@@ -411,11 +411,11 @@ public class UIReel : MonoBehaviour
         // A reel whose index is past the array's upper bound has no winning rows.
         if (m.combination.win_symbols.GetUpperBound(0) >= id)
         {
-            int[] s = (int[])m.combination.win_symbols.GetValue(id);
-            for (int i = 0; i < s.Length; i++)
+            int[] rows = (int[])m.combination.win_symbols.GetValue(id);
+            for (int i = 0; i < rows.Length; i++)
             {
                 // так как у нас symbols_on_reel.Key считается так (-1,0,1), а в дерево выигрыша отдает (2,1,0)
-                int key = s[i];
+                int key = rows[i];
                 if (delta.y < 0)
                 {
                     // The row index is mirrored for upward motion: with count 3, row 0 becomes key
@@ -435,11 +435,11 @@ public class UIReel : MonoBehaviour
         MessageHightLightSymbols m = (MessageHightLightSymbols)mes;
         if (m.win_symbols.GetUpperBound(0) >= id)
         {
-            int[] s = (int[])m.win_symbols.GetValue(id);
-            for (int i = 0; i < s.Length; i++)
+            int[] rows = (int[])m.win_symbols.GetValue(id);
+            for (int i = 0; i < rows.Length; i++)
             {
                 // так как у нас symbols_on_reel.Key считается так (-1,0,1), а в дерево выигрыша отдает (2,1,0)
-                int key = s[i];
+                int key = rows[i];
                 if (delta.y < 0)
                 {
                     key = count - 1 - key;
@@ -474,13 +474,13 @@ public class UIReel : MonoBehaviour
             // runs backwards, feeding the symbols in. Any other value shifts forward.
             if (m.direction == -1)
             {
-                List<SymbolInfo> symbols = m.symbols;
+                List<SymbolInfo> newSymbols = m.symbols;
                 List<UISymbol> ls = new List<UISymbol>();
                 for (int i = -1; i < count; i++)
                 {
                     ls.Add(symbols_on_reel[i]);
                 }
-                for (int i = 0; i < symbols.Count; i++)
+                for (int i = 0; i < newSymbols.Count; i++)
                 {
                     UISymbol s = ls[0];
                     ls.Remove(s);
@@ -491,16 +491,16 @@ public class UIReel : MonoBehaviour
                     symbols_on_reel[i] = ls[i + 1];
                 }
 
-                shift_list = symbols;
+                shift_list = newSymbols;
                 reelMode = EReelMode.shift_back;
             }
             else
             {
-                List<SymbolInfo> symbols = m.symbols;
+                List<SymbolInfo> newSymbols = m.symbols;
                 // The message's list is reversed and trimmed in place. Its last entry goes
                 // straight onto key -1, and the rest are fed in while shifting.
-                symbols.Reverse();
-                symbols_on_reel[-1].symbol = symbols[0];
+                newSymbols.Reverse();
+                symbols_on_reel[-1].symbol = newSymbols[0];
                 symbols_on_reel[-1].SetNormal(false);
                 List<UISymbol> ls = new List<UISymbol>();
                 for (int i = -1; i < count; i++)
@@ -508,7 +508,7 @@ public class UIReel : MonoBehaviour
                     ls.Add(symbols_on_reel[i]);
                 }
                 // Rotates the other way: A,B,C,D with one symbol become D,A,B,C.
-                for (int i = 0; i < symbols.Count; i++)
+                for (int i = 0; i < newSymbols.Count; i++)
                 {
                     UISymbol s = ls[ls.Count - 1];
                     ls.Remove(s);
@@ -518,15 +518,15 @@ public class UIReel : MonoBehaviour
                 {
                     symbols_on_reel[i] = ls[i + 1];
                 }
-                symbols.RemoveAt(0);
+                newSymbols.RemoveAt(0);
 
-                shift_list = symbols;
+                shift_list = newSymbols;
                 reelMode = EReelMode.shift;
             }
         }
     }
 
-    public void AnimateSymbolWhileReelIsLocked(int symbol_id)
+    public void AnimateSymbolWhileReelIsLocked(int row)
     {
         if (Game.debug)
         {
@@ -534,9 +534,9 @@ public class UIReel : MonoBehaviour
         }
 
         // Keys outside the recorded layout are ignored.
-        if (symbols_on_reel.ContainsKey(symbol_id))
+        if (symbols_on_reel.ContainsKey(row))
         {
-            symbols_on_reel[symbol_id].SetActive(10000, 0, true);
+            symbols_on_reel[row].SetActive(10000, 0, true);
         }
     }
 }

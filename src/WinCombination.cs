@@ -48,9 +48,9 @@ public class WinCombination
 		{
 			for (int j = 0; j < win_symbols[i].Length; j++)
 			{
-				float tmp = SlotGame.current.symbols[winResultInt[i][win_symbols[i][j]]].activeTime;
-				if (tmp > longSymbolActiveTime)
-					longSymbolActiveTime = tmp;
+				float activeTime = SlotGame.current.symbols[winResultInt[i][win_symbols[i][j]]].activeTime;
+				if (activeTime > longSymbolActiveTime)
+					longSymbolActiveTime = activeTime;
 			}
 		}
 		return longSymbolActiveTime;

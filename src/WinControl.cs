@@ -26,17 +26,17 @@ public class WinControl : GameBaseControl
 	
 	private void OnWin(EventMessage mes)
 	{
-		MessageSpinResult m = (MessageSpinResult)mes;
-		OnWinEvent(m.total_win);
+		MessageSpinResult spinResult = (MessageSpinResult)mes;
+		OnWinEvent(spinResult.total_win);
 	}
 	
 	public void OnWinEvent(float winCount)
 	{
         // A zero win sets the counter to 0 at once; otherwise it counts from the previous win up
         // to this one.
-        TweenValue t = TweenValue.BeginLabel(winText, 1f, winCount == 0 ? 0 : lastWin, winCount, "{0:0}");
+        TweenValue tween = TweenValue.BeginLabel(winText, 1f, winCount == 0 ? 0 : lastWin, winCount, "{0:0}");
 		lastWin = winCount;
-        t.onFinishAction = OnFinishAnimateWin;
+        tween.onFinishAction = OnFinishAnimateWin;
 	}
 
 	private void OnFinishAnimateWin ()
