@@ -166,23 +166,23 @@ public class SlotLineController : MonoBehaviour
       }
       lineInfo.lineObject.name = "Line " + lineInfo.id.ToString();
       lineInfo.lineObject.color = lineInfo.color;
-      List<Vector3> vector3List = new List<Vector3>();
+      List<Vector3> linePoints = new List<Vector3>();
       Vector3 point = Vector3.zero;
       for (int index = 0; index < lineInfo.points.Length; ++index)
       {
         // Cell k of a line sets the column x from x_positions[k] and the row y from
         // y_positions[cells[k]]; both arrays must be long enough.
         point = new Vector3(xPositions[index], yPositions[lineInfo.points[index]]);
-        vector3List.Add(point);
+        linePoints.Add(point);
       }
       // The end point repeats the last cell's y at finishX, and the start point repeats the first
       // cell's y at startX, so the line spans the whole width.
       point.x = finishX;
-      vector3List.Add(point);
-      point = vector3List[0];
+      linePoints.Add(point);
+      point = linePoints[0];
       point.x = startX;
-      vector3List.Insert(0, point);
-      lineInfo.lineObject.points = vector3List.ToArray();
+      linePoints.Insert(0, point);
+      lineInfo.lineObject.points = linePoints.ToArray();
       lineInfoList.Add(lineInfo);
     }
     this.lines = lineInfoList.ToArray();

@@ -58,28 +58,28 @@ public class UIFrameBackground : MonoBehaviour
   {
     float width = this.width;
     float height = this.height;
-    List<Vector3> vector3List = new List<Vector3>()
+    List<Vector3> vertices = new List<Vector3>()
     {
       new Vector3(this.base_points[0].x * width, this.base_points[0].y * height, 0.0f),
       new Vector3(this.base_points[1].x * width, this.base_points[1].y * height, 0.0f),
       new Vector3(this.base_points[2].x * width, this.base_points[2].y * height, 0.0f),
       new Vector3(this.base_points[3].x * width, this.base_points[3].y * height, 0.0f)
     };
-    List<int> intList = new List<int>() { 0, 1, 2, 0, 2, 3 };
-    List<Vector2> vector2List = new List<Vector2>();
-    List<Color> colorList = new List<Color>();
-    for (int index = 0; index < vector3List.Count; ++index)
-      colorList.Add(Color.white);
+    List<int> triangles = new List<int>() { 0, 1, 2, 0, 2, 3 };
+    List<Vector2> uvs = new List<Vector2>();
+    List<Color> vertexColors = new List<Color>();
+    for (int index = 0; index < vertices.Count; ++index)
+      vertexColors.Add(Color.white);
     // The sprite's uv order is remapped to match the corners here: bottom-left, top-left,
     // top-right, bottom-right.
-    vector2List.Add(this.sprite2D.uv[0]);
-    vector2List.Add(this.sprite2D.uv[2]);
-    vector2List.Add(this.sprite2D.uv[1]);
-    vector2List.Add(this.sprite2D.uv[3]);
-    this.mesh.vertices = vector3List.ToArray();
-    this.mesh.uv = vector2List.ToArray();
-    this.mesh.colors = colorList.ToArray();
-    this.mesh.triangles = intList.ToArray();
-    this.colors = colorList.ToArray();
+    uvs.Add(this.sprite2D.uv[0]);
+    uvs.Add(this.sprite2D.uv[2]);
+    uvs.Add(this.sprite2D.uv[1]);
+    uvs.Add(this.sprite2D.uv[3]);
+    this.mesh.vertices = vertices.ToArray();
+    this.mesh.uv = uvs.ToArray();
+    this.mesh.colors = vertexColors.ToArray();
+    this.mesh.triangles = triangles.ToArray();
+    this.colors = vertexColors.ToArray();
   }
 }
